@@ -1,0 +1,23 @@
+using torneTec.SystemDesk.Core;
+
+namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Messages
+{
+    public class ErrA2lExportFailedTemplateFileDoesNotExistMessage : RawMessage
+    {
+        public ErrA2lExportFailedTemplateFileDoesNotExistMessage(string fileName, string urlFile) :
+            base(Severity.Error)
+        {
+            this.Initialize();
+            this.AddParameter(fileName, urlFile);
+        }
+
+        protected void Initialize() 
+		{ 
+			this.ModuleName = "VariableDescriptionServices"; 
+			this.MainModuleNumber = 95; 
+			this.SubModuleNumber = 600; 
+			this.MessageCode = 1017; 
+			this.DialogFormat = DialogFormat.Plain; 
+		}
+    }
+}
