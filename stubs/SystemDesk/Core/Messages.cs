@@ -1,0 +1,110 @@
+// Stand-in for the host SystemDesk's message system (torneTec.SystemDesk.Core): messages are printed
+// one line each (severity, module numbers, code, parameters) and kept in MessageLog.
+using System.Text;
+using torneTec.SystemDesk.Core.Enumerations;
+using torneTec.SystemDesk.Core.MessageHelper;
+
+namespace torneTec.SystemDesk.Core.Enumerations
+{
+    public enum LinkType { None, Entity, URL, File }
+}
+
+namespace torneTec.SystemDesk.Core.MessageHelper
+{
+    public class ParameterLinkItem
+    {
+        public LinkType LinkType { get; private set; }
+        public object Target { get; private set; }
+        public string Value { get; private set; }
+
+        public static ParameterLinkItem Create(LinkType linkType, object value) => Create(linkType, value, value?.ToString());
+
+        public static ParameterLinkItem Create(LinkType linkType, object target, string value)
+            => new ParameterLinkItem { LinkType = linkType, Target = target, Value = value };
+
+        public override string ToString() => Value;
+    }
+}
+
+namespace torneTec.SystemDesk.Core
+{
+    public enum Severity
+    {
+        No_Severity, SevTrace, SevInfo, SevQuestion, SevWarning, SevError, Error_Fatal, Step, Debug, Verbose,
+        Info = SevInfo, Warning = SevWarning, Error = SevError
+    }
+
+    public enum DialogFormat { DialogNone, DialogOK, DialogYesNo, DialogOKNeverShowAgain, DialogOKCancelNeverShowAgain }
+
+    public class RawMessage
+    {
+        public string ModuleName { get; set; }
+        public int MainModuleNumber { get; set; }
+        public int SubModuleNumber { get; set; }
+        public int MessageCode { get; set; }
+        public Severity Severity { get; set; }
+        public List<ParameterLinkItem> Parameters { get; } = new List<ParameterLinkItem>();
+        public List<RawMessage> Children { get; } = new List<RawMessage>();
+
+        public DialogFormat DialogFormat { get; set; }
+
+        public static RawMessage CreateMessage(string moduleName, int mainModuleNumber, int subModuleNumber, int messageCode, Severity severity, DialogFormat dialogFormat = DialogFormat.DialogNone)
+            => new RawMessage { ModuleName = moduleName, MainModuleNumber = mainModuleNumber, SubModuleNumber = subModuleNumber, MessageCode = messageCode, Severity = severity, DialogFormat = dialogFormat };
+
+        public void AddParameter(ParameterLinkItem parameter) => Parameters.Add(parameter);
+
+        public void AddParameter(LinkType linkType, string value) => Parameters.Add(ParameterLinkItem.Create(linkType, value));
+
+        public void AddParameter(LinkType linkType, object target, string value) => Parameters.Add(ParameterLinkItem.Create(linkType, target, value));
+
+        public void AddChild(RawMessage child)
+        {
+            if (child != null)
+            {
+                Children.Add(child);
+            }
+        }
+
+        public SubmittedMessageAdapter Submit()
+        {
+            MessageLog.Add(this);
+            Print(this, SubmittedMessageAdapter.ContextDepth);
+            return new SubmittedMessageAdapter(this);
+        }
+
+        private static void Print(RawMessage message, int depth)
+        {
+            var line = new StringBuilder(new string(' ', 2 * depth));
+            line.Append($"[{message.Severity}] {message.MainModuleNumber}/{message.SubModuleNumber}/{message.MessageCode}");
+            if (message.Parameters.Count > 0)
+            {
+                line.Append(": ").Append(string.Join(" | ", message.Parameters.Select(p => p?.Value)));
+            }
+            Console.WriteLine(line);
+            message.Children.ForEach(child => Print(child, depth + 1));
+        }
+
+        /// <summary>Every message submitted so far, in order.</summary>
+        public static List<RawMessage> MessageLog { get; } = new List<RawMessage>();
+
+        public override string ToString() => $"{Severity} {MainModuleNumber}/{SubModuleNumber}/{MessageCode} {string.Join(" | ", Parameters)}";
+    }
+
+    public class SubmittedMessageAdapter
+    {
+        internal static int ContextDepth;
+
+        public SubmittedMessageAdapter(RawMessage message)
+        {
+            Message = message;
+        }
+
+        public RawMessage Message { get; }
+
+        public Severity Severity => Message.Severity;
+
+        public void SetAsContext() => ContextDepth++;
+
+        public void RemoveContext() => ContextDepth = Math.Max(0, ContextDepth - 1);
+    }
+}

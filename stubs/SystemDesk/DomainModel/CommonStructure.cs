@@ -1,0 +1,18 @@
+// Stand-in for the host SystemDesk's AUTOSAR common structure model (implementation data types,
+// internal behaviours): interfaces implemented at run time by the stand-in model (EntityFoundation.cs).
+using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses;
+using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ImplementationDataTypes
+{
+    public interface IImplementationDataType : IARElement
+    {
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.InternalBehavior
+{
+    public interface IInternalBehavior : IIdentifiable
+    {
+    }
+}

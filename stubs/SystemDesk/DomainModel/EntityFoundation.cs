@@ -1,0 +1,360 @@
+// Stand-in for the host SystemDesk's entity foundation (torneTec.SystemDesk.DomainModel.EntityFoundation):
+// an in-memory model. Element interfaces are implemented at run time by Castle DynamicProxy (ModelFactory):
+// every descriptor property gets a Descriptor<T> / ListDescriptor<T> (or the declared descriptor class),
+// plain properties keep what is set, Owner/Delete/NotifyDeleted/PropertyChanged work for all elements.
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Reflection;
+using Castle.DynamicProxy;
+using torneTec.SystemDesk.Core;
+using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
+
+namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
+{
+    public interface IBaseElement : INotifyPropertyChanged
+    {
+        IBaseElement Owner { get; }
+
+        void Delete();
+
+        event EventHandler NotifyDeleted;
+    }
+
+    public class ElementCheckResult
+    {
+        public bool Succeeded { get; set; } = true;
+
+        public RawMessage Message { get; set; }
+
+        public static ElementCheckResult Ok => new ElementCheckResult();
+
+        public static implicit operator bool(ElementCheckResult result) => result.Succeeded;
+    }
+
+    /// <summary>Creates model elements (stand-in infrastructure, not a host type).</summary>
+    public static class ModelFactory
+    {
+        private static readonly ProxyGenerator Generator = new ProxyGenerator();
+
+        /// <summary>Computed properties by name, e.g. AUTOSARPathName.</summary>
+        public static Dictionary<string, Func<ElementState, object>> ComputedProperties { get; } = new Dictionary<string, Func<ElementState, object>>();
+
+        /// <summary>Behaviour of interface methods by name (arguments: element state, call arguments).</summary>
+        public static Dictionary<string, Func<ElementState, object[], object>> Methods { get; } = new Dictionary<string, Func<ElementState, object[], object>>();
+
+        static ModelFactory()
+        {
+            ModelBehaviour.Register();
+        }
+
+        /// <summary>The element and all elements it holds, depth first.</summary>
+        public static IEnumerable<IBaseElement> Descendants(IBaseElement element)
+        {
+            if (element == null)
+            {
+                yield break;
+            }
+            yield return element;
+            foreach (var child in StateOf(element)?.Values.OfType<IStandInDescriptor>().SelectMany(d => d.Children).ToList() ?? new List<IBaseElement>())
+            {
+                foreach (var descendant in Descendants(child))
+                {
+                    yield return descendant;
+                }
+            }
+        }
+
+        public static T Create<T>(IBaseElement owner = null) => (T)Create(typeof(T), owner);
+
+        public static object Create(Type type, IBaseElement owner)
+        {
+            if (!type.IsInterface)
+            {
+                return Activator.CreateInstance(type);
+            }
+            var state = new ElementState(type, owner);
+            state.Self = (IBaseElement)Generator.CreateInterfaceProxyWithoutTarget(type, new[] { typeof(IBaseElement) }, state);
+            return state.Self;
+        }
+
+        public static ElementState StateOf(object element)
+            => (element as IProxyTargetAccessor)?.GetInterceptors().OfType<ElementState>().FirstOrDefault();
+    }
+
+    /// <summary>The values behind one model element.</summary>
+    public class ElementState : IInterceptor
+    {
+        private readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        private PropertyChangedEventHandler propertyChanged;
+        private EventHandler notifyDeleted;
+
+        public ElementState(Type type, IBaseElement owner)
+        {
+            Type = type;
+            Owner = owner;
+        }
+
+        public Type Type { get; }
+
+        public IBaseElement Owner { get; set; }
+
+        public IBaseElement Self { get; set; }
+
+        public bool IsDeleted { get; private set; }
+
+        public IEnumerable<object> Values => values.Values;
+
+        public object Get(string name, Type propertyType)
+        {
+            if (ModelFactory.ComputedProperties.TryGetValue(name, out var computed))
+            {
+                return computed(this);
+            }
+            if (!values.TryGetValue(name, out var value))
+            {
+                value = typeof(IBaseDescriptor).IsAssignableFrom(propertyType) ? DescriptorFactory.Create(propertyType, this, name)
+                    : propertyType.IsValueType ? Activator.CreateInstance(propertyType) : null;
+                values[name] = value;
+            }
+            return value;
+        }
+
+        public void Set(string name, object value)
+        {
+            values[name] = value;
+            RaisePropertyChanged(name);
+        }
+
+        public void RaisePropertyChanged(string name) => propertyChanged?.Invoke(Self, new PropertyChangedEventArgs(name));
+
+        public void Delete()
+        {
+            foreach (var child in values.Values.OfType<IStandInDescriptor>().SelectMany(d => d.Children).ToList())
+            {
+                child.Delete();
+            }
+            ModelFactory.StateOf(Owner)?.Values.OfType<IStandInDescriptor>().ToList().ForEach(d => d.Forget(Self));
+            IsDeleted = true;
+            notifyDeleted?.Invoke(Self, EventArgs.Empty);
+        }
+
+        public void Intercept(IInvocation invocation)
+        {
+            var method = invocation.Method;
+            var name = method.Name;
+            if (name == "get_Owner")
+            {
+                invocation.ReturnValue = Owner;
+            }
+            else if (name == "Delete" && method.GetParameters().Length == 0)
+            {
+                Delete();
+            }
+            else if (name.StartsWith("add_") || name.StartsWith("remove_"))
+            {
+                var add = name.StartsWith("add_");
+                if (name.EndsWith("PropertyChanged"))
+                {
+                    var handler = (PropertyChangedEventHandler)invocation.Arguments[0];
+                    propertyChanged = add ? propertyChanged + handler : propertyChanged - handler;
+                }
+                else if (name.EndsWith("NotifyDeleted"))
+                {
+                    var handler = (EventHandler)invocation.Arguments[0];
+                    notifyDeleted = add ? notifyDeleted + handler : notifyDeleted - handler;
+                }
+            }
+            else if (ModelFactory.Methods.TryGetValue(name, out var behaviour))
+            {
+                invocation.ReturnValue = behaviour(this, invocation.Arguments);
+            }
+            else if (method.IsSpecialName && name.StartsWith("get_") && invocation.Arguments.Length == 0)
+            {
+                invocation.ReturnValue = Get(name.Substring(4), method.ReturnType);
+            }
+            else if (method.IsSpecialName && name.StartsWith("set_") && invocation.Arguments.Length == 1)
+            {
+                Set(name.Substring(4), invocation.Arguments[0]);
+            }
+            else
+            {
+                throw new NotSupportedException($"Stand-in model: {Type.Name}.{name} has no behaviour.");
+            }
+        }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors
+{
+    using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
+
+    public interface IBaseDescriptor
+    {
+        string GetGuiPropertyName { get; }
+
+        IBaseElement Owner { get; }
+    }
+
+    public interface IPrimitiveDescriptor<T> : IBaseDescriptor
+    {
+        T Value { get; }
+
+        void Set(T value);
+
+        ElementCheckResult TrySet(T value);
+    }
+
+    public interface IReferenceDescriptor<T> : IPrimitiveDescriptor<T>
+    {
+    }
+
+    public interface ISingleChildDescriptor<T> : IPrimitiveDescriptor<T>
+    {
+        T SetNew();
+
+        T SetNew(bool createMandatoryChildren);
+    }
+
+    public interface IListDescriptor<T> : IBaseDescriptor, IList<T>
+    {
+        T AddNew();
+
+        T AddNew(bool createMandatoryChildren);
+    }
+
+    public interface ICreateableListDescriptor<T> : IListDescriptor<T>
+    {
+    }
+
+    /// <summary>What the stand-in model needs of every descriptor (not a host type).</summary>
+    public interface IStandInDescriptor
+    {
+        void Attach(ElementState owner, string name);
+
+        IEnumerable<IBaseElement> Children { get; }
+
+        void Forget(IBaseElement element);
+    }
+
+    internal static class DescriptorFactory
+    {
+        internal static object Create(Type type, ElementState owner, string name)
+        {
+            if (type.IsInterface)
+            {
+                var argument = type.GetGenericArguments().Single();
+                type = (typeof(IListDescriptor<>).MakeGenericType(argument).IsAssignableFrom(type) ? typeof(ListDescriptor<>) : typeof(Descriptor<>)).MakeGenericType(argument);
+            }
+            var descriptor = (IStandInDescriptor)Activator.CreateInstance(type);
+            descriptor.Attach(owner, name);
+            return descriptor;
+        }
+    }
+
+    /// <summary>A single value, reference or child.</summary>
+    public class Descriptor<T> : ISingleChildDescriptor<T>, IReferenceDescriptor<T>, IStandInDescriptor
+    {
+        private ElementState ownerState;
+
+        public string GetGuiPropertyName { get; private set; }
+
+        public IBaseElement Owner => ownerState?.Self;
+
+        public T Value { get; private set; }
+
+        public IEnumerable<IBaseElement> Children
+            => Value is IBaseElement element && element.Owner == Owner ? new[] { element } : Enumerable.Empty<IBaseElement>();
+
+        public void Attach(ElementState owner, string name)
+        {
+            ownerState = owner;
+            GetGuiPropertyName = name;
+        }
+
+        public virtual void Set(T value)
+        {
+            Value = value;
+            ownerState?.RaisePropertyChanged(GetGuiPropertyName);
+        }
+
+        public virtual ElementCheckResult TrySet(T value)
+        {
+            Set(value);
+            return ElementCheckResult.Ok;
+        }
+
+        public T SetNew() => SetNew(true);
+
+        public T SetNew(bool createMandatoryChildren)
+        {
+            Set((T)ModelFactory.Create(typeof(T), Owner));
+            return Value;
+        }
+
+        public void Forget(IBaseElement element)
+        {
+            if (Equals(Value, element))
+            {
+                Set(default);
+            }
+        }
+
+        public override string ToString() => Value?.ToString() ?? string.Empty;
+    }
+
+    /// <summary>A list of children or references.</summary>
+    public class ListDescriptor<T> : Collection<T>, ICreateableListDescriptor<T>, IStandInDescriptor
+    {
+        private ElementState ownerState;
+
+        public string GetGuiPropertyName { get; private set; }
+
+        public IBaseElement Owner => ownerState?.Self;
+
+        public IEnumerable<IBaseElement> Children => this.OfType<IBaseElement>().Where(e => e.Owner == Owner).ToList();
+
+        public void Attach(ElementState owner, string name)
+        {
+            ownerState = owner;
+            GetGuiPropertyName = name;
+        }
+
+        public T AddNew() => AddNew(true);
+
+        public T AddNew(bool createMandatoryChildren) => AddNew<T>();
+
+        /// <summary>Adds a new element of T or of a sub-type of T.</summary>
+        public TSub AddNew<TSub>() where TSub : T
+        {
+            var item = (TSub)ModelFactory.Create(typeof(TSub), Owner);
+            Add(item);
+            return item;
+        }
+
+        public void Forget(IBaseElement element)
+        {
+            if (element is T item)
+            {
+                Remove(item);
+            }
+        }
+
+        protected override void InsertItem(int index, T item)
+        {
+            base.InsertItem(index, item);
+            ownerState?.RaisePropertyChanged(GetGuiPropertyName);
+        }
+
+        protected override void RemoveItem(int index)
+        {
+            base.RemoveItem(index);
+            ownerState?.RaisePropertyChanged(GetGuiPropertyName);
+        }
+
+        protected override void ClearItems()
+        {
+            base.ClearItems();
+            ownerState?.RaisePropertyChanged(GetGuiPropertyName);
+        }
+    }
+}

@@ -1,0 +1,140 @@
+// Stand-in for the host SystemDesk's AUTOSAR generic structure (packages, referrables, the AUTOSAR root)
+// and its project: in-memory, built on the stand-in model of EntityFoundation.cs.
+using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses;
+using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
+using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses
+{
+    public interface IARObject : IBaseElement
+    {
+        IARPackage OwningPackage { get; }
+
+        IAUTOSAR RootAutosar { get; }
+    }
+
+    public interface IReferrable : IARObject
+    {
+        IPrimitiveDescriptor<string> ShortName { get; }
+
+        string AUTOSARPathName { get; }
+    }
+
+    public interface IIdentifiable : IReferrable
+    {
+        IPrimitiveDescriptor<string> SdDescription { get; }
+    }
+
+    public interface IARElement : IIdentifiable
+    {
+    }
+
+    public interface IARPackage : IARElement
+    {
+        IListDescriptor<IARPackage> ArPackages { get; }
+
+        ArPackageElements Elements { get; }
+    }
+
+    public interface IAUTOSAR : IBaseElement
+    {
+        IListDescriptor<IARPackage> ArPackages { get; }
+
+        IARPackage GetOrCreateArPackage(string path);
+    }
+
+    /// <summary>The elements of a package.</summary>
+    public class ArPackageElements : ListDescriptor<IARElement>
+    {
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
+{
+    public interface IProject
+    {
+        IPrimitiveDescriptor<string> Name { get; }
+
+        IPrimitiveDescriptor<string> File { get; }
+
+        ISingleChildDescriptor<IAUTOSAR> RootAUTOSAR { get; }
+
+        IDisposable DelayTargetResolve();
+
+        IEnumerable<T> QueryElements<T>();
+
+        IEnumerable<IReferrable> GetElementsByArPath(string path);
+    }
+
+    /// <summary>The in-memory project of the stand-in host.</summary>
+    public class Project : IProject
+    {
+        public Project(string name, string file)
+        {
+            Name.Set(name);
+            File.Set(file);
+            RootAUTOSAR.SetNew();
+        }
+
+        public IPrimitiveDescriptor<string> Name { get; } = new Descriptor<string>();
+
+        public IPrimitiveDescriptor<string> File { get; } = new Descriptor<string>();
+
+        public ISingleChildDescriptor<IAUTOSAR> RootAUTOSAR { get; } = new Descriptor<IAUTOSAR>();
+
+        public IDisposable DelayTargetResolve() => new Scope();
+
+        public IEnumerable<T> QueryElements<T>() => ModelFactory.Descendants(RootAUTOSAR.Value).OfType<T>();
+
+        public IEnumerable<IReferrable> GetElementsByArPath(string path)
+            => QueryElements<IReferrable>().Where(r => r.AUTOSARPathName == path);
+
+        private sealed class Scope : IDisposable
+        {
+            public void Dispose()
+            {
+            }
+        }
+    }
+
+    public static partial class ModelBehaviour
+    {
+        /// <summary>Registers the computed properties and methods of the generic structure.</summary>
+        static ModelBehaviour()
+        {
+            ModelFactory.ComputedProperties["AUTOSARPathName"] = state =>
+                string.Concat(Ancestors(state.Self).Reverse().OfType<IReferrable>().Select(r => "/" + r.ShortName.Value));
+            ModelFactory.ComputedProperties["OwningPackage"] = state => Ancestors(state.Owner).OfType<IARPackage>().FirstOrDefault();
+            ModelFactory.ComputedProperties["RootAutosar"] = state => Ancestors(state.Owner).OfType<IAUTOSAR>().FirstOrDefault();
+            ModelFactory.Methods["GetOrCreateArPackage"] = (state, args) => GetOrCreateArPackage((IAUTOSAR)state.Self, (string)args[0]);
+        }
+
+        internal static void Register()
+        {
+        }
+
+        private static IEnumerable<IBaseElement> Ancestors(IBaseElement element)
+        {
+            for (; element != null; element = element.Owner)
+            {
+                yield return element;
+            }
+        }
+
+        private static IARPackage GetOrCreateArPackage(IAUTOSAR root, string path)
+        {
+            IARPackage package = null;
+            foreach (var name in path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                var packages = package == null ? root.ArPackages : package.ArPackages;
+                package = packages.FirstOrDefault(p => p.ShortName.Value == name);
+                if (package == null)
+                {
+                    package = packages.AddNew();
+                    package.ShortName.Set(name);
+                }
+            }
+            return package;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+// Stand-in for the host SystemDesk's AUTOSAR software-component template model (data types, data prototypes):
+// interfaces implemented at run time by the stand-in model (EntityFoundation.cs).
+using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses;
+using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype
+{
+    public interface IApplicationDataType : IARElement
+    {
+    }
+
+    public interface IAutosarDataPrototype : IIdentifiable
+    {
+    }
+
+    public interface IParameterDataPrototype : IAutosarDataPrototype
+    {
+    }
+
+    public interface IVariableDataPrototype : IAutosarDataPrototype
+    {
+    }
+}
