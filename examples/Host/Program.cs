@@ -8,8 +8,13 @@ using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 
 namespace Host
 {
-    internal static class Program
+    internal static partial class Program
     {
+        /// <summary>The commands of the example: name, number of arguments that follow it, what it does.</summary>
+        private static readonly Dictionary<string, (int Arguments, Action<string[]> Run)> Commands = new Dictionary<string, (int, Action<string[]>)>
+        {
+        };
+
         private static int Main(string[] args)
         {
             var components = new List<ComponentBase>();
@@ -26,11 +31,16 @@ namespace Host
             var project = new Project("Demo", Path.Combine(Environment.CurrentDirectory, "Demo.sdp"));
             ProjectManagerComponentAccess.ProjectManager.ActiveProject = project;
 
-            foreach (var command in args)
+            for (var index = 0; index < args.Length; index++)
             {
-                Console.WriteLine($"> {command}");
-                Console.WriteLine($"unknown command: {command}");
-                return 2;
+                Console.WriteLine($"> {args[index]}");
+                if (!Commands.TryGetValue(args[index], out var command))
+                {
+                    Console.WriteLine($"unknown command: {args[index]}; known: {string.Join(", ", Commands.Keys)}");
+                    return 2;
+                }
+                command.Run(args.Skip(index + 1).Take(command.Arguments).ToArray());
+                index += command.Arguments;
             }
 
             foreach (var component in components.OfType<IProjectCloseAdmin>())

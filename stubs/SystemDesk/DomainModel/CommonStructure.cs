@@ -16,3 +16,10 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.InternalBehavi
     {
     }
 }
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation
+{
+    public interface IImplementation : IARElement
+    {
+    }
+}
