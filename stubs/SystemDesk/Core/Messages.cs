@@ -90,21 +90,59 @@ namespace torneTec.SystemDesk.Core
         public override string ToString() => $"{Severity} {MainModuleNumber}/{SubModuleNumber}/{MessageCode} {string.Join(" | ", Parameters)}";
     }
 
+}
+
+namespace torneTec.SystemDesk.Core.MessageHelper
+{
     public class SubmittedMessageAdapter
     {
         internal static int ContextDepth;
 
+        /// <summary>The adapters set as context, innermost last.</summary>
+        private static readonly List<SubmittedMessageAdapter> Contexts = new List<SubmittedMessageAdapter>();
+
+        /// <summary>The messages submitted while this adapter was a context.</summary>
+        private readonly List<RawMessage> submittedInContext = new List<RawMessage>();
+
         public SubmittedMessageAdapter(RawMessage message)
         {
             Message = message;
+            Contexts.ForEach(context => context.submittedInContext.Add(message));
         }
 
         public RawMessage Message { get; }
 
         public Severity Severity => Message.Severity;
 
-        public void SetAsContext() => ContextDepth++;
+        /// <summary>True if the message or one submitted while it was a context is an error.</summary>
+        public bool AnyError => new[] { Message }.Concat(submittedInContext).Any(m => m.Severity == Severity.SevError || m.Severity == Severity.Error_Fatal);
 
-        public void RemoveContext() => ContextDepth = Math.Max(0, ContextDepth - 1);
+        /// <summary>The answer the stand-in user gives to a displayed question (the default button).</summary>
+        public DialogResultCode DialogResult { get; private set; } = DialogResultCode.None;
+
+        public void SetAsContext()
+        {
+            ContextDepth++;
+            Contexts.Add(this);
+        }
+
+        public void RemoveContext()
+        {
+            ContextDepth = Math.Max(0, ContextDepth - 1);
+            Contexts.Remove(this);
+        }
+
+        public SubmittedMessageAdapter SetDefaultButton(DialogResultCode button)
+        {
+            DialogResult = button;
+            return this;
+        }
+
+        public SubmittedMessageAdapter Display() => this;
     }
+}
+
+namespace torneTec.SystemDesk.Core
+{
+    public enum DialogResultCode { None, OK, Cancel, Yes, No }
 }

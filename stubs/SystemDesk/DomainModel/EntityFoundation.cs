@@ -358,3 +358,25 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors
         }
     }
 }
+
+namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation;
+    using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
+
+    /// <summary>An ECU configuration of the project. Stand-in shortcut: it names the implementations that its
+    /// system's software components use (the host derives them from the system's instance structure).</summary>
+    public interface IEcuConfiguration : IBaseElement
+    {
+        IPrimitiveDescriptor<string> Name { get; }
+
+        IListDescriptor<IImplementation> Implementations { get; }
+    }
+
+    public static class ProjectExtensions
+    {
+        /// <summary>The project the element belongs to (the stand-in host has one open project).</summary>
+        public static IProject GetProject(this IBaseElement element)
+            => torneTec.SystemDesk.Components.ProjectManagerComponentAccess.ProjectManager.ActiveProject;
+    }
+}

@@ -146,9 +146,9 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 
     internal class MessageContextBracket : IDisposable
     {
-        private MessageHelper.SubmittedMessageAdapter messageAdapter;
+        private Core.MessageHelper.SubmittedMessageAdapter messageAdapter;
 
-        public MessageContextBracket(MessageHelper.SubmittedMessageAdapter messageAdapter)
+        public MessageContextBracket(Core.MessageHelper.SubmittedMessageAdapter messageAdapter)
         {
             this.messageAdapter = messageAdapter;
             messageAdapter.SetAsContext();

@@ -1,4 +1,3 @@
-using torneTec.SystemDesk.Components.AutomationFacadeComponentAccess;
 using torneTec.SystemDesk.Components.BswAutomationBase.BswModuleScript;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling.Internal.A2LExportScriptEngine;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling.Internal.ImportExport.VEcu;
@@ -93,8 +92,8 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 
             IA2LExportResult executionResult;
 
-            using (AutomationFacade.AllowAutomationUseWithModalExtraDialogUntilDispose())
-            using (AutomationFacade.DisableCreationOfUserTransactionsUntilDispose())
+            using (AutomationFacadeComponentAccess.AutomationFacade.AllowAutomationUseWithModalExtraDialogUntilDispose())
+            using (AutomationFacadeComponentAccess.AutomationFacade.DisableCreationOfUserTransactionsUntilDispose())
             {
                 executionResult = engine.ExecuteA2LExport(script, new A2LExportScriptEngine.A2LExportInput(options, scriptDir), options);
             }
@@ -137,10 +136,10 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
             var validationResult = options.ValidateReturnErrorCode();
             if (!options.Validate())
             {
-                if (validationResult.Any(ve => ve != ValidationError.NoInternalVariablesSelected))
+                if (validationResult.Any(ve => ve != ValidationError.NoDataToWorkWith))
                 {
                     var message = VariableDescriptionServicesMessages.InvalidExportOptionsErrorMessage();
-                    foreach (var error in validationResult.Where(ve => ve != ValidationError.NoInternalVariablesSelected))
+                    foreach (var error in validationResult.Where(ve => ve != ValidationError.NoDataToWorkWith))
                     {
                         message.AddChild(VariableDescriptionServicesMessages.OptionsValidationMessage(GetErrorText(error)));
                     }
@@ -165,27 +164,25 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
             {
                 case ValidationError.NoError:
                     return string.Empty;
-                case ValidationError.A2LFileNameMissing:
+                case ValidationError.NoA2LFileName:
                     return "A2LFileName:" + Properties.Resources.Validate_FileNotSpecified;
-                case ValidationError.A2LTemplateFileNameMissing:
+                case ValidationError.NoTemplateFile:
                     return "A2LTemplateFile:" + Properties.Resources.Validate_FileNotSpecified;
-                case ValidationError.A2LTemplateFileDoesNotExist:
+                case ValidationError.NoExistingTemplateFile:
                     return "A2LTemplateFile:" + Properties.Resources.Validate_FileDoesNotExist;
-                case ValidationError.ASAP2ModuleNameKeywordConflict:
+                case ValidationError.A2lModuleNameConflict:
                     return "ModuleName: " + Properties.Resources.Validate_ASAP2KeywordConflict;
-                case ValidationError.ASAP2ProjectNameKeywordConflict:
+                case ValidationError.A2lProjectNameConflict:
                     return "ProjectName: " + Properties.Resources.Validate_ASAP2KeywordConflict;
-                case ValidationError.NoInternalVariablesSelected:
+                case ValidationError.NoDataToWorkWith:
                     return Properties.Resources.Validate_NoInternalVariablesSelected;
-                case ValidationError.ASAP2ModuleNameInvalidIdentifier:
+                case ValidationError.A2lModuleNameInvalid:
                     return "ModuleName: " + Properties.Resources.Validate_ASAP2InvalidIdentifier;
-                case ValidationError.ASAP2ProjectNameInvalidIdentifier:
+                case ValidationError.A2lProjectNameInvalid:
                     return "ProjectName: " + Properties.Resources.Validate_ASAP2InvalidIdentifier;
-                case ValidationError.DirectoryAccessDenied:
+                case ValidationError.A2LFileAccessFailed:
                     return "A2LFileName:" + Properties.Resources.Validate_AccessToFileDenied;
-                case ValidationError.FileAccessDenied:
-                    return "A2LFileName:" + Properties.Resources.Validate_AccessToPathDenied;
-                case ValidationError.DirectoryDoesNotExist:
+                case ValidationError.IncorrectPath:
                     return "A2LFileName:" + Properties.Resources.Validate_InvalidPath;
                 default:
                     throw new ArgumentOutOfRangeException("errorCode");
