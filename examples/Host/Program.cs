@@ -3,6 +3,7 @@
 // named on its command line, in order, through the services the components registered.
 using torneTec.SystemDesk.ComponentFoundation;
 using torneTec.SystemDesk.Components;
+using torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDataHandling;
 using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 
@@ -13,11 +14,15 @@ namespace Host
         /// <summary>The commands of the example: name, number of arguments that follow it, what it does.</summary>
         private static readonly Dictionary<string, (int Arguments, Action<string[]> Run)> Commands = new Dictionary<string, (int, Action<string[]>)>
         {
+            { "generate", (0, Generate) },
         };
 
         private static int Main(string[] args)
         {
-            var components = new List<ComponentBase>();
+            var components = new List<ComponentBase>
+            {
+                new McSupportDataGenerationComponent(),
+            };
             foreach (var component in components)
             {
                 component.CreateParts();
@@ -30,6 +35,7 @@ namespace Host
 
             var project = new Project("Demo", Path.Combine(Environment.CurrentDirectory, "Demo.sdp"));
             ProjectManagerComponentAccess.ProjectManager.ActiveProject = project;
+            DemoProject.Build();
 
             for (var index = 0; index < args.Length; index++)
             {

@@ -90,6 +90,10 @@ namespace torneTec.SystemDesk.Core
         public override string ToString() => $"{Severity} {MainModuleNumber}/{SubModuleNumber}/{MessageCode} {string.Join(" | ", Parameters)}";
     }
 
+}
+
+namespace torneTec.SystemDesk.Core.MessageHelper
+{
     public class SubmittedMessageAdapter
     {
         internal static int ContextDepth;

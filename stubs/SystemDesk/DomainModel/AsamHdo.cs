@@ -20,3 +20,14 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.Units
     {
     }
 }
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.BaseTypes
+{
+    /// <summary>A base type: size in bits and encoding ("2C", "NONE", "IEEE754", "BOOLEAN").</summary>
+    public interface ISwBaseType : IARElement
+    {
+        IPrimitiveDescriptor<uint> BaseTypeSize { get; }
+
+        IPrimitiveDescriptor<string> BaseTypeEncoding { get; }
+    }
+}

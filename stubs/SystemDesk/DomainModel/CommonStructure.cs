@@ -2,10 +2,15 @@
 // internal behaviours): interfaces implemented at run time by the stand-in model (EntityFoundation.cs).
 using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.DataDictionary;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ImplementationDataTypes;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.InternalBehavior;
 
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ImplementationDataTypes
 {
-    public interface IImplementationDataType : IARElement
+    public interface IImplementationDataType : IARElement, IImplementationDataTypeContent
     {
     }
 }
@@ -14,6 +19,11 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.InternalBehavi
 {
     public interface IInternalBehavior : IIdentifiable
     {
+        IListDescriptor<IVariableDataPrototype> StaticMemorys { get; }
+
+        IListDescriptor<IParameterDataPrototype> ConstantMemorys { get; }
+
+        IListDescriptor<IDataTypeMappingSet> DataTypeMappingRefs { get; }
     }
 }
 
@@ -21,5 +31,84 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation
 {
     public interface IImplementation : IARElement
     {
+        ISingleChildDescriptor<IMcSupportData> McSupport { get; }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ImplementationDataTypes
+{
+    /// <summary>What implementation data types and their elements have in common.</summary>
+    public interface IImplementationDataTypeContent : IIdentifiable
+    {
+        IPrimitiveDescriptor<string> Category { get; }
+
+        IListDescriptor<IImplementationDataTypeElement> SubElements { get; }
+
+        ISingleChildDescriptor<ISwDataDefProps> SwDataDefProps { get; }
+    }
+
+    public interface IImplementationDataTypeElement : IImplementationDataTypeContent
+    {
+        IPrimitiveDescriptor<uint> ArraySize { get; }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcImplementation;
+
+    public static class ImplementationExtensions
+    {
+        /// <summary>The internal behaviour the implementation implements.</summary>
+        public static IInternalBehavior GetInternalBehavior(this IImplementation implementation)
+            => (implementation as ISwcImplementation)?.BehaviorRef.Value;
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap
+{
+    public interface IFlatMap : IARElement
+    {
+        IListDescriptor<IFlatInstanceDescriptor> Instances { get; }
+    }
+
+    public interface IFlatInstanceDescriptor : IIdentifiable
+    {
+        ISingleChildDescriptor<IAnyInstanceRef> UpstreamReferenceIref { get; }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap;
+
+    public interface IMcSupportData : IARObject
+    {
+        McDataInstances McVariableInstances { get; }
+
+        McDataInstances McParameterInstances { get; }
+    }
+
+    public interface IMcDataInstance : IIdentifiable
+    {
+        IPrimitiveDescriptor<string> Category { get; }
+
+        IPrimitiveDescriptor<string> Symbol { get; }
+
+        IPrimitiveDescriptor<string> SymbolNamePattern { get; }
+
+        IPrimitiveDescriptor<uint> ArraySize { get; }
+
+        IReferenceDescriptor<IFlatInstanceDescriptor> FlatMapEntryRef { get; }
+
+        ISingleChildDescriptor<ISwDataDefProps> ResultingProperties { get; }
+
+        McDataInstances SubElements { get; }
+    }
+
+    /// <summary>A list of McDataInstances.</summary>
+    public class McDataInstances : ListDescriptor<IMcDataInstance>
+    {
+        public IMcDataInstance AddNew(bool foldOutShortNameSchema) => AddNew<IMcDataInstance>();
     }
 }

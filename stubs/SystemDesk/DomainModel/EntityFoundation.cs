@@ -202,10 +202,13 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors
         void Set(T value);
 
         ElementCheckResult TrySet(T value);
+
+        bool TryGet(ref T value);
     }
 
     public interface IReferenceDescriptor<T> : IPrimitiveDescriptor<T>
     {
+        void ForceResolve();
     }
 
     public interface ISingleChildDescriptor<T> : IPrimitiveDescriptor<T>
@@ -300,6 +303,17 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors
         }
 
         public override string ToString() => Value?.ToString() ?? string.Empty;
+
+        /// <summary>The in-memory model has no unresolved targets: always succeeds.</summary>
+        public bool TryGet(ref T value)
+        {
+            value = Value;
+            return true;
+        }
+
+        public void ForceResolve()
+        {
+        }
     }
 
     /// <summary>A list of children or references.</summary>
@@ -355,6 +369,64 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors
         {
             base.ClearItems();
             ownerState?.RaisePropertyChanged(GetGuiPropertyName);
+        }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.Extensions.EntityFoundation.EntityFoundation.Core
+{
+    using torneTec.SystemDesk.Components;
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses;
+    using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
+    using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
+
+    /// <summary>An element that refers to another one.</summary>
+    public class ElementReference
+    {
+        public ElementReference(IBaseElement element, string propertyName)
+        {
+            Element = element;
+            PropertyName = propertyName;
+        }
+
+        public IBaseElement Element { get; }
+
+        public string PropertyName { get; }
+    }
+
+    public static class BaseElementExtensions
+    {
+        /// <summary>
+        /// The elements of the model that refer to the element (references, not ownership). A reference held by a
+        /// non-identifiable part (e.g. an instance ref) is reported for the identifiable element owning that part.
+        /// </summary>
+        public static IEnumerable<ElementReference> GetReferencingElements(this IBaseElement element)
+        {
+            var root = element;
+            while (root.Owner != null)
+            {
+                root = root.Owner;
+            }
+            var project = ProjectManagerComponentAccess.ProjectManager.ActiveProject;
+            var roots = project != null && (project.RootAUTOSAR.Value == root || project.EcuConfigurations.Contains(root))
+                ? new IBaseElement[] { project.RootAUTOSAR.Value }.Concat(project.EcuConfigurations) : new[] { root };
+            foreach (var holder in roots.SelectMany(ModelFactory.Descendants))
+            {
+                var state = ModelFactory.StateOf(holder);
+                foreach (var descriptor in state.Values.OfType<IStandInDescriptor>().Cast<IBaseDescriptor>())
+                {
+                    var values = descriptor is System.Collections.IEnumerable list ? list.Cast<object>() : new[] { descriptor.GetType().GetProperty("Value")?.GetValue(descriptor) };
+                    if (values.Any(v => ReferenceEquals(v, element) && ((IBaseElement)v).Owner != holder))
+                    {
+                        var referrer = holder;
+                        while (referrer != null && !(referrer is IIdentifiable))
+                        {
+                            referrer = referrer.Owner;
+                        }
+                        yield return new ElementReference(referrer ?? holder, descriptor.GetGuiPropertyName);
+                    }
+                }
+            }
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the host SystemDesk's AUTOSAR generic structure (packages, referrables, the AUTOSAR root)
 // and its project: in-memory, built on the stand-in model of EntityFoundation.cs.
 using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
 
@@ -46,6 +47,7 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTempla
     /// <summary>The elements of a package.</summary>
     public class ArPackageElements : ListDescriptor<IARElement>
     {
+        public IFlatMap AddNewFlatMap(bool createMandatoryChildren) => AddNew<IFlatMap>();
     }
 }
 
@@ -64,6 +66,10 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
         IEnumerable<T> QueryElements<T>();
 
         IEnumerable<IReferrable> GetElementsByArPath(string path);
+
+        IListDescriptor<IEcuConfiguration> EcuConfigurations { get; }
+
+        IListDescriptor<VEcu.VEcuImpl.IVEcuImplementation> VEcuImplementations { get; }
     }
 
     /// <summary>The in-memory project of the stand-in host.</summary>
@@ -95,6 +101,10 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
             {
             }
         }
+
+        public IListDescriptor<IEcuConfiguration> EcuConfigurations { get; } = new ListDescriptor<IEcuConfiguration>();
+
+        public IListDescriptor<VEcu.VEcuImpl.IVEcuImplementation> VEcuImplementations { get; } = new ListDescriptor<VEcu.VEcuImpl.IVEcuImplementation>();
     }
 
     public static partial class ModelBehaviour
@@ -135,6 +145,76 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
                 }
             }
             return package;
+        }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
+{
+    using torneTec.SystemDesk.Components;
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.SystemTemplate;
+
+    /// <summary>An ECU configuration: a project-level AUTOSAR root with its ECU extract.</summary>
+    public interface IEcuConfiguration : IAUTOSAR
+    {
+        IPrimitiveDescriptor<string> Name { get; }
+
+        IReferenceDescriptor<ISystem> EcuExtractSystemRef { get; }
+    }
+
+    public static class ProjectExtensions
+    {
+        /// <summary>The project holding the element (the stand-in host has one open project).</summary>
+        public static IProject GetProject(this IBaseElement element)
+        {
+            var root = element;
+            while (root?.Owner != null)
+            {
+                root = root.Owner;
+            }
+            var project = ProjectManagerComponentAccess.ProjectManager.ActiveProject;
+            return project != null && (project.RootAUTOSAR.Value == root || project.EcuConfigurations.Contains(root) || project.VEcuImplementations.Contains(root))
+                ? project : null;
+        }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses.AnyInstanceRefSubtypes
+{
+    /// <summary>What the target of an instance ref may be.</summary>
+    public interface ITargetRef : IIdentifiable
+    {
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses.AnyInstanceRefSubtypes;
+
+    public interface IAnyInstanceRef : IARObject
+    {
+        IListDescriptor<IIdentifiable> ContextElementRef { get; }
+
+        IReferenceDescriptor<ITargetRef> TargetRef { get; }
+    }
+
+    /// <summary>Custom string attributes of an element (name/value pairs kept with the element).</summary>
+    public static class CustomStringAttributeExtensions
+    {
+        private const string Key = "CustomStringAttributes";
+
+        public static void AddCustomStringAttribute(this IIdentifiable element, string name, string value)
+        {
+            var state = ModelFactory.StateOf(element);
+            var attributes = (Dictionary<string, string>)state.Get(Key, typeof(Dictionary<string, string>)) ?? new Dictionary<string, string>();
+            attributes[name] = value;
+            state.Set(Key, attributes);
+        }
+
+        public static string GetCustomStringAttributeValue(this IIdentifiable element, string name)
+        {
+            var attributes = (Dictionary<string, string>)ModelFactory.StateOf(element).Get(Key, typeof(Dictionary<string, string>));
+            return attributes != null && attributes.TryGetValue(name, out var value) ? value : null;
         }
     }
 }

@@ -2,22 +2,120 @@
 // interfaces implemented at run time by the stand-in model (EntityFoundation.cs).
 using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ImplementationDataTypes;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.InternalBehavior;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.DataDictionary;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses.AnyInstanceRefSubtypes;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcInternalBehavior.AutosarParameterRefSubtypes;
 
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype
 {
     public interface IApplicationDataType : IARElement
     {
+        IPrimitiveDescriptor<string> Category { get; }
+
+        ISingleChildDescriptor<ISwDataDefProps> SwDataDefProps { get; }
     }
 
-    public interface IAutosarDataPrototype : IIdentifiable
+    public interface IAutosarDataPrototype : IIdentifiable, ITargetRef
     {
+        IReferenceDescriptor<IARElement> TypeTref { get; }
+
+        ISingleChildDescriptor<ISwDataDefProps> SwDataDefProps { get; }
     }
 
-    public interface IParameterDataPrototype : IAutosarDataPrototype
+    public interface IParameterDataPrototype : IAutosarDataPrototype, ILocalParameterRef
     {
     }
 
     public interface IVariableDataPrototype : IAutosarDataPrototype
     {
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype
+{
+    public interface IDataTypeMappingSet : IARElement
+    {
+        IListDescriptor<IDataTypeMap> DataTypeMaps { get; }
+    }
+
+    public interface IDataTypeMap : IARObject
+    {
+        IReferenceDescriptor<IApplicationDataType> ApplicationDataTypeRef { get; }
+
+        IReferenceDescriptor<IImplementationDataType> ImplementationDataTypeRef { get; }
+    }
+
+    public static class DataPrototypeExtensions
+    {
+        /// <summary>True when the prototype's calibration access is readOnly (measurable) or readWrite (calibratable).</summary>
+        public static bool IsCalibratableOrMeasurable(this IAutosarDataPrototype dataPrototype)
+            => dataPrototype.SwDataDefProps.Value?.SwDataDefPropsVariants.Any(v => v.SwCalibrationAccess.Value == SwCalibrationAccessEnum.ReadOnly
+                || v.SwCalibrationAccess.Value == SwCalibrationAccessEnum.ReadWrite) == true;
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcInternalBehavior.AutosarParameterRefSubtypes
+{
+    /// <summary>What the local parameter of an AutosarParameterRef may be.</summary>
+    public interface ILocalParameterRef : IIdentifiable
+    {
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcInternalBehavior
+{
+    public interface ISwcInternalBehavior : IInternalBehavior
+    {
+    }
+
+    public interface IAutosarParameterRef : IARObject
+    {
+        IReferenceDescriptor<ILocalParameterRef> LocalParameterRef { get; }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Components
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcInternalBehavior;
+
+    public interface ISwComponentType : IARElement
+    {
+    }
+
+    public interface IAtomicSwComponentType : ISwComponentType
+    {
+        IListDescriptor<ISwcInternalBehavior> InternalBehaviors { get; }
+    }
+
+    public interface IApplicationSwComponentType : IAtomicSwComponentType
+    {
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Composition
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Components;
+
+    public interface ICompositionSwComponentType : ISwComponentType
+    {
+        IListDescriptor<ISwComponentPrototype> Components { get; }
+    }
+
+    public interface ISwComponentPrototype : IIdentifiable
+    {
+        IReferenceDescriptor<ISwComponentType> TypeTref { get; }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcImplementation
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation;
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcInternalBehavior;
+
+    public interface ISwcImplementation : IImplementation
+    {
+        IReferenceDescriptor<ISwcInternalBehavior> BehaviorRef { get; }
     }
 }

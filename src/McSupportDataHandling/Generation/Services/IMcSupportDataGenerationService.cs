@@ -1,4 +1,4 @@
-using torneTec.SystemDesk.Core;
+using torneTec.SystemDesk.Core.MessageHelper;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation;
 
 namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDataHandling.Generation.Services

@@ -68,9 +68,9 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 			int tmpIndex = variableIndex + 1;
 			if (variableName.Length > tmpIndex && variableName[tmpIndex].Contains("["))
 			{
-				string dims = typedef.Attributes["Dims"].InnerText;
+				string dims = (typedef.Attributes["Dimensions"] ?? typedef.Attributes["Width"]).InnerText;
 				List<uint> indices = GetArraySize(variableName[tmpIndex]);
-				List<uint> arrSize = GetArraySize(dims);
+				List<uint> arrSize = dims.Split(',').Select(uint.Parse).ToList();
 				// Calculate the 1-Dim Index and change looping routine, so that there will be no loop while dims will be found
 				return GetOneDimIndex(arrSize.ToArray(), indices.ToArray());
 			}

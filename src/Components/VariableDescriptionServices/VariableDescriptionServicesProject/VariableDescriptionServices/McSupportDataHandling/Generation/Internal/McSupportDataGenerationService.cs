@@ -5,13 +5,10 @@ using torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling.Int
 using torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling.Internal.VariableCalculation;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDataHandling.Generation.Services;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.Messages;
+using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.Core.Helper;
 using torneTec.SystemDesk.Core.MessageHelper;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure;
-using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.DataMapping.ComplexItems;
-using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.DataMapping.Mapping;
-using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.DataMapping.Target;
-using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.DataMapping.TargetSet;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ImplementationDataTypes;
@@ -88,7 +85,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
                         flatMapUpstreamReferenceTargets.Add(iIdentifiable);
                         if (dataInstance.Category.Value == "COM_AXIS")
                         {
-                            dataMappingTargetToCalprmAxisLocalParameterRefs.Add(iIdentifiable, dataInstance);
+                            dataMappingTargetToCalprmAxisLocalParameterRefs[iIdentifiable] = dataInstance;
                         }
                     }
                 }
@@ -161,7 +158,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
                     {
                         var dataInstance = mcSupportData.McParameterInstances.AddNew(foldOutShortNameSchema: false);
                         var generated = GenerateDataElement(dataElement, dataInstance, internalBehavior, dataElementToFlatInstanceDescriptors[dataElement]);
-                        if (dataInstance.Category.Value == "COM_AXIS" & generated)
+                        if (generated && dataInstance.Category.Value == "COM_AXIS")
                         {
                             dataMappingTargetToCalprmAxisLocalParameterRefs.Add(dataElement, dataInstance);
                         }
