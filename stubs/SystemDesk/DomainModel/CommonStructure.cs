@@ -2,14 +2,15 @@
 // internal behaviours): interfaces implemented at run time by the stand-in model (EntityFoundation.cs).
 using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
-using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.InternalBehavior;
-using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.DataDictionary;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype;
-using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ImplementationDataTypes;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.InternalBehavior;
 
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ImplementationDataTypes
 {
-    public interface IImplementationDataType : IARElement
+    public interface IImplementationDataType : IARElement, IImplementationDataTypeContent
     {
     }
 }
@@ -18,9 +19,11 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.InternalBehavi
 {
     public interface IInternalBehavior : IIdentifiable
     {
+        IListDescriptor<IVariableDataPrototype> StaticMemorys { get; }
+
         IListDescriptor<IParameterDataPrototype> ConstantMemorys { get; }
 
-        IListDescriptor<IVariableDataPrototype> StaticMemorys { get; }
+        IListDescriptor<IDataTypeMappingSet> DataTypeMappingRefs { get; }
     }
 }
 
@@ -28,23 +31,66 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation
 {
     public interface IImplementation : IARElement
     {
-        IReferenceDescriptor<IInternalBehavior> BehaviorRef { get; }
-
         ISingleChildDescriptor<IMcSupportData> McSupport { get; }
 
-        /// <summary>The internal behaviour the implementation implements (BehaviorRef).</summary>
+        /// <summary>The internal behaviour the implementation implements (a member: the A2L export script engine
+        /// calls it without importing this namespace).</summary>
         IInternalBehavior GetInternalBehavior();
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ImplementationDataTypes
+{
+    /// <summary>What implementation data types and their elements have in common.</summary>
+    public interface IImplementationDataTypeContent : IIdentifiable
+    {
+        IPrimitiveDescriptor<string> Category { get; }
+
+        IListDescriptor<IImplementationDataTypeElement> SubElements { get; }
+
+        ISingleChildDescriptor<ISwDataDefProps> SwDataDefProps { get; }
+    }
+
+    public interface IImplementationDataTypeElement : IImplementationDataTypeContent
+    {
+        IPrimitiveDescriptor<uint> ArraySize { get; }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcImplementation;
+
+    public static class ImplementationExtensions
+    {
+        /// <summary>The internal behaviour the implementation implements.</summary>
+        internal static IInternalBehavior GetInternalBehavior(IImplementation implementation)
+            => (implementation as ISwcImplementation)?.BehaviorRef.Value;
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap
+{
+    public interface IFlatMap : IARElement
+    {
+        IListDescriptor<IFlatInstanceDescriptor> Instances { get; }
+    }
+
+    public interface IFlatInstanceDescriptor : IIdentifiable
+    {
+        ISingleChildDescriptor<IAnyInstanceRef> UpstreamReferenceIref { get; }
     }
 }
 
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport
 {
-    /// <summary>The measurement and calibration support data of an implementation.</summary>
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap;
+
     public interface IMcSupportData : IARObject
     {
-        IListDescriptor<IMcDataInstance> McVariableInstances { get; }
+        McDataInstances McVariableInstances { get; }
 
-        IListDescriptor<IMcDataInstance> McParameterInstances { get; }
+        McDataInstances McParameterInstances { get; }
     }
 
     public interface IMcDataInstance : IIdentifiable
@@ -57,9 +103,22 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCal
 
         IPrimitiveDescriptor<uint> ArraySize { get; }
 
-        IListDescriptor<IMcDataInstance> SubElements { get; }
+        IReferenceDescriptor<IFlatInstanceDescriptor> FlatMapEntryRef { get; }
+
+        ISingleChildDescriptor<ISwDataDefProps> ResultingProperties { get; }
+
+        McDataInstances SubElements { get; }
     }
 
+    /// <summary>A list of McDataInstances.</summary>
+    public class McDataInstances : ListDescriptor<IMcDataInstance>
+    {
+        public IMcDataInstance AddNew(bool foldOutShortNameSchema) => AddNew<IMcDataInstance>();
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport
+{
     public interface IMcFunction : IIdentifiable
     {
     }
@@ -82,7 +141,7 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
 
         private static bool RegisterImplementation()
         {
-            ModelFactory.Methods["GetInternalBehavior"] = (state, args) => ((IImplementation)state.Self).BehaviorRef.Value;
+            ModelFactory.Methods["GetInternalBehavior"] = (state, args) => ImplementationExtensions.GetInternalBehavior((IImplementation)state.Self);
             return true;
         }
     }

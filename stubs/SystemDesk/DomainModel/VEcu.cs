@@ -1,6 +1,5 @@
-// Stand-in for the host SystemDesk's virtual ECU model (torneTec.SystemDesk.DomainModel.VEcu*): a VEcu
-// implementation of a V-ECU holds classic VEcus, each built from an ECU configuration.
-// Interfaces implemented at run time by the stand-in model (EntityFoundation.cs).
+// Stand-in for the host SystemDesk's VEcu model (VEcu implementations and their VEcus):
+// interfaces implemented at run time by the stand-in model (EntityFoundation.cs).
 using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
 using torneTec.SystemDesk.DomainModel.VEcu;
@@ -16,11 +15,10 @@ namespace torneTec.SystemDesk.DomainModel.VEcu.General
 
 namespace torneTec.SystemDesk.DomainModel.VEcu
 {
-    public interface IClassicVEcu : IBaseElement
+    /// <summary>A VEcu built from an ECU configuration.</summary>
+    public interface IClassicVEcu : IVEcu
     {
-        IPrimitiveDescriptor<string> Name { get; }
-
-        IReferenceDescriptor<IEcuConfiguration> EcuConfiguration { get; }
+        IReferenceDescriptor<IEcuConfiguration> EcuConfigurationRef { get; }
     }
 }
 
@@ -28,9 +26,12 @@ namespace torneTec.SystemDesk.DomainModel.VEcu.VEcuImpl
 {
     public interface IVEcuImplementation : IBaseElement
     {
-        /// <summary>The V-ECU this is an implementation of.</summary>
+        IPrimitiveDescriptor<string> Name { get; }
+
+        /// <summary>The VEcu the implementation realises.</summary>
         IVEcu VEcu { get; set; }
 
+        /// <summary>The classic VEcus the implementation is built from.</summary>
         IListDescriptor<IClassicVEcu> ClassicVEcus { get; }
     }
 

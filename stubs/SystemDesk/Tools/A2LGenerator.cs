@@ -2,11 +2,13 @@
 // StringTemplate A2lGenerator.a2l.st). It writes the A2L file from the input it is handed: the template's
 // $ProjectName$, $ModuleName$, $EcuConfiguration$, $Characteristics$ and $Measurements$ are replaced by the
 // input's names and by the McSupport instances of the selected implementations (parameter instances as
-// CHARACTERISTIC, variable instances as MEASUREMENT, structure and array elements as their own entries).
+// CHARACTERISTIC, variable instances as MEASUREMENT, named after their data prototype; a value or an array of
+// values is one object with its ASAP2 data type from the base type, a structure is written member by member).
 using System.Text;
 using System.Text.RegularExpressions;
 using torneTec.SystemDesk.Components.AutomationFacade.AUTOSAR.CommonStructure.Implementation;
 using torneTec.SystemDesk.Components.BswAutomationBase.BswModuleScript;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.BaseTypes;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport;
 using DomainImplementation = torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation.IImplementation;
 
@@ -36,11 +38,11 @@ namespace torneTec.SystemDesk.Tools.A2LGenerator
                 }
                 foreach (var instance in mcSupport.McParameterInstances)
                 {
-                    Write(characteristics, "CHARACTERISTIC", instance, instance.Symbol.Value, input.ExportSymbolLink);
+                    Write(characteristics, result, "CHARACTERISTIC", instance, NameOf(instance), input.ExportSymbolLink);
                 }
                 foreach (var instance in mcSupport.McVariableInstances)
                 {
-                    Write(measurements, "MEASUREMENT", instance, instance.Symbol.Value, input.ExportSymbolLink);
+                    Write(measurements, result, "MEASUREMENT", instance, NameOf(instance), input.ExportSymbolLink);
                 }
             }
 
@@ -66,20 +68,36 @@ namespace torneTec.SystemDesk.Tools.A2LGenerator
             return result;
         }
 
-        private static void Write(StringBuilder output, string keyword, IMcDataInstance instance, string name, bool exportSymbolLink)
+        /// <summary>The A2L name of an instance: the name of the data prototype its flat map entry stands for.</summary>
+        private static string NameOf(IMcDataInstance instance)
+            => instance.FlatMapEntryRef.Value?.UpstreamReferenceIref.Value?.TargetRef.Value?.ShortName.Value ?? instance.Symbol.Value;
+
+        /// <summary>Writes an instance: a value or an array of values as one object, a structure member by member.</summary>
+        private static void Write(StringBuilder output, A2LExportResult result, string keyword, IMcDataInstance instance, string name, bool exportSymbolLink)
         {
-            if (instance.SubElements.Count > 0)
+            var element = instance.ArraySize.Value > 0 && instance.SubElements.Count == 1 ? instance.SubElements[0] : instance;
+            if (element.SubElements.Count > 0)
             {
                 foreach (var subElement in instance.SubElements)
                 {
                     var symbol = subElement.Symbol.Value ?? string.Empty;
-                    Write(output, keyword, subElement, name + (symbol.StartsWith("[") ? symbol : "." + symbol), exportSymbolLink);
+                    Write(output, result, keyword, subElement, name + (symbol.StartsWith("[") ? symbol : "." + symbol), exportSymbolLink);
                 }
                 return;
             }
+            var baseType = (element.ResultingProperties.Value?.SwDataDefPropsVariants.FirstOrDefault() ?? instance.ResultingProperties.Value?.SwDataDefPropsVariants.FirstOrDefault())?.BaseTypeRef.Value;
+            var dataType = DataTypeOf(baseType);
+            if (dataType == null)
+            {
+                result.Add(MessageSeverity.Warning, $"{name}: no supported base type, not exported");
+                return;
+            }
+            var (lower, upper) = Limits(dataType);
             output.Append($"    /begin {keyword} {name} \"{instance.ShortName.Value}\"\n");
-            output.Append($"      /* category {instance.Category.Value} */\n");
-            if (instance.ArraySize.Value > 1)
+            output.Append(keyword == "MEASUREMENT"
+                ? $"      {dataType} NO_COMPU_METHOD 0 0 {lower} {upper}\n      ECU_ADDRESS 0x0\n"
+                : $"      {(element == instance ? "VALUE" : "VAL_BLK")} 0x0 RL_{dataType} 0 NO_COMPU_METHOD {lower} {upper}\n");
+            if (element != instance)
             {
                 output.Append($"      MATRIX_DIM {instance.ArraySize.Value}\n");
             }
@@ -88,6 +106,36 @@ namespace torneTec.SystemDesk.Tools.A2LGenerator
                 output.Append($"      SYMBOL_LINK \"{instance.SymbolNamePattern.Value ?? instance.Symbol.Value}\" 0\n");
             }
             output.Append($"    /end {keyword}\n");
+        }
+
+        /// <summary>The ASAP2 data type of a base type (size in bits and encoding).</summary>
+        private static string DataTypeOf(ISwBaseType baseType)
+        {
+            var encoding = baseType?.BaseTypeEncoding.Value;
+            switch (baseType?.BaseTypeSize.Value)
+            {
+                case 8: return encoding == "2C" ? "SBYTE" : "UBYTE";
+                case 16: return encoding == "2C" ? "SWORD" : "UWORD";
+                case 32: return encoding == "IEEE754" ? "FLOAT32_IEEE" : encoding == "2C" ? "SLONG" : "ULONG";
+                case 64: return encoding == "IEEE754" ? "FLOAT64_IEEE" : encoding == "2C" ? "A_INT64" : "A_UINT64";
+                default: return null;
+            }
+        }
+
+        private static (string Lower, string Upper) Limits(string dataType)
+        {
+            switch (dataType)
+            {
+                case "SBYTE": return ("-128", "127");
+                case "UBYTE": return ("0", "255");
+                case "SWORD": return ("-32768", "32767");
+                case "UWORD": return ("0", "65535");
+                case "SLONG": return ("-2147483648", "2147483647");
+                case "ULONG": return ("0", "4294967295");
+                case "A_INT64": return ("-9223372036854775808", "9223372036854775807");
+                case "A_UINT64": return ("0", "18446744073709551615");
+                default: return ("-3.4E+38", "3.4E+38");
+            }
         }
 
         private sealed class A2LExportResult : IA2LExportResult

@@ -1,4 +1,3 @@
-using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.Core.MessageHelper;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation;
 

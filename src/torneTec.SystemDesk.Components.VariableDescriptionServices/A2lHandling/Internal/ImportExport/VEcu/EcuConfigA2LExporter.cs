@@ -18,7 +18,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
         public bool Export(IClassicVEcu classicVEcu, string projectName, string moduleName, out string filePath)
         {
             filePath = null;
-            var ecuConfiguration = classicVEcu.EcuConfiguration.Value;
+            var ecuConfiguration = classicVEcu.EcuConfigurationRef.Value;
             if (ecuConfiguration == null)
             {
                 VariableDescriptionServicesMessages.A2LMergerGenericErrorMessage($"The classic vECU {classicVEcu.Name.Value} has no ECU configuration.").Submit();
