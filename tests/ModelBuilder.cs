@@ -4,9 +4,11 @@ using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ImplementationData
 using torneTec.SystemDesk.DomainModel.AUTOSAR.DataDictionary;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Components;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Composition;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcImplementation;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcInternalBehavior;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.SystemTemplate;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 
 namespace VariableDescriptionServices.Tests
@@ -109,6 +111,25 @@ namespace VariableDescriptionServices.Tests
 
         public IParameterDataPrototype ConstantMemory(string name, IARElement type, SwCalibrationAccessEnum access = SwCalibrationAccessEnum.ReadWrite)
             => Memory(Behavior.ConstantMemorys.AddNew(), name, type, access);
+
+        /// <summary>An ECU configuration whose system instantiates the SWC (once, through a composition).</summary>
+        public IEcuConfiguration EcuConfiguration(string name = "Ecu")
+        {
+            var project = ProjectManagerComponentAccess.ProjectManager.ActiveProject;
+            var systems = project.RootAUTOSAR.Value.GetOrCreateArPackage("/Systems");
+            var composition = systems.Elements.AddNew<ICompositionSwComponentType>();
+            composition.ShortName.Set("Composition");
+            var prototype = composition.Components.AddNew();
+            prototype.ShortName.Set("Swc_1");
+            prototype.TypeTref.Set((ISwComponentType)((IBaseElement)Behavior).Owner);
+            var system = systems.Elements.AddNew<ISystem>();
+            system.ShortName.Set("System");
+            system.RootSoftwareCompositions.AddNew().SoftwareCompositionTref.Set(composition);
+            var ecuConfiguration = project.EcuConfigurations.AddNew();
+            ecuConfiguration.Name.Set(name);
+            ecuConfiguration.EcuExtractSystemRef.Set(system);
+            return ecuConfiguration;
+        }
 
         private static T Memory<T>(T memory, string name, IARElement type, SwCalibrationAccessEnum access) where T : IAutosarDataPrototype
         {

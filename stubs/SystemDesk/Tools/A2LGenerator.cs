@@ -1,6 +1,6 @@
 // Stand-in for the host SystemDesk's A2L generator script (Tools/A2LGenerator/torneTec_A2L.py with its
 // StringTemplate A2lGenerator.a2l.st). It writes the A2L file from the input it is handed: the template's
-// $ProjectName$, $ModuleName$, $EcuConfiguration$, $Characteristics$ and $Measurements$ are replaced by the
+// $ProjectName$, $ModuleName$, $EcuConfiguration$, $RecordLayouts$, $Characteristics$ and $Measurements$ are replaced by the
 // input's names and by the McSupport instances of the selected implementations (parameter instances as
 // CHARACTERISTIC, variable instances as MEASUREMENT, named after their data prototype; a value or an array of
 // values is one object with its ASAP2 data type from the base type, a structure is written member by member).
@@ -26,6 +26,7 @@ namespace torneTec.SystemDesk.Tools.A2LGenerator
                 return result;
             }
 
+            var recordLayouts = new SortedSet<string>();
             var characteristics = new StringBuilder();
             var measurements = new StringBuilder();
             foreach (var implementation in input.SelectedImplementations)
@@ -38,11 +39,11 @@ namespace torneTec.SystemDesk.Tools.A2LGenerator
                 }
                 foreach (var instance in mcSupport.McParameterInstances)
                 {
-                    Write(characteristics, result, "CHARACTERISTIC", instance, NameOf(instance), input.ExportSymbolLink);
+                    Write(characteristics, result, "CHARACTERISTIC", instance, NameOf(instance), input.ExportSymbolLink, recordLayouts);
                 }
                 foreach (var instance in mcSupport.McVariableInstances)
                 {
-                    Write(measurements, result, "MEASUREMENT", instance, NameOf(instance), input.ExportSymbolLink);
+                    Write(measurements, result, "MEASUREMENT", instance, NameOf(instance), input.ExportSymbolLink, recordLayouts);
                 }
             }
 
@@ -51,6 +52,7 @@ namespace torneTec.SystemDesk.Tools.A2LGenerator
                 ["ProjectName"] = input.ProjectName,
                 ["ModuleName"] = input.ModuleName,
                 ["EcuConfiguration"] = input.EcuConfiguration?.Name,
+                ["RecordLayouts"] = string.Concat(recordLayouts.Select(t => $"    /begin RECORD_LAYOUT RL_{t}\n      FNC_VALUES 1 {t} ROW_DIR DIRECT\n    /end RECORD_LAYOUT\n")).TrimEnd('\n'),
                 ["Characteristics"] = characteristics.ToString().TrimEnd('\n'),
                 ["Measurements"] = measurements.ToString().TrimEnd('\n'),
             };
@@ -73,7 +75,7 @@ namespace torneTec.SystemDesk.Tools.A2LGenerator
             => instance.FlatMapEntryRef.Value?.UpstreamReferenceIref.Value?.TargetRef.Value?.ShortName.Value ?? instance.Symbol.Value;
 
         /// <summary>Writes an instance: a value or an array of values as one object, a structure member by member.</summary>
-        private static void Write(StringBuilder output, A2LExportResult result, string keyword, IMcDataInstance instance, string name, bool exportSymbolLink)
+        private static void Write(StringBuilder output, A2LExportResult result, string keyword, IMcDataInstance instance, string name, bool exportSymbolLink, ISet<string> recordLayouts)
         {
             var element = instance.ArraySize.Value > 0 && instance.SubElements.Count == 1 ? instance.SubElements[0] : instance;
             if (element.SubElements.Count > 0)
@@ -81,7 +83,7 @@ namespace torneTec.SystemDesk.Tools.A2LGenerator
                 foreach (var subElement in instance.SubElements)
                 {
                     var symbol = subElement.Symbol.Value ?? string.Empty;
-                    Write(output, result, keyword, subElement, name + (symbol.StartsWith("[") ? symbol : "." + symbol), exportSymbolLink);
+                    Write(output, result, keyword, subElement, name + (symbol.StartsWith("[") ? symbol : "." + symbol), exportSymbolLink, recordLayouts);
                 }
                 return;
             }
@@ -93,6 +95,10 @@ namespace torneTec.SystemDesk.Tools.A2LGenerator
                 return;
             }
             var (lower, upper) = Limits(dataType);
+            if (keyword == "CHARACTERISTIC")
+            {
+                recordLayouts.Add(dataType);
+            }
             output.Append($"    /begin {keyword} {name} \"{instance.ShortName.Value}\"\n");
             output.Append(keyword == "MEASUREMENT"
                 ? $"      {dataType} NO_COMPU_METHOD 0 0 {lower} {upper}\n      ECU_ADDRESS 0x0\n"
