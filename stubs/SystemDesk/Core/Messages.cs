@@ -106,5 +106,26 @@ namespace torneTec.SystemDesk.Core
         public void SetAsContext() => ContextDepth++;
 
         public void RemoveContext() => ContextDepth = Math.Max(0, ContextDepth - 1);
+
+        /// <summary>The button that closed the dialog of <see cref="Display"/>.</summary>
+        public DialogResultCode DialogResult { get; private set; }
+
+        /// <summary>Shows the message as a dialog. No user here: it is answered with its default button (Yes, or OK).</summary>
+        public SubmittedMessageAdapter Display()
+        {
+            DialogResult = Message.DialogFormat == DialogFormat.DialogYesNo ? DialogResultCode.Yes : DialogResultCode.OK;
+            Console.WriteLine($"  (dialog answered: {DialogResult})");
+            return this;
+        }
+    }
+
+    public enum DialogResultCode { None, OK, Cancel, Yes, No }
+}
+
+namespace torneTec.SystemDesk.Core.Severities
+{
+    // Imported by project files; the stand-in keeps Severity in torneTec.SystemDesk.Core.
+    internal class __Seed
+    {
     }
 }

@@ -18,6 +18,9 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
         void Delete();
 
         event EventHandler NotifyDeleted;
+
+        /// <summary>The name of the element's meta-model class, e.g. "ParameterDataPrototype".</summary>
+        string ElementType { get; }
     }
 
     public class ElementCheckResult
@@ -355,6 +358,21 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors
         {
             base.ClearItems();
             ownerState?.RaisePropertyChanged(GetGuiPropertyName);
+        }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
+{
+    public static partial class ModelBehaviour
+    {
+        private static readonly bool ElementTypeRegistered = RegisterElementType();
+
+        /// <summary>ElementType of every element: its interface name without the leading I.</summary>
+        private static bool RegisterElementType()
+        {
+            ModelFactory.ComputedProperties["ElementType"] = state => state.Type.Name.Substring(1);
+            return true;
         }
     }
 }

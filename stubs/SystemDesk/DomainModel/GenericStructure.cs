@@ -46,6 +46,7 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTempla
     /// <summary>The elements of a package.</summary>
     public class ArPackageElements : ListDescriptor<IARElement>
     {
+        public CommonStructure.FlatMap.IAliasNameSet AddNewAliasNameSet() => AddNew<CommonStructure.FlatMap.IAliasNameSet>();
     }
 }
 
@@ -136,5 +137,30 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
             }
             return package;
         }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses.AnyInstanceRefSubtypes
+{
+    /// <summary>An element an instance reference can target.</summary>
+    public interface ITargetRef : IIdentifiable
+    {
+    }
+
+    /// <summary>An element an instance reference can name as context.</summary>
+    public interface IContextElementRef : IIdentifiable
+    {
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses.AnyInstanceRefSubtypes;
+
+    public interface IAnyInstanceRef : IARObject
+    {
+        IListDescriptor<IContextElementRef> ContextElementRef { get; }
+
+        IReferenceDescriptor<ITargetRef> TargetRef { get; }
     }
 }

@@ -9,7 +9,7 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype
     {
     }
 
-    public interface IAutosarDataPrototype : IIdentifiable
+    public interface IAutosarDataPrototype : IIdentifiable, GenericStructure.GeneralTemplateClasses.AnyInstanceRefSubtypes.ITargetRef
     {
     }
 
@@ -18,6 +18,44 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype
     }
 
     public interface IVariableDataPrototype : IAutosarDataPrototype
+    {
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Components
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses.AnyInstanceRefSubtypes;
+
+    public interface ISwComponentType : IARElement
+    {
+    }
+
+    public interface IPortPrototype : IIdentifiable, IContextElementRef
+    {
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Composition
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses.AnyInstanceRefSubtypes;
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Components;
+
+    public interface ISwComponentPrototype : IIdentifiable, IContextElementRef
+    {
+        IReferenceDescriptor<ISwComponentType> TypeTref { get; }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.PortInterface
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses.AnyInstanceRefSubtypes;
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype;
+
+    public interface IClientServerOperation : IIdentifiable, IContextElementRef
+    {
+    }
+
+    public interface IArgumentDataPrototype : IAutosarDataPrototype
     {
     }
 }
