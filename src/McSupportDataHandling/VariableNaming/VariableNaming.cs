@@ -180,10 +180,12 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
             }
 
             // check if length exceeds limit
-            if (name != null && name.Length > 128)
+            var shortenLen = 0;
+            while (name != null && name.Length > 128)
             {
                 // shorten referenced entityNames until matching the limit
-                var shortenLen = (int)Math.Ceiling((double)(name.Length - 128) / realMacros.Count());
+                var longName = name;
+                shortenLen += (int)Math.Ceiling((double)(name.Length - 128) / realMacros.Count());
                 realMacros = CreateRealMacros(targetType, elements, shortenLen);
 
                 // replace macros again
@@ -192,6 +194,11 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
                 if (nameResult)
                 {
                     name = nameResult.Value;
+                }
+
+                if (name.Length >= longName.Length)
+                {
+                    return false; // the macros cannot be shortened enough
                 }
             }
 

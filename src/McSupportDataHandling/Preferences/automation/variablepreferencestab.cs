@@ -37,7 +37,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 
         public void SetPreference(string name, object value)
         {
-            VariableNamingConfiguration namingConfiguration = Settings.Default.VariableNamingConfiguration ?? Settings.Default.DefaultNamingConfiguration ?? new VariableNamingConfiguration();
+            VariableNamingConfiguration namingConfiguration = Settings.Default.VariableNamingConfiguration ??= new VariableNamingConfiguration(Settings.Default.DefaultNamingConfiguration);
 
             if (name.Equals(DataElementsPreference))
             {
@@ -59,13 +59,13 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
             }
             else if (name.Equals(SharedParametersPreference))
             {
-                ValidateAutomationProperty(value as string, "SharedParameter");
+                ValidateAutomationProperty(value as string, "SharedParameters");
                 namingConfiguration.SharedParameters = (string)value;
                 SettingsManager.TrySave(Settings.Default);
             }
             else if (name.Equals(PerInstanceParametersPreference))
             {
-                ValidateAutomationProperty(value as string, "PerInstanceParameter");
+                ValidateAutomationProperty(value as string, "PerInstanceParameters");
                 namingConfiguration.PerInstanceParameters = (string)value;
                 SettingsManager.TrySave(Settings.Default);
             }
