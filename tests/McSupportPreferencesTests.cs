@@ -13,7 +13,6 @@ using Xunit;
 namespace VariableDescriptionServices.Tests
 {
     /// <summary>The McSupport preferences: the automation tab and the page's view model (the page itself is WPF).</summary>
-    [Collection("Settings")]
     public class McSupportPreferencesTests : IDisposable
     {
         public McSupportPreferencesTests()

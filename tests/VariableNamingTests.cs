@@ -18,7 +18,6 @@ using Xunit;
 namespace VariableDescriptionServices.Tests
 {
     /// <summary>The naming service as VariableEditorComponent registers it, on flat instances of the stand-in model.</summary>
-    [Collection("Settings")]
     public class VariableNamingTests : IDisposable
     {
         private readonly IVariableNamingService naming = new VariableNaming();

@@ -90,6 +90,10 @@ namespace torneTec.SystemDesk.Core
         public override string ToString() => $"{Severity} {MainModuleNumber}/{SubModuleNumber}/{MessageCode} {string.Join(" | ", Parameters)}";
     }
 
+}
+
+namespace torneTec.SystemDesk.Core.MessageHelper
+{
     public class SubmittedMessageAdapter
     {
         internal static int ContextDepth;
@@ -118,7 +122,10 @@ namespace torneTec.SystemDesk.Core
             return this;
         }
     }
+}
 
+namespace torneTec.SystemDesk.Core
+{
     public enum DialogResultCode { None, OK, Cancel, Yes, No }
 }
 
