@@ -99,7 +99,7 @@ namespace VariableDescriptionServices.Tests
 
             // only the macros may be shortened, and these cannot give enough
             Settings.Default.VariableNamingConfiguration = new VariableNamingConfiguration(Settings.Default.DefaultNamingConfiguration) { DataElement = "<De>_" + new string('x', 130) };
-            Assert.False(naming.TryGenerateVariableName(Instance(Element<IVariableDataPrototype>("De1")), VariableTargetType.DataElement, out _));
+            Assert.Null(naming.GenerateVariableName(Instance(Element<IVariableDataPrototype>("De1")), VariableTargetType.DataElement));
         }
     }
 }

@@ -198,7 +198,8 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 
                 if (name.Length >= longName.Length)
                 {
-                    return false; // the macros cannot be shortened enough
+                    name = null; // the macros cannot be shortened enough
+                    return false;
                 }
             }
 
