@@ -120,6 +120,9 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCal
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport
 {
     public interface IMcFunction : IIdentifiable
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap
+{
+    public interface IAliasNameSet : IARElement
     {
     }
 }
@@ -127,6 +130,64 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCal
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.McGroups
 {
     public interface IMcGroup : IIdentifiable
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap;
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport;
+
+    public interface IMcFunction : IARElement
+    {
+        IListDescriptor<IMcFunction> SubFunctionRefs { get; }
+
+        ISingleChildDescriptor<IMcFunctionDataRefSet> InMeasurementSet { get; }
+
+        ISingleChildDescriptor<IMcFunctionDataRefSet> LocMeasurementSet { get; }
+
+        ISingleChildDescriptor<IMcFunctionDataRefSet> OutMeasurementSet { get; }
+
+        ISingleChildDescriptor<IMcFunctionDataRefSet> DefCalprmSet { get; }
+
+        ISingleChildDescriptor<IMcFunctionDataRefSet> RefCalprmSet { get; }
+    }
+
+    public interface IMcFunctionDataRefSet : IARObject
+    {
+        ICreateableListDescriptor<IMcFunctionDataRefSetConditional> McFunctionDataRefSetVariants { get; }
+    }
+
+    public interface IMcFunctionDataRefSetContent : IARObject
+    {
+        IListDescriptor<IFlatInstanceDescriptor> FlatMapEntryRefs { get; }
+
+        IListDescriptor<IMcDataInstance> McDataInstanceRefs { get; }
+    }
+
+    public interface IMcFunctionDataRefSetConditional : IMcFunctionDataRefSetContent
+    {
+    }
+
+    public interface IMcGroup : IARElement
+    {
+        IListDescriptor<IMcGroup> SubGroupRefs { get; }
+
+        IListDescriptor<IMcFunction> McFunctionRefs { get; }
+
+        ISingleChildDescriptor<IMcGroupDataRefSet> RefMeasurementSet { get; }
+
+        ISingleChildDescriptor<IMcGroupDataRefSet> RefCalprmSet { get; }
+    }
+
+    public interface IMcGroupDataRefSet : IARObject
+    {
+        ICreateableListDescriptor<IMcGroupDataRefSetConditional> McGroupDataRefSetVariants { get; }
+    }
+
+    public interface IMcGroupDataRefSetContent : IARObject
+    {
+        IListDescriptor<IFlatInstanceDescriptor> FlatMapEntryRefs { get; }
+
+        IListDescriptor<IMcDataInstance> McDataInstanceRefs { get; }
+    }
+
+    public interface IMcGroupDataRefSetConditional : IMcGroupDataRefSetContent
     {
     }
 }
@@ -144,5 +205,11 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
             ModelFactory.Methods["GetInternalBehavior"] = (state, args) => ImplementationExtensions.GetInternalBehavior((IImplementation)state.Self);
             return true;
         }
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ModeDeclaration
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses.AnyInstanceRefSubtypes;
+
+    public interface IModeDeclarationGroupPrototype : IIdentifiable, ITargetRef
+    {
     }
 }

@@ -18,6 +18,9 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
         void Delete();
 
         event EventHandler NotifyDeleted;
+
+        /// <summary>The name of the element's meta-model class, e.g. "ParameterDataPrototype".</summary>
+        string ElementType { get; }
     }
 
     public class ElementCheckResult
@@ -427,6 +430,21 @@ namespace torneTec.SystemDesk.DomainModel.Extensions.EntityFoundation.EntityFoun
                     }
                 }
             }
+        }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
+{
+    public static partial class ModelBehaviour
+    {
+        private static readonly bool ElementTypeRegistered = RegisterElementType();
+
+        /// <summary>ElementType of every element: its interface name without the leading I.</summary>
+        private static bool RegisterElementType()
+        {
+            ModelFactory.ComputedProperties["ElementType"] = state => state.Type.Name.Substring(1);
+            return true;
         }
     }
 }

@@ -48,6 +48,8 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTempla
     public class ArPackageElements : ListDescriptor<IARElement>
     {
         public IFlatMap AddNewFlatMap(bool createMandatoryChildren) => AddNew<IFlatMap>();
+
+        public IAliasNameSet AddNewAliasNameSet() => AddNew<IAliasNameSet>();
     }
 }
 

@@ -92,6 +92,10 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Components
     public interface IApplicationSwComponentType : IAtomicSwComponentType
     {
     }
+
+    public interface IPortPrototype : IIdentifiable
+    {
+    }
 }
 
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Composition
@@ -117,5 +121,18 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcImpleme
     public interface ISwcImplementation : IImplementation
     {
         IReferenceDescriptor<ISwcInternalBehavior> BehaviorRef { get; }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.PortInterface
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype;
+
+    public interface IClientServerOperation : IIdentifiable
+    {
+    }
+
+    public interface IArgumentDataPrototype : IAutosarDataPrototype
+    {
     }
 }
