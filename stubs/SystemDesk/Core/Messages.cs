@@ -117,9 +117,6 @@ namespace torneTec.SystemDesk.Core.MessageHelper
         /// <summary>True if the message or one submitted while it was a context is an error.</summary>
         public bool AnyError => new[] { Message }.Concat(submittedInContext).Any(m => m.Severity == Severity.SevError || m.Severity == Severity.Error_Fatal);
 
-        /// <summary>The answer the stand-in user gives to a displayed question (the default button).</summary>
-        public DialogResultCode DialogResult { get; private set; } = DialogResultCode.None;
-
         public void SetAsContext()
         {
             ContextDepth++;
@@ -132,23 +129,23 @@ namespace torneTec.SystemDesk.Core.MessageHelper
             Contexts.Remove(this);
         }
 
-        public SubmittedMessageAdapter SetDefaultButton(DialogResultCode button)
-        {
-            DialogResult = button;
-            return this;
-        }
-
-        public SubmittedMessageAdapter Display() => this;
-        public void RemoveContext() => ContextDepth = Math.Max(0, ContextDepth - 1);
-
         /// <summary>The button that closed the dialog of <see cref="Display"/>.</summary>
         public DialogResultCode DialogResult { get; private set; }
+
+        /// <summary>The button a displayed dialog is answered with (none set: Yes, or OK).</summary>
+        private DialogResultCode? defaultButton;
 
         /// <summary>Shows the message as a dialog. No user here: it is answered with its default button (Yes, or OK).</summary>
         public SubmittedMessageAdapter Display()
         {
-            DialogResult = Message.DialogFormat == DialogFormat.DialogYesNo ? DialogResultCode.Yes : DialogResultCode.OK;
+            DialogResult = defaultButton ?? (Message.DialogFormat == DialogFormat.DialogYesNo ? DialogResultCode.Yes : DialogResultCode.OK);
             Console.WriteLine($"  (dialog answered: {DialogResult})");
+            return this;
+        }
+
+        public SubmittedMessageAdapter SetDefaultButton(DialogResultCode button)
+        {
+            defaultButton = button;
             return this;
         }
     }
@@ -165,9 +162,4 @@ namespace torneTec.SystemDesk.Core.Severities
     internal class __Seed
     {
     }
-}
-
-namespace torneTec.SystemDesk.Core
-{
-    public enum DialogResultCode { None, OK, Cancel, Yes, No }
 }

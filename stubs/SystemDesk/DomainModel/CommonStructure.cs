@@ -117,9 +117,6 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCal
     }
 }
 
-namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport
-{
-    public interface IMcFunction : IIdentifiable
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap
 {
     public interface IAliasNameSet : IARElement
@@ -127,11 +124,9 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap
     }
 }
 
-namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.McGroups
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport
 {
-    public interface IMcGroup : IIdentifiable
     using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap;
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport;
 
     public interface IMcFunction : IARElement
     {
@@ -163,6 +158,12 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.McGroups
     public interface IMcFunctionDataRefSetConditional : IMcFunctionDataRefSetContent
     {
     }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.McGroups
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap;
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport;
 
     public interface IMcGroup : IARElement
     {
@@ -192,6 +193,15 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.McGroups
     }
 }
 
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ModeDeclaration
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses.AnyInstanceRefSubtypes;
+
+    public interface IModeDeclarationGroupPrototype : IIdentifiable, ITargetRef
+    {
+    }
+}
+
 namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
 {
     using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation;
@@ -205,11 +215,5 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
             ModelFactory.Methods["GetInternalBehavior"] = (state, args) => ImplementationExtensions.GetInternalBehavior((IImplementation)state.Self);
             return true;
         }
-namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ModeDeclaration
-{
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses.AnyInstanceRefSubtypes;
-
-    public interface IModeDeclarationGroupPrototype : IIdentifiable, ITargetRef
-    {
     }
 }
