@@ -1,4 +1,3 @@
-using torneTec.SystemDesk.Components.BarKeeperComponentAccess;
 using torneTec.SystemDesk.Core.Progress;
 using System.Windows;
 
@@ -25,7 +24,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 
 		public void CloseDialog()
 		{
-			((UIElement)BarKeeper.ApplicationWindow.ApplicationMainWindow).Focus();
+			((UIElement)BarKeeperComponentAccess.BarKeeper.ApplicationWindow.ApplicationMainWindow).Focus();
 			ProgressDialogManager.ReportProgress(progressBarSet, 100);
 			ProgressDialogManager.CloseProgressBar(progressBarSet);
 			progressBarSet = null;

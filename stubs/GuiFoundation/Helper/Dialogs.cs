@@ -1,15 +1,19 @@
 // Stand-in for the host's GuiFoundation dialog manager (torneTec.SystemDesk.GuiFoundation.Helper.Dialogs,
 // torneTec.SystemDesk.Components.DialogManagerComponentAccess). No user here: a selection dialog is
-// answered with its default, the pre-selected elements.
+// answered with its default, the pre-selected elements; file dialogs and dialogs of view models end as
+// cancelled (no file chosen, no result).
 using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 using torneTec.SystemDesk.GuiFoundation.Controls.FilteredTreeControl;
 using torneTec.SystemDesk.GuiFoundation.Helper.Dialogs;
+using torneTec.SystemDesk.GuiFoundation.Helper.Dialogs.PersistentFile;
+using torneTec.SystemDesk.Core.Enumerations;
 
 namespace torneTec.SystemDesk.GuiFoundation.Controls.FilteredTreeControl
 {
     public enum SelectionMode
     {
-        Single
+        Single,
+        Multiple
     }
 }
 
@@ -47,6 +51,15 @@ namespace torneTec.SystemDesk.GuiFoundation.Helper.Dialogs
     public interface IDialogManager
     {
         SelectionDialogResult ShowSelectionDialog<T>(SelectionDialogConfiguration<T> configuration);
+
+        OpenFileDialogResult ShowOpenFileDialog(IPersistentFileDialogCategory category, OpenFileDialogConfiguration configuration);
+
+        OpenFileDialogResult ShowOpenFileDialog(IPersistentFileDialogCategory category, OpenFileDialogConfiguration configuration, object owner);
+
+        SaveFileDialogResult ShowSaveFileDialog(IPersistentFileDialogCategory category, SaveFileDialogConfiguration configuration, object owner);
+
+        /// <summary>Shows the view of a dialog view model; true if it was closed with OK.</summary>
+        bool? ShowDialog(object viewModel, object owner, bool showInCentralDialogHost, UserTransactionType userTransactionType);
     }
 }
 
@@ -60,6 +73,90 @@ namespace torneTec.SystemDesk.Components
         {
             public SelectionDialogResult ShowSelectionDialog<T>(SelectionDialogConfiguration<T> configuration)
                 => new SelectionDialogResult(true, configuration.PreSelectedElements?.OfType<T>().OfType<IBaseElement>());
+
+            public OpenFileDialogResult ShowOpenFileDialog(IPersistentFileDialogCategory category, OpenFileDialogConfiguration configuration)
+                => new OpenFileDialogResult(null);
+
+            public OpenFileDialogResult ShowOpenFileDialog(IPersistentFileDialogCategory category, OpenFileDialogConfiguration configuration, object owner)
+                => new OpenFileDialogResult(null);
+
+            public SaveFileDialogResult ShowSaveFileDialog(IPersistentFileDialogCategory category, SaveFileDialogConfiguration configuration, object owner)
+                => new SaveFileDialogResult(null);
+
+            public bool? ShowDialog(object viewModel, object owner, bool showInCentralDialogHost, UserTransactionType userTransactionType) => null;
+        }
+    }
+}
+
+namespace torneTec.SystemDesk.GuiFoundation.Helper.Dialogs
+{
+    public class OpenFileDialogConfiguration
+    {
+        public string Title { get; set; }
+
+        public string Filter { get; set; }
+
+        public string InitialDirectory { get; set; }
+    }
+
+    public class SaveFileDialogConfiguration
+    {
+        public string Title { get; set; }
+
+        public string Filter { get; set; }
+
+        public bool OverwritePrompt { get; set; } = true;
+
+        public string InitialDirectory { get; set; }
+    }
+
+    /// <summary>The chosen file; true if one was chosen.</summary>
+    public class OpenFileDialogResult
+    {
+        public OpenFileDialogResult(string fileName)
+        {
+            FileName = fileName;
+        }
+
+        public string FileName { get; }
+
+        public static implicit operator bool(OpenFileDialogResult result) => result?.FileName != null;
+    }
+
+    /// <summary>The chosen file; true if one was chosen.</summary>
+    public class SaveFileDialogResult
+    {
+        public SaveFileDialogResult(string fileName)
+        {
+            FileName = fileName;
+        }
+
+        public string FileName { get; }
+
+        public static implicit operator bool(SaveFileDialogResult result) => result?.FileName != null;
+    }
+}
+
+namespace torneTec.SystemDesk.GuiFoundation.Helper.Dialogs.PersistentFile
+{
+    /// <summary>Under which category a file dialog remembers its last folder.</summary>
+    public interface IPersistentFileDialogCategory
+    {
+        string Name { get; }
+    }
+
+    public static class PersistentFileDialogCategories
+    {
+        public static IPersistentFileDialogCategory None { get; } = new Category(string.Empty);
+
+        private sealed class Category : IPersistentFileDialogCategory
+        {
+            public Category(string name)
+            {
+                Name = name;
+            }
+
+            public string Name { get; }
         }
     }
 }

@@ -52,5 +52,30 @@ namespace torneTec.SystemDesk.GuiFoundation.Helper.PropertyChanged
                 ErrorsChanged?.Invoke(this, new DataErrorsChangedEventArgs(propertyName));
             }
         }
+
+        /// <summary>Deletes the errors of all properties.</summary>
+        protected void DeleteError()
+        {
+            foreach (var propertyName in errors.Keys.ToList())
+            {
+                DeleteError(propertyName);
+            }
+        }
+
+        /// <summary>Sets the field and raises PropertyChanged if the value changed.</summary>
+        protected bool SetValue<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
+        {
+            if (EqualityComparer<T>.Default.Equals(field, value))
+            {
+                return false;
+            }
+            field = value;
+            OnPropertyChanged(propertyName);
+            return true;
+        }
+
+        /// <summary>Raises PropertyChanged for the property the expression names (() => this.Property).</summary>
+        protected void OnPropertyChanged<T>(System.Linq.Expressions.Expression<Func<T>> property)
+            => OnPropertyChanged(((System.Linq.Expressions.MemberExpression)property.Body).Member.Name);
     }
 }

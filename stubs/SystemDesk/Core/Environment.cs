@@ -1,6 +1,7 @@
 // Stand-in for the host SystemDesk's environment, transactions and assembly resolver (torneTec.SystemDesk.Core,
 // Core.Special, Core.Reflection, Core.Enumerations): the installation paths the host reports, undo
 // transactions (none here) and the model query helper the plug-in calls.
+using System.IO;
 using System.Reflection;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 

@@ -4,6 +4,7 @@
 // input's names and by the McSupport instances of the selected implementations (parameter instances as
 // CHARACTERISTIC, variable instances as MEASUREMENT, named after their data prototype; a value or an array of
 // values is one object with its ASAP2 data type from the base type, a structure is written member by member).
+using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
 using torneTec.SystemDesk.Components.AutomationFacade.AUTOSAR.CommonStructure.Implementation;

@@ -7,10 +7,10 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 
     using Microsoft.Win32;
 
-    using torneTec.SystemDesk.Components.AutomationFacadeComponentAccess;
-    using torneTec.SystemDesk.Components.BarKeeperComponentAccess;
-    using torneTec.SystemDesk.Components.DialogManagerComponentAccess;
-    using torneTec.SystemDesk.Components.ProjectManagerComponentAccess;
+    using static torneTec.SystemDesk.Components.AutomationFacadeComponentAccess;
+    using static torneTec.SystemDesk.Components.BarKeeperComponentAccess;
+    using static torneTec.SystemDesk.Components.DialogManagerComponentAccess;
+    using static torneTec.SystemDesk.Components.ProjectManagerComponentAccess;
     using torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling.Internal.ImportExport.Export;
     using torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling.TreeNodes;
     using torneTec.SystemDesk.Components.VariableDescriptionServices.Properties;
@@ -67,16 +67,16 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
         {
             get
             {
-                return this.a2LExportOptions.SelectedA2LTemplateKind == ChoiceCreateVariableDescription.Empty;
+                return this.a2LExportOptions.SelectedA2LTemplateKind == ChoiceCreateVariableDescription.Default;
             }
 
             set
             {
-                if (!this.lockResult && this.a2LExportOptions.SelectedA2LTemplateKind != ChoiceCreateVariableDescription.Empty)
+                if (!this.lockResult && this.a2LExportOptions.SelectedA2LTemplateKind != ChoiceCreateVariableDescription.Default)
                 {
                     if (value)
                     {
-                        this.a2LExportOptions.SelectedA2LTemplateKind = ChoiceCreateVariableDescription.Empty;
+                        this.a2LExportOptions.SelectedA2LTemplateKind = ChoiceCreateVariableDescription.Default;
                     }
 
                     this.DoWorkaround();
@@ -96,16 +96,16 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
         {
             get
             {
-                return this.a2LExportOptions.SelectedA2LTemplateKind == ChoiceCreateVariableDescription.Filled;
+                return this.a2LExportOptions.SelectedA2LTemplateKind == ChoiceCreateVariableDescription.UseTemplate;
             }
 
             set
             {
-                if (!this.lockResult && this.a2LExportOptions.SelectedA2LTemplateKind != ChoiceCreateVariableDescription.Filled)
+                if (!this.lockResult && this.a2LExportOptions.SelectedA2LTemplateKind != ChoiceCreateVariableDescription.UseTemplate)
                 {
                     if (value)
                     {
-                        this.a2LExportOptions.SelectedA2LTemplateKind = ChoiceCreateVariableDescription.Filled;
+                        this.a2LExportOptions.SelectedA2LTemplateKind = ChoiceCreateVariableDescription.UseTemplate;
                     }
 
                     this.DoWorkaround();
@@ -561,7 +561,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
             }
 
             // ask for file overwrite if necessary
-            if (System.IO.File.Exists(this.ExportTargetFileName))
+            if (System.IO.File.Exists(Internal.Helpers.GetAbsoluteFileName(this.A2LExportOptions.A2LFileName)))
             {
                 DialogResultCode dialogResult = torneTec.SystemDesk.Components.VariableDescriptionServices.Messages.VariableDescriptionServicesMessages.AskFileOverwriteMessage(this.ExportTargetFileName).Submit().SetDefaultButton(DialogResultCode.No).Display().DialogResult;
                 if (dialogResult != DialogResultCode.Yes)
@@ -588,7 +588,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
             this.InternalVariablesHasErrors = false;
             this.InternalVariablesErrorMessage = string.Empty;
 
-            if (results.Contains(ValidationError.A2LExport_NoInternalVariables))
+            if (results.Contains(ValidationError.NoDataToWorkWith))
             {
                 this.InternalVariablesHasErrors = true;
                 this.InternalVariablesErrorMessage = torneTec.SystemDesk.Components.VariableDescriptionServices.Properties.Resources.Validate_NoInternalVariablesSelected;
@@ -596,56 +596,51 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
             #endregion
 
             #region export target file
-            if (results.Contains(ValidationError.A2LExport_InvalidExportTargetFileName))
+            if (results.Contains(ValidationError.NoA2LFileName))
             {
                 this.AddError(nameof(this.ExportTargetFileName), torneTec.SystemDesk.Components.VariableDescriptionServices.Properties.Resources.Validate_FileNotSpecified);
             }
 
-            if (results.Contains(ValidationError.UnauthorizedAccessException))
+            if (results.Contains(ValidationError.A2LFileAccessFailed))
             {
                 this.AddError(nameof(this.ExportTargetFileName), torneTec.SystemDesk.Components.VariableDescriptionServices.Properties.Resources.Validate_AccessToFileDenied);
             }
 
-            if (results.Contains(ValidationError.A2LExport_DirectoryNotFound))
-            {
-                this.AddError(nameof(this.ExportTargetFileName), torneTec.SystemDesk.Components.VariableDescriptionServices.Properties.Resources.Validate_AccessToPathDenied);
-            }
-
-            if (results.Contains(ValidationError.A2LExport_ArgumentException))
+            if (results.Contains(ValidationError.IncorrectPath))
             {
                 this.AddError(nameof(this.ExportTargetFileName), torneTec.SystemDesk.Components.VariableDescriptionServices.Properties.Resources.Validate_InvalidPath);
             }
             #endregion
 
             #region a2l template file
-            if (results.Contains(ValidationError.A2LExport_TemplateFileNotReadable))
+            if (results.Contains(ValidationError.NoExistingTemplateFile))
             {
                 this.AddError(nameof(this.OptionsA2LTemplateFile), torneTec.SystemDesk.Components.VariableDescriptionServices.Properties.Resources.Validate_FileDoesNotExist);
             }
 
-            if (results.Contains(ValidationError.A2LExport_InvalidTemplateFileName))
+            if (results.Contains(ValidationError.NoTemplateFile))
             {
                 this.AddError(nameof(this.OptionsA2LTemplateFile), torneTec.SystemDesk.Components.VariableDescriptionServices.Properties.Resources.Validate_FileNotSpecified);
             }
             #endregion
 
             #region module/project
-            if (results.Contains(ValidationError.A2LExport_ModuleNameHasKeywordConflict))
+            if (results.Contains(ValidationError.A2lModuleNameConflict))
             {
                 this.AddError(nameof(this.OptionsModuleName), torneTec.SystemDesk.Components.VariableDescriptionServices.Properties.Resources.Validate_ASAP2KeywordConflict);
             }
 
-            if (results.Contains(ValidationError.A2LExport_ProjectNameHasKeywordConflict))
+            if (results.Contains(ValidationError.A2lProjectNameConflict))
             {
                 this.AddError(nameof(this.OptionsProjectName), torneTec.SystemDesk.Components.VariableDescriptionServices.Properties.Resources.Validate_ASAP2KeywordConflict);
             }
 
-            if (results.Contains(ValidationError.A2LExport_ModuleNameContainsInvalidSymbols))
+            if (results.Contains(ValidationError.A2lModuleNameInvalid))
             {
                 this.AddError(nameof(this.OptionsModuleName), torneTec.SystemDesk.Components.VariableDescriptionServices.Properties.Resources.Validate_ASAP2InvalidIdentifier);
             }
 
-            if (results.Contains(ValidationError.A2LExport_ProjectNameContainsInvalidSymbols))
+            if (results.Contains(ValidationError.A2lProjectNameInvalid))
             {
                 this.AddError(nameof(this.OptionsProjectName), torneTec.SystemDesk.Components.VariableDescriptionServices.Properties.Resources.Validate_ASAP2InvalidIdentifier);
             }
