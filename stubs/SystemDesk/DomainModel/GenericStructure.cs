@@ -20,7 +20,7 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTempla
         string AUTOSARPathName { get; }
     }
 
-    public interface IIdentifiable : IReferrable
+    public interface IIdentifiable : IReferrable, CommonStructure.FlatMap.AliasNameAssignmentSubtypes.IIdentifiableRef, AnyInstanceRefSubtypes.ITargetRef, AnyInstanceRefSubtypes.IContextElementRef
     {
         IPrimitiveDescriptor<string> SdDescription { get; }
     }
@@ -46,6 +46,35 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTempla
     /// <summary>The elements of a package.</summary>
     public class ArPackageElements : ListDescriptor<IARElement>
     {
+        public SWComponentTemplate.Datatype.IApplicationPrimitiveDataType AddNewApplicationPrimitiveDataType() => AddNew<SWComponentTemplate.Datatype.IApplicationPrimitiveDataType>();
+
+        public SWComponentTemplate.Datatype.IApplicationArrayDataType AddNewApplicationArrayDataType() => AddNew<SWComponentTemplate.Datatype.IApplicationArrayDataType>();
+
+        public AsamHdo.ComputationMethod.ICompuMethod AddNewCompuMethod() => AddNew<AsamHdo.ComputationMethod.ICompuMethod>();
+
+        public AsamHdo.Constraints.IDataConstr AddNewDataConstr() => AddNew<AsamHdo.Constraints.IDataConstr>();
+
+        public CommonStructure.ImplementationDataTypes.IImplementationDataType AddNewImplementationDataType() => AddNew<CommonStructure.ImplementationDataTypes.IImplementationDataType>();
+
+        public DataDictionary.ISwRecordLayout AddNewSwRecordLayout() => AddNew<DataDictionary.ISwRecordLayout>();
+
+        public AsamHdo.Units.IUnit AddNewUnit() => AddNew<AsamHdo.Units.IUnit>();
+
+        public DataDictionary.ISwAxisType AddNewSwAxisType() => AddNew<DataDictionary.ISwAxisType>();
+
+        public SWComponentTemplate.Datatype.IDataTypeMappingSet AddNewDataTypeMappingSet() => AddNew<SWComponentTemplate.Datatype.IDataTypeMappingSet>();
+
+        public CommonStructure.FlatMap.IAliasNameSet AddNewAliasNameSet() => AddNew<CommonStructure.FlatMap.IAliasNameSet>();
+
+        public CommonStructure.FlatMap.IFlatMap AddNewFlatMap() => AddNew<CommonStructure.FlatMap.IFlatMap>();
+
+        public AsamHdo.Units.IPhysicalDimension AddNewPhysicalDimension() => AddNew<AsamHdo.Units.IPhysicalDimension>();
+
+        public CommonStructure.McGroups.IMcGroup AddNewMcGroup() => AddNew<CommonStructure.McGroups.IMcGroup>();
+
+        public CommonStructure.MeasurementCalibrationSupport.IMcFunction AddNewMcFunction() => AddNew<CommonStructure.MeasurementCalibrationSupport.IMcFunction>();
+
+        public AsamHdo.BaseTypes.ISwBaseType AddNewSwBaseType() => AddNew<AsamHdo.BaseTypes.ISwBaseType>();
     }
 }
 
@@ -135,6 +164,156 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
                 }
             }
             return package;
+        }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses.AnyInstanceRefSubtypes
+{
+    /// <summary>What an instance reference may point to.</summary>
+    public interface ITargetRef : IReferrable
+    {
+    }
+
+    /// <summary>What an instance reference may name as context.</summary>
+    public interface IContextElementRef : IReferrable
+    {
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses
+{
+    using System.Globalization;
+    using System.Runtime.CompilerServices;
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses.AnyInstanceRefSubtypes;
+
+    public enum MonotonyEnum
+    {
+        DECREASE,
+        INCREASE,
+        MON_DECREASE,
+        MON_INCREASE,
+        NOT,
+        STRICT_DECREASE,
+        STRICT_INCREASE
+    }
+
+    /// <summary>An instance reference: the target and its context path.</summary>
+    public interface IAnyInstanceRef : IARObject
+    {
+        IReferenceDescriptor<ITargetRef> TargetRef { get; }
+
+        IListDescriptor<IContextElementRef> ContextElementRef { get; }
+    }
+
+    /// <summary>Custom string attributes of identifiables (the host keeps them in the element's admin data).</summary>
+    public static class CustomStringAttributeExtensions
+    {
+        private static readonly ConditionalWeakTable<IIdentifiable, Dictionary<string, string>> Attributes = new ConditionalWeakTable<IIdentifiable, Dictionary<string, string>>();
+
+        public static void AddCustomStringAttribute(this IIdentifiable identifiable, string name, string value)
+            => Attributes.GetOrCreateValue(identifiable)[name] = value;
+
+        public static string GetCustomStringAttributeValue(this IIdentifiable identifiable, string name)
+            => Attributes.TryGetValue(identifiable, out var attributes) && attributes.TryGetValue(name, out var value) ? value : null;
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.VariantHandling
+{
+    using System.Globalization;
+
+    /// <summary>Mixed content (text) of a value: GetGuiPropertyName and AddStringContent.</summary>
+    public class MixedContentDescriptor : Descriptor<string>
+    {
+        public void AddStringContent(string content) => Set(Value + content);
+    }
+
+    /// <summary>A value given as mixed content (numerical, integer, ...).</summary>
+    public interface IValueVariationPoint : IARObject
+    {
+        MixedContentDescriptor MixedContent { get; }
+    }
+
+    public interface INumericalValueVariationPoint : IValueVariationPoint
+    {
+        ElementCheckResult TrySetValue(double value);
+    }
+
+    public interface IIntegerValueVariationPoint : IValueVariationPoint
+    {
+        ElementCheckResult TrySetValue(int value);
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
+{
+    using System.Globalization;
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.ComputationMethod;
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.Constraints;
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ImplementationDataTypes;
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.DataDictionary;
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.VariantHandling;
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype;
+
+    public static partial class ModelBehaviour
+    {
+        private static readonly bool ImportBehaviourRegistered = RegisterImportBehaviour();
+
+        /// <summary>The helper methods of data types, constraints, computation methods and values that the A2L import calls.</summary>
+        private static bool RegisterImportBehaviour()
+        {
+            var methods = ModelFactory.Methods;
+            methods["CreateOrGetSwDataDefProps"] = (state, args) =>
+            {
+                var props = ((IHasSwDataDefProps)state.Self).SwDataDefProps;
+                return props.Value ?? props.SetNew();
+            };
+            methods["TrySetValue"] = (state, args) =>
+                SetText(((IValueVariationPoint)state.Self).MixedContent, args[0] is double number ? number.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(args[0], CultureInfo.InvariantCulture));
+            methods["TrySetStrongestPhysMin"] = (state, args) => SetText(Limit(PhysConstrs((IDataConstr)state.Self).LowerLimit), (string)args[0]);
+            methods["TrySetStrongestPhysMax"] = (state, args) => SetText(Limit(PhysConstrs((IDataConstr)state.Self).UpperLimit), (string)args[0]);
+            methods["TrySetStrongestInternalMin"] = (state, args) => SetText(Limit(InternalConstrs((IDataConstr)state.Self).LowerLimit), (string)args[0]);
+            methods["TrySetStrongestInternalMax"] = (state, args) => SetText(Limit(InternalConstrs((IDataConstr)state.Self).UpperLimit), (string)args[0]);
+            ModelFactory.ComputedProperties["StrongestPhysMin"] = state => FirstRule(state)?.PhysConstrs.Value?.LowerLimit.Value;
+            ModelFactory.ComputedProperties["StrongestPhysMax"] = state => FirstRule(state)?.PhysConstrs.Value?.UpperLimit.Value;
+            ModelFactory.ComputedProperties["StrongestInternalMin"] = state => FirstRule(state)?.InternalConstrs.Value?.LowerLimit.Value;
+            ModelFactory.ComputedProperties["StrongestInternalMax"] = state => FirstRule(state)?.InternalConstrs.Value?.UpperLimit.Value;
+            methods["TrySetLowerLimit"] = (state, args) => SetText(Limit(((ICompuScale)state.Self).LowerLimit), (string)args[0]);
+            methods["TrySetUpperLimit"] = (state, args) => SetText(Limit(((ICompuScale)state.Self).UpperLimit), (string)args[0]);
+            methods["TrySetConstValue"] = (state, args) => ((ICompuScale)state.Self).CompuConst.SetNew().Vf.SetNew().TrySetValue((double)args[0]);
+            methods["TrySetCategory"] = (state, args) => ((IApplicationDataType)state.Self).Category.TrySet((string)args[0]);
+            methods["TrySetArraySizeSemantics"] = (state, args) => ArrayElement(state).ArraySizeSemantics.TrySet((ArraySizeSemanticsEnum)args[0]);
+            methods["TrySetMaxNumberOfElements"] = (state, args) => ArrayElement(state).MaxNumberOfElements.TrySet((string)args[0]);
+            methods["TrySetElementTypeTRef"] = (state, args) => ArrayElement(state).TypeTref.TrySet((IApplicationDataType)args[0]);
+            methods["TrySetArraySize"] = (state, args) => ((IImplementationDataTypeElement)state.Self).ArraySize.TrySet((string)args[0]);
+            methods["TrySetImplementationDataTypeRef"] = (state, args) => ((ISwDataDefPropsConditional)state.Self).ImplementationDataTypeRef.TrySet((IImplementationDataType)args[0]);
+            methods["GetBaseType"] = (state, args) => ((IImplementationDataType)state.Self).SwDataDefProps.Value?.BaseTypeRef.Value;
+            return true;
+        }
+
+        private static ElementCheckResult SetText(MixedContentDescriptor content, string text)
+        {
+            content.Set(text);
+            return ElementCheckResult.Ok;
+        }
+
+        private static ElementCheckResult SetText(IValueVariationPoint value, string text) => SetText(value.MixedContent, text);
+
+        private static IValueVariationPoint Limit(ISingleChildDescriptor<ILimit> limit) => limit.Value ?? limit.SetNew();
+
+        private static IDataConstrRule FirstRule(ElementState state) => ((IDataConstr)state.Self).DataConstrRules.FirstOrDefault();
+
+        private static IDataConstrRule Rule(IDataConstr dataConstr) => dataConstr.DataConstrRules.FirstOrDefault() ?? dataConstr.DataConstrRules.AddNew();
+
+        private static IPhysConstrs PhysConstrs(IDataConstr dataConstr) => Rule(dataConstr).PhysConstrs.Value ?? Rule(dataConstr).PhysConstrs.SetNew();
+
+        private static IInternalConstrs InternalConstrs(IDataConstr dataConstr) => Rule(dataConstr).InternalConstrs.Value ?? Rule(dataConstr).InternalConstrs.SetNew();
+
+        private static IApplicationArrayElement ArrayElement(ElementState state)
+        {
+            var element = ((IApplicationArrayDataType)state.Self).Element;
+            return element.Value ?? element.SetNew();
         }
     }
 }

@@ -16,6 +16,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 
     using A2LModel = torneTec.Common.VariableFramework.A2LParser.Model;
     using ICompuMethod = torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.ComputationMethod.ICompuMethod;
+    using IUnit = torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.Units.IUnit;
 
     internal class CompuMethodConverter : ConverterBase
     {

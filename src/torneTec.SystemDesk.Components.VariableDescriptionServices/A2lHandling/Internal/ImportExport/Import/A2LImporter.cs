@@ -5,7 +5,7 @@ using System.Linq;
 using torneTec.Common.VariableFramework.A2LParser;
 using torneTec.Common.VariableFramework.A2LParser.Model;
 using torneTec.SystemDesk.Components.AutosarSerializer;
-using torneTec.SystemDesk.Components.ProjectManagerComponentAccess;
+using static torneTec.SystemDesk.Components.ProjectManagerComponentAccess;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.Messages;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.Properties;
 using torneTec.SystemDesk.Core;

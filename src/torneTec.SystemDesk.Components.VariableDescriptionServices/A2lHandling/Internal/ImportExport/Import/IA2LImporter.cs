@@ -1,5 +1,6 @@
 namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling.Internal.ImportExport.Import
 {
+    using torneTec.SystemDesk.Core;
     using torneTec.SystemDesk.Core.MessageHelper;
     using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.InternalBehavior;
 

@@ -3,7 +3,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 using System.Collections.Generic;
 using torneTec.Common.VariableFramework.A2LParser.Model;
 using DomainModel.AUTOSAR.CommonStructure.ImplementationDataTypes;
-using SoftwareSystemHelper.AUTOSAR.DataAccess;
+using DomainModel.SoftwareSystemHelper.CommonStructure.ImplementationDataType;
 using System.Linq;
 using System;
 using global::torneTec.SystemDesk.Components.VariableDescriptionServices.Messages;

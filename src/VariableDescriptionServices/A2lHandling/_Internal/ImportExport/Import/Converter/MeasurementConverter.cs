@@ -113,7 +113,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 
                         if (measurement.DisplayIdentifier != null)
                         {
-                            CreateAliasNameAssignmentForPrototype(staticMemory, measurement.DisplayIdentifier, nameof(AutosarAccess.AbstractRootElement.StaticMemories));
+                            CreateAliasNameAssignmentForPrototype(staticMemory, measurement.DisplayIdentifier, "StaticMemories");
                         }
 
                         if (measurement.Format != null)

@@ -3,6 +3,7 @@ using torneTec.Common.VariableFramework.A2LParser.Model.Axis.Enums;
 using A2LElement = torneTec.Common.VariableFramework.A2LParser.Model;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling.Internal.ImportExport.Common;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.Messages;
+using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.Core.Exceptions;
 using torneTec.SystemDesk.Core.Helper;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.ComputationMethod;

@@ -8,12 +8,13 @@ using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateCl
 using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.VariantHandling;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.Messages;
+using ICompuMethod = torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.ComputationMethod.ICompuMethod;
 
 namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling.Internal.ImportExport.Import.Converter
 {
     internal class CompuTabIntpConverter : CompuTabBaseConverter
     {
-        public CompuTabIntpConverter(ICompuMethod a2LCompuMethod, ICompuTab a2LCompuTab, ICompuMethod compuMethod) 
+        public CompuTabIntpConverter(torneTec.Common.VariableFramework.A2LParser.Model.ICompuMethod a2LCompuMethod, ICompuTab a2LCompuTab, ICompuMethod compuMethod) 
             : base(a2LCompuMethod, a2LCompuTab, compuMethod)
         {
         }
