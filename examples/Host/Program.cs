@@ -13,10 +13,12 @@ namespace Host
         /// <summary>The commands of the example: name, number of arguments that follow it, what it does.</summary>
         private static readonly Dictionary<string, (int Arguments, Action<string[]> Run)> Commands = new Dictionary<string, (int, Action<string[]>)>
         {
+            { "import", (1, args => Import(args[0])) },
         };
 
         private static int Main(string[] args)
         {
+            ServiceProvider.RegisterService<IEnvironmentManager>(new EnvironmentManager(AppDomain.CurrentDomain.BaseDirectory));
             var components = new List<ComponentBase>();
             foreach (var component in components)
             {

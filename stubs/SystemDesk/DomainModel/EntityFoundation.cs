@@ -134,6 +134,7 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
                 child.Delete();
             }
             ModelFactory.StateOf(Owner)?.Values.OfType<IStandInDescriptor>().ToList().ForEach(d => d.Forget(Self));
+            ReferenceIndex.Forget(Self);
             IsDeleted = true;
             notifyDeleted?.Invoke(Self, EventArgs.Empty);
         }
@@ -273,6 +274,7 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors
 
         public virtual void Set(T value)
         {
+            ReferenceIndex.Add(this, value);
             Value = value;
             ownerState?.RaisePropertyChanged(GetGuiPropertyName);
         }
@@ -341,6 +343,7 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors
 
         protected override void InsertItem(int index, T item)
         {
+            ReferenceIndex.Add(this, item);
             base.InsertItem(index, item);
             ownerState?.RaisePropertyChanged(GetGuiPropertyName);
         }
@@ -355,6 +358,38 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors
         {
             base.ClearItems();
             ownerState?.RaisePropertyChanged(GetGuiPropertyName);
+        }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
+{
+    using System.Runtime.CompilerServices;
+    using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
+
+    /// <summary>
+    /// The descriptors that refer to an element (not a host type): a deleted element leaves no reference behind,
+    /// as in the host, where a reference never points to a deleted element.
+    /// </summary>
+    internal static class ReferenceIndex
+    {
+        private static readonly ConditionalWeakTable<IBaseElement, List<IStandInDescriptor>> Referrers = new ConditionalWeakTable<IBaseElement, List<IStandInDescriptor>>();
+
+        internal static void Add(IStandInDescriptor descriptor, object value)
+        {
+            if (value is IBaseElement element && element.Owner != ((IBaseDescriptor)descriptor).Owner)
+            {
+                Referrers.GetOrCreateValue(element).Add(descriptor);
+            }
+        }
+
+        internal static void Forget(IBaseElement element)
+        {
+            if (Referrers.TryGetValue(element, out var descriptors))
+            {
+                Referrers.Remove(element);
+                descriptors.Distinct().ToList().ForEach(descriptor => descriptor.Forget(element));
+            }
         }
     }
 }
