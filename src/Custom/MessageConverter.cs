@@ -74,10 +74,10 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 					wrapperMessage.Severity = Core.Severity.Step;
 					break;
 				case Severity.Verbose:
-					wrapperMessage.Severity = Core.Severity.Debug;
+					wrapperMessage.Severity = Core.Severity.Verbose;
 					break;
 				case Severity.Debug:
-					wrapperMessage.Severity = Core.Severity.Verbose;
+					wrapperMessage.Severity = Core.Severity.Debug;
 					break;
 				default:
 					break;

@@ -294,7 +294,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 			var result = subElement.TrySetArraySize(matrixDimCollection.ElementAt(matrixDim).ToString());
 			if (!result)
 			{
-				var rawMessage = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(name, matrixDim.ToString(), subElement, subElement.ArraySize.GetGuiPropertyName);
+				var rawMessage = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(name, matrixDimCollection.ElementAt(matrixDim).ToString(), subElement, subElement.ArraySize.GetGuiPropertyName);
 				rawMessage.AddChild(result.Message);
 				rawMessage.Submit();
 			}

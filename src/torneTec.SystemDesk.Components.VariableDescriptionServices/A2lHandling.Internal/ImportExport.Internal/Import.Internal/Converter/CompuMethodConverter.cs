@@ -61,7 +61,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                                                                                             a2LCompuMethod.Name,
                                                                                             a2LCompuMethod.ConversionType.ToString(),
                                                                                             compuMethod,
-                                                                                            compuMethod.SdDescription.GetGuiPropertyName);
+                                                                                            compuMethod.Category.GetGuiPropertyName);
                             errorMessage.AddChild(elementCheckResult.Message);
                             errorMessage.Submit();
                         }

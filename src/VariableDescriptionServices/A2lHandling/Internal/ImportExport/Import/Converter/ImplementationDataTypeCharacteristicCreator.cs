@@ -44,7 +44,7 @@ internal class ImplementationDataTypeCharacteristicCreator : ImplementationDataT
 
 	private void CreateImplementationDataTypeForRecordLayout(IRecordLayout a2LRecordLayout, ICharacteristic a2LCharacteristic)
 	{
-		IRecordLayoutElementBase? baseRecordLayoutElement = a2LRecordLayout.RecordLayoutElements.FirstOrDefault();
+		IRecordLayoutElementBase? baseRecordLayoutElement = a2LRecordLayout.RecordLayoutElements.FirstOrDefault(e => e.Type == RecordLayoutElementTypeEnum.FNC_VALUES);
 
 		IRecordLayoutElementTyped? concreteRecordLayoutElement = (IRecordLayoutElementTyped?)baseRecordLayoutElement;
 

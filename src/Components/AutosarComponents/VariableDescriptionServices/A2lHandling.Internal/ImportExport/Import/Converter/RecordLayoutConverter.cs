@@ -267,22 +267,22 @@ internal class RecordLayoutConverter : ConverterBase
             recordLayout.AddCustomStringAttribute(FixNoAxisPtsX,
                 $"{a2LRecordlayout.FixNumberOfAxisPointsX}");
         }
-        else if (a2LRecordlayout.FixNumberOfAxisPointsY.HasValue)
+        if (a2LRecordlayout.FixNumberOfAxisPointsY.HasValue)
         {
             recordLayout.AddCustomStringAttribute(FixNoAxisPtsY,
                 $"{a2LRecordlayout.FixNumberOfAxisPointsY}");
         }
-        else if (a2LRecordlayout.FixNumberOfAxisPointsZ.HasValue)
+        if (a2LRecordlayout.FixNumberOfAxisPointsZ.HasValue)
         {
             recordLayout.AddCustomStringAttribute(FixNoAxisPtsZ,
                 $"{a2LRecordlayout.FixNumberOfAxisPointsZ}");
         }
-        else if (a2LRecordlayout.FixNumberOfAxisPoints4.HasValue)
+        if (a2LRecordlayout.FixNumberOfAxisPoints4.HasValue)
         {
             recordLayout.AddCustomStringAttribute(FixNoAxisPtsZ4,
                 $"{a2LRecordlayout.FixNumberOfAxisPoints4}");
         }
-        else if (a2LRecordlayout.FixNumberOfAxisPoints5.HasValue)
+        if (a2LRecordlayout.FixNumberOfAxisPoints5.HasValue)
         {
             recordLayout.AddCustomStringAttribute(FixNoAxisPtsZ5,
                 $"{a2LRecordlayout.FixNumberOfAxisPoints5}");

@@ -26,7 +26,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
             var compu = CompuMethod.CompuInternalToPhys.SetNew();
             if (compu != null)
             {
-                var compuDefaultValue = compu.CompuDefaultValue.SetNew();
+                var compuDefaultValue = A2LCompuVTabRange.DefaultValue != null ? compu.CompuDefaultValue.SetNew() : null;
                 if (compuDefaultValue != null)
                 {
                     var result = compuDefaultValue.Vt.TrySet(A2LCompuVTabRange.DefaultValue);
