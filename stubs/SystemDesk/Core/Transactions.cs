@@ -4,8 +4,6 @@ namespace torneTec.SystemDesk.Core.Enumerations
 {
     public enum UserTransactionType
     {
-        None,
-        NonAtomic,
         SystemDeskTransaction
     }
 }
