@@ -3,6 +3,7 @@ using torneTec.SystemDesk.Components;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling.Internal;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling.Internal.ImportExport.Import;
 using torneTec.SystemDesk.Core;
+using torneTec.SystemDesk.Core.MessageHelper;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.ComputationMethod;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.Constraints;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.Units;
@@ -20,9 +21,6 @@ using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 using Xunit;
 using MessageSeverity = torneTec.Common.MessageHandler.Severity;
 using Severity = torneTec.SystemDesk.Core.Severity;
-
-// The import tests share the host's static state (active project, message log).
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace VariableDescriptionServices.Tests
 {
@@ -45,23 +43,16 @@ namespace VariableDescriptionServices.Tests
 
         public static string DataFile(string name) => Path.Combine(Path.GetDirectoryName(typeof(ImportedA2L).Assembly.Location), "Data", name);
 
-        /// <summary>A project with an SWC holding an internal behaviour, made the active project.</summary>
+        /// <summary>A fresh active project with an SWC holding an internal behaviour.</summary>
         public static IInternalBehavior NewBehavior()
         {
             ServiceProvider.RegisterService<IEnvironmentManager>(new EnvironmentManager(Path.GetTempPath()));
-            var project = new Project("Test", "Test.sdp");
-            ProjectManagerComponentAccess.ProjectManager.ActiveProject = project;
-            var swc = project.RootAUTOSAR.Value.GetOrCreateArPackage("/Swcs").Elements.AddNew<IARElement>();
-            swc.ShortName.Set("Swc1");
-            var behavior = ModelFactory.Create<ISwcInternalBehavior>(swc);
-            behavior.ShortName.Set("Ib1");
-            return behavior;
+            return new ModelBuilder().Behavior;
         }
 
-        /// <summary>The element of the project or of the internal behaviour with this short name.</summary>
+        /// <summary>The element of the project with this short name.</summary>
         public T Get<T>(string shortName) where T : IReferrable
-            => ModelFactory.Descendants(ProjectManagerComponentAccess.ProjectManager.ActiveProject.RootAUTOSAR.Value).Concat(ModelFactory.Descendants(Behavior))
-                .OfType<T>().Single(e => e.ShortName.Value == shortName);
+            => ProjectManagerComponentAccess.ProjectManager.ActiveProject.QueryElements<T>().Single(e => e.ShortName.Value == shortName);
 
         public bool Warned(int code, string firstParameter)
             => Messages.Any(m => m.Severity == Severity.Warning && m.MessageCode == code && m.Parameters[0].Value == firstParameter);
@@ -78,25 +69,25 @@ namespace VariableDescriptionServices.Tests
 
         private static string[] Texts(IEnumerable<IValueVariationPoint> values) => values.Select(v => v.MixedContent.Value).ToArray();
 
-        private static ISwAxisIndividual Axis(IApplicationDataType type, int index) => (ISwAxisIndividual)type.SwDataDefProps.Value.SwCalprmAxisSet.Value.SwCalprmAxis[index].SwAxisGrouped.Value;
+        private static ISwAxisIndividual Axis(IApplicationDataType type, int index) => (ISwAxisIndividual)type.SwDataDefProps.Value.SwDataDefPropsVariants[0].SwCalprmAxisSet.Value.SwCalprmAxis[index].SwAxisGrouped.Value;
 
         private static string Shape(IImplementationDataTypeElement element)
-            => element.Category.Value + "[" + element.ArraySize.Value + "]" + (element.SubElements.Count == 1 ? Shape(element.SubElements[0]) : element.SwDataDefProps.Value?.ImplementationDataTypeRef.Value?.ShortName.Value);
+            => element.Category.Value + "[" + (element.ArraySize.Value > 0 ? element.ArraySize.Value.ToString() : "") + "]" + (element.SubElements.Count == 1 ? Shape(element.SubElements[0]) : element.SwDataDefProps.Value?.SwDataDefPropsVariants[0].ImplementationDataTypeRef.Value?.ShortName.Value);
 
         [Fact]
         public void ImportCreatesThePackageOfTheBehaviourWithEveryElementKind()
         {
-            var package = a2l.Get<IARPackage>("Ib1");
+            var package = a2l.Get<IARPackage>("Ib");
 
             Assert.Equal(95, a2l.Result.Message.MainModuleNumber);
-            Assert.Equal("/Swcs/InternalA2LVariables/Swc1/Ib1", package.AUTOSARPathName);
+            Assert.Equal("/Swcs/InternalA2LVariables/Swc/Ib", package.AUTOSARPathName);
             Assert.Equal(
                 new[] { "AliasNameSets:7", "ApplicationDataTypes:29", "CompuMethods:9", "DataConstraints:32", "DataTypeMappingSets:1", "FlatMaps:1", "ImplementationDataTypes:17", "McFunctions:2", "McGroups:2", "PhysicalDimensions:3", "RecordLayouts:13", "SwAxisTypes:3", "Units:3" },
                 package.ArPackages.Select(p => p.ShortName.Value + ":" + p.Elements.Count).OrderBy(s => s).ToArray());
             Assert.Equal(18, a2l.Behavior.ConstantMemorys.Count);
             Assert.Equal(5, a2l.Behavior.StaticMemorys.Count);
             Assert.Equal(2, ((ISwcInternalBehavior)a2l.Behavior).InstantiationDataDefPropss.Count);
-            Assert.Same(a2l.Get<IDataTypeMappingSet>("DTMS_Ib1"), a2l.Behavior.DataTypeMappingRefs.Single());
+            Assert.Same(a2l.Get<IDataTypeMappingSet>("DTMS_Ib"), a2l.Behavior.DataTypeMappingRefs.Single());
         }
 
         [Fact]
@@ -191,14 +182,14 @@ namespace VariableDescriptionServices.Tests
             var axis = Axis(type, 0);
 
             Assert.Equal("COM_AXIS", type.Category.Value);
-            Assert.Equal(CalprmAxisCategoryEnum.STD_AXIS, type.SwDataDefProps.Value.SwCalprmAxisSet.Value.SwCalprmAxis[0].Category.Value);
-            Assert.Equal("%5.1f", type.SwDataDefProps.Value.SwCalprmAxisSet.Value.SwCalprmAxis[0].DisplayFormat.Value);
+            Assert.Equal(CalprmAxisCategoryEnum.STD_AXIS, type.SwDataDefProps.Value.SwDataDefPropsVariants[0].SwCalprmAxisSet.Value.SwCalprmAxis[0].Category.Value);
+            Assert.Equal("%5.1f", type.SwDataDefProps.Value.SwDataDefPropsVariants[0].SwCalprmAxisSet.Value.SwCalprmAxis[0].DisplayFormat.Value);
             Assert.Same(a2l.Get<ICompuMethod>("CM_CM_lin"), axis.CompuMethodRef.Value);
             Assert.Equal("8", axis.SwMaxAxisPoints.Value.MixedContent.Value);
             Assert.Same(a2l.Get<IVariableDataPrototype>("SM_M_speed"), axis.SwVariableRefs.Single().AutosarVariable.Value.LocalVariableRef.Value);
             Assert.Equal(MonotonyEnum.STRICT_INCREASE, axis.Monotony.Value);
             Assert.Equal("200", axis.DataConstrRef.Value.StrongestPhysMax.MixedContent.Value);
-            Assert.Equal(0.5, type.SwDataDefProps.Value.StepSize.Value);
+            Assert.Equal(0.5, type.SwDataDefProps.Value.SwDataDefPropsVariants[0].StepSize.Value);
             Assert.Same(a2l.Get<ISwRecordLayout>("RL_RL_axis"), type.RecordLayout);
             Assert.Equal("ABSOLUTE", type.GetCustomStringAttributeValue("DepositMode"));
             Assert.Equal("a_speed_sym 4", memory.GetCustomStringAttributeValue("A2L_SYMBOL_LINK"));
@@ -218,11 +209,11 @@ namespace VariableDescriptionServices.Tests
         public void MeasurementsBecomeStaticMemoriesOfScalarOrArrayTypes()
         {
             var speed = a2l.Get<IVariableDataPrototype>("SM_M_speed");
-            Assert.Equal(SwCalibrationAccessEnum.ReadWrite, speed.SwDataDefProps.Value.SwCalibrationAccess.Value);
-            Assert.Equal("%5.1f", speed.SwDataDefProps.Value.DisplayFormat.Value);
-            Assert.Equal(SwCalibrationAccessEnum.ReadOnly, a2l.Get<IVariableDataPrototype>("SM_M_state").SwDataDefProps.Value.SwCalibrationAccess.Value);
+            Assert.Equal(SwCalibrationAccessEnum.ReadWrite, speed.SwDataDefProps.Value.SwDataDefPropsVariants[0].SwCalibrationAccess.Value);
+            Assert.Equal("%5.1f", speed.SwDataDefProps.Value.SwDataDefPropsVariants[0].DisplayFormat.Value);
+            Assert.Equal(SwCalibrationAccessEnum.ReadOnly, a2l.Get<IVariableDataPrototype>("SM_M_state").SwDataDefProps.Value.SwDataDefPropsVariants[0].SwCalibrationAccess.Value);
             Assert.Equal("255", a2l.Get<IDataConstr>("DC_M_state").StrongestInternalMax.MixedContent.Value);
-            var maps = a2l.Get<IDataTypeMappingSet>("DTMS_Ib1").DataTypeMaps;
+            var maps = a2l.Get<IDataTypeMappingSet>("DTMS_Ib").DataTypeMaps;
             Assert.Equal("uint16", maps.Single(m => m.ApplicationDataTypeRef.Value == speed.TypeTref.Value).ImplementationDataTypeRef.Value.ShortName.Value);
 
             var array = a2l.Get<IVariableDataPrototype>("SM_M_arr2");
@@ -243,16 +234,16 @@ namespace VariableDescriptionServices.Tests
             IApplicationDataType Type(string name) => (IApplicationDataType)a2l.Get<IParameterDataPrototype>("CM_" + name).TypeTref.Value;
             IImplementationDataTypeElement Element(string name, int index = 0) => a2l.Get<IImplementationDataType>("IDT_" + name).SubElements[index];
 
-            Assert.Equal("VALUE float32", Type("C_val").Category.Value + " " + a2l.Get<IDataTypeMappingSet>("DTMS_Ib1").DataTypeMaps.Single(m => m.ApplicationDataTypeRef.Value == Type("C_val")).ImplementationDataTypeRef.Value.ShortName.Value);
+            Assert.Equal("VALUE float32", Type("C_val").Category.Value + " " + a2l.Get<IDataTypeMappingSet>("DTMS_Ib").DataTypeMaps.Single(m => m.ApplicationDataTypeRef.Value == Type("C_val")).ImplementationDataTypeRef.Value.ShortName.Value);
             Assert.Equal("0.5", a2l.Get<IDataConstr>("DC_C_val").DataConstrRules[0].PhysConstrs.Value.MaxDiff.Value?.ToString());
             Assert.Equal("1", a2l.Get<IDataConstr>("DC_C_txt").StrongestInternalMax.MixedContent.Value);
-            Assert.Equal(new[] { "2", "3" }, Texts(Type("C_blk2").SwDataDefProps.Value.SwValueBlockSizeMults));
+            Assert.Equal(new[] { "2", "3" }, Texts(Type("C_blk2").SwDataDefProps.Value.SwDataDefPropsVariants[0].SwValueBlockSizeMults));
             Assert.Equal("ARRAY[2]TYPE_REFERENCE[3]float32", Shape(Element("C_blk2")));
             Assert.Equal("ARRAY[4]ARRAY[3]TYPE_REFERENCE[2]uint16", Shape(Element("C_blk3")));
             Assert.Equal("TYPE_REFERENCE[4]float32", Shape(Element("C_blk1")));
             Assert.Equal("TYPE_REFERENCE[3]sint32", Shape(Element("C_blk_id")));
             Assert.True(a2l.Warned(1059, "C_blk1"));
-            Assert.Equal("STRING 16", Type("C_ascii").Category.Value + " " + Type("C_ascii").SwDataDefProps.Value.SwTextProps.Value.SwMaxTextSize.Value.MixedContent.Value);
+            Assert.Equal("STRING 16", Type("C_ascii").Category.Value + " " + Type("C_ascii").SwDataDefProps.Value.SwDataDefPropsVariants[0].SwTextProps.Value.SwMaxTextSize.Value.MixedContent.Value);
             Assert.True(a2l.Warned(1057, "C_ascii") && a2l.Warned(1057, "C_cub"));
             Assert.Equal(new[] { "NO_AXIS_PTS_X TYPE_REFERENCE[]uint8", "AXIS_PTS_X ARRAY[]TYPE_REFERENCE[8]uint16", "FNC_VALUES ARRAY[]TYPE_REFERENCE[8]sint16" },
                 a2l.Get<IImplementationDataType>("IDT_C_curve_std").SubElements.Select(e => e.ShortName.Value + " " + Shape(e)));
@@ -275,15 +266,15 @@ namespace VariableDescriptionServices.Tests
             Assert.Equal("SAT_FixAxisParDist:Offset=0,Distance=10", FixedAxis("C_fix2"));
             Assert.Equal("SAT_FixAxisParList:List=0 10 20 30 40", FixedAxis("C_fix3"));
 
-            var shared = a2l.Get<IApplicationDataType>("ADT_C_curve_com").SwDataDefProps.Value.SwCalprmAxisSet.Value.SwCalprmAxis.Single();
+            var shared = a2l.Get<IApplicationDataType>("ADT_C_curve_com").SwDataDefProps.Value.SwDataDefPropsVariants[0].SwCalprmAxisSet.Value.SwCalprmAxis.Single();
             Assert.Equal(CalprmAxisCategoryEnum.COM_AXIS, shared.Category.Value);
             Assert.Same(a2l.Get<IApplicationDataType>("ADT_A_speed"), ((ISwAxisGrouped)shared.SwAxisGrouped.Value).SharedAxisTypeRef.Value);
             var instances = ((ISwcInternalBehavior)a2l.Behavior).InstantiationDataDefPropss;
-            Assert.Equal(new[] { "CM_C_curve_com:1", "CM_C_map_com:2" }, instances.Select(i => i.ParameterInstance.Value.LocalParameterRef.Value.ShortName.Value + ":" + i.SwDataDefProps.Value.SwCalprmAxisSet.Value.SwCalprmAxis.Single().SwAxisIndex.Value));
-            Assert.Same(a2l.Get<IParameterDataPrototype>("CM_A_speed"), ((ISwAxisGrouped)instances[0].SwDataDefProps.Value.SwCalprmAxisSet.Value.SwCalprmAxis[0].SwAxisGrouped.Value).ArParameter.Value.LocalParameterRef.Value);
+            Assert.Equal(new[] { "CM_C_curve_com:1", "CM_C_map_com:2" }, instances.Select(i => i.ParameterInstance.Value.LocalParameterRef.Value.ShortName.Value + ":" + i.SwDataDefProps.Value.SwDataDefPropsVariants[0].SwCalprmAxisSet.Value.SwCalprmAxis.Single().SwAxisIndex.Value));
+            Assert.Same(a2l.Get<IParameterDataPrototype>("CM_A_speed"), ((ISwAxisGrouped)instances[0].SwDataDefProps.Value.SwDataDefPropsVariants[0].SwCalprmAxisSet.Value.SwCalprmAxis[0].SwAxisGrouped.Value).ArParameter.Value.LocalParameterRef.Value);
 
-            Assert.Equal(new uint?[] { 1, 2 }, a2l.Get<IApplicationDataType>("ADT_C_map").SwDataDefProps.Value.SwCalprmAxisSet.Value.SwCalprmAxis.Select(a => a.SwAxisIndex.Value));
-            Assert.Null(a2l.Get<IApplicationDataType>("ADT_C_res").SwDataDefProps.Value.SwCalprmAxisSet.Value);
+            Assert.Equal(new uint?[] { 1, 2 }, a2l.Get<IApplicationDataType>("ADT_C_map").SwDataDefProps.Value.SwDataDefPropsVariants[0].SwCalprmAxisSet.Value.SwCalprmAxis.Select(a => a.SwAxisIndex.Value));
+            Assert.Null(a2l.Get<IApplicationDataType>("ADT_C_res").SwDataDefProps.Value.SwDataDefPropsVariants[0].SwCalprmAxisSet.Value);
             Assert.True(a2l.Warned(1069, "RES_AXIS"));
         }
 

@@ -21,11 +21,9 @@ namespace Host
 {
     internal static partial class Program
     {
-        private static IInternalBehavior demoInternalBehavior;
-
         private static void Import(string fileName)
         {
-            var internalBehavior = DemoInternalBehavior();
+            var internalBehavior = ProjectManagerComponentAccess.ProjectManager.ActiveProject.QueryElements<IInternalBehavior>().First();
             new A2LImporter().ImportA2L(internalBehavior, fileName);
 
             Console.WriteLine($"internal behaviour {internalBehavior.AUTOSARPathName}: {internalBehavior.ConstantMemorys.Count} const memories, {internalBehavior.StaticMemorys.Count} static memories, "
@@ -45,20 +43,6 @@ namespace Host
             }
         }
 
-        /// <summary>The demo project's internal behaviour (until the demo project holds one).</summary>
-        private static IInternalBehavior DemoInternalBehavior()
-        {
-            if (demoInternalBehavior == null)
-            {
-                var package = ProjectManagerComponentAccess.ProjectManager.ActiveProject.RootAUTOSAR.Value.GetOrCreateArPackage("/Demo/SwComponentTypes");
-                var swc = package.Elements.AddNew<IARElement>();
-                swc.ShortName.Set("DemoSwc");
-                demoInternalBehavior = ModelFactory.Create<ISwcInternalBehavior>(swc);
-                demoInternalBehavior.ShortName.Set("DemoSwcBehavior");
-            }
-            return demoInternalBehavior;
-        }
-
         private static string Kind(object element) => ModelFactory.StateOf(element).Type.Name.Substring(1);
 
         private static string Describe(IARElement element)
@@ -73,7 +57,7 @@ namespace Host
                 case IPhysicalDimension dimension:
                     return $": length {dimension.LengthExp.Value}, time {dimension.TimeExp.Value}";
                 case IApplicationDataType dataType:
-                    return $": {dataType.Category.Value}, record layout {dataType.RecordLayout?.ShortName.Value}, compu method {dataType.SwDataDefProps.Value?.CompuMethodRef.Value?.ShortName.Value}";
+                    return $": {dataType.Category.Value}, record layout {dataType.RecordLayout?.ShortName.Value}, compu method {dataType.SwDataDefProps.Value?.SwDataDefPropsVariants.FirstOrDefault()?.CompuMethodRef.Value?.ShortName.Value}";
                 case IImplementationDataType dataType:
                     return $": {dataType.Category.Value}, {dataType.SubElements.Count} sub-elements";
                 case ISwRecordLayout recordLayout:

@@ -3,6 +3,7 @@
 // named on its command line, in order, through the services the components registered.
 using torneTec.SystemDesk.ComponentFoundation;
 using torneTec.SystemDesk.Components;
+using torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDataHandling;
 using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 
@@ -14,12 +15,16 @@ namespace Host
         private static readonly Dictionary<string, (int Arguments, Action<string[]> Run)> Commands = new Dictionary<string, (int, Action<string[]>)>
         {
             { "import", (1, args => Import(args[0])) },
+            { "generate", (0, Generate) },
         };
 
         private static int Main(string[] args)
         {
             ServiceProvider.RegisterService<IEnvironmentManager>(new EnvironmentManager(AppDomain.CurrentDomain.BaseDirectory));
-            var components = new List<ComponentBase>();
+            var components = new List<ComponentBase>
+            {
+                new McSupportDataGenerationComponent(),
+            };
             foreach (var component in components)
             {
                 component.CreateParts();
@@ -32,6 +37,7 @@ namespace Host
 
             var project = new Project("Demo", Path.Combine(Environment.CurrentDirectory, "Demo.sdp"));
             ProjectManagerComponentAccess.ProjectManager.ActiveProject = project;
+            DemoProject.Build();
 
             for (var index = 0; index < args.Length; index++)
             {

@@ -2,7 +2,4 @@
 // (so the using directives resolve).
 namespace torneTec.SystemDesk.Model { internal class __Seed {} }
 namespace torneTec.SystemDesk.Core.Exceptions { internal class __Seed {} }
-namespace torneTec.SystemDesk.Core.Helper { internal class __Seed {} }
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR { internal class __Seed {} }
-namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure { internal class __Seed {} }
-namespace torneTec.SystemDesk.DomainModel.SoftwareSystemHelper.CommonStructure.ImplementationDataType { internal class __Seed {} }

@@ -38,7 +38,11 @@ namespace torneTec.SystemDesk.Components
             private const string InstallationDirPlaceholder = "<InstallationDir>";
 
             /// <summary>The platform types of AUTOSAR_Platform.arxml.</summary>
-            private static readonly string[] PlatformTypes = { "boolean", "uint8", "sint8", "uint16", "sint16", "uint32", "sint32", "uint64", "sint64", "float32", "float64" };
+            private static readonly (string Name, uint Size, string Encoding)[] PlatformTypes =
+        {
+            ("boolean", 8, "BOOLEAN"), ("uint8", 8, "NONE"), ("sint8", 8, "2C"), ("uint16", 16, "NONE"), ("sint16", 16, "2C"), ("uint32", 32, "NONE"),
+            ("sint32", 32, "2C"), ("uint64", 64, "NONE"), ("sint64", 64, "2C"), ("float32", 32, "IEEE754"), ("float64", 64, "IEEE754")
+        };
 
             public void BeginBulkImport()
             {
@@ -69,20 +73,22 @@ namespace torneTec.SystemDesk.Components
             {
                 var baseTypes = root.GetOrCreateArPackage("/AUTOSAR_Platform/BaseTypes");
                 var implementationDataTypes = root.GetOrCreateArPackage("/AUTOSAR_Platform/ImplementationDataTypes");
-                foreach (var name in PlatformTypes)
+                foreach (var (name, size, encoding) in PlatformTypes)
                 {
                     var baseType = baseTypes.Elements.OfType<DomainModel.AUTOSAR.AsamHdo.BaseTypes.ISwBaseType>().FirstOrDefault(t => t.ShortName.Value == name);
                     if (baseType == null)
                     {
                         baseType = baseTypes.Elements.AddNewSwBaseType();
                         baseType.ShortName.Set(name);
+                        baseType.BaseTypeSize.Set(size);
+                        baseType.BaseTypeEncoding.Set(encoding);
                     }
                     if (!implementationDataTypes.Elements.OfType<IReferrable>().Any(t => t.ShortName.Value == name))
                     {
                         var type = implementationDataTypes.Elements.AddNewImplementationDataType();
                         type.ShortName.Set(name);
                         type.Category.Set("VALUE");
-                        type.SwDataDefProps.SetNew().BaseTypeRef.Set(baseType);
+                        type.SwDataDefProps.SetNew().SwDataDefPropsVariants.AddNew().BaseTypeRef.Set(baseType);
                     }
                 }
             }

@@ -50,6 +50,17 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.Units
     }
 }
 
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.BaseTypes
+{
+    /// <summary>A base type: size in bits and encoding ("2C", "NONE", "IEEE754", "BOOLEAN").</summary>
+    public interface ISwBaseType : IARElement
+    {
+        IPrimitiveDescriptor<uint> BaseTypeSize { get; }
+
+        IPrimitiveDescriptor<string> BaseTypeEncoding { get; }
+    }
+}
+
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.ComputationMethod
 {
     using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.VariantHandling;
@@ -169,12 +180,5 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.Constraints
         ISingleChildDescriptor<ILimit> UpperLimit { get; }
 
         IPrimitiveDescriptor<double?> MaxDiff { get; }
-    }
-}
-
-namespace torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.BaseTypes
-{
-    public interface ISwBaseType : IARElement
-    {
     }
 }

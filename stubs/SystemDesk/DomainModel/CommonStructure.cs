@@ -2,31 +2,30 @@
 // internal behaviours): interfaces implemented at run time by the stand-in model (EntityFoundation.cs).
 using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.DataDictionary;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ImplementationDataTypes;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.InternalBehavior;
 
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ImplementationDataTypes
 {
-    public interface IImplementationDataType : IARElement
+    public interface IImplementationDataType : IARElement, IImplementationDataTypeContent
     {
-        IPrimitiveDescriptor<string> Category { get; }
-
-        IListDescriptor<IImplementationDataTypeElement> SubElements { get; }
-
-        ISingleChildDescriptor<DataDictionary.ISwDataDefPropsConditional> SwDataDefProps { get; }
-
-        /// <summary>The base type of a VALUE type (its SwDataDefProps' BaseTypeRef); null if it has none.</summary>
+        /// <summary>The base type of a VALUE type (BaseTypeRef of its first SwDataDefProps variant); null if it has none.</summary>
         AsamHdo.BaseTypes.ISwBaseType GetBaseType();
     }
 }
 
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.InternalBehavior
 {
-    public interface IInternalBehavior : IIdentifiable
+    public interface IInternalBehavior : IIdentifiable, GenericStructure.GeneralTemplateClasses.AnyInstanceRefSubtypes.IContextElementRef
     {
-        IListDescriptor<SWComponentTemplate.Datatype.IParameterDataPrototype> ConstantMemorys { get; }
+        IListDescriptor<IVariableDataPrototype> StaticMemorys { get; }
 
-        IListDescriptor<SWComponentTemplate.Datatype.IVariableDataPrototype> StaticMemorys { get; }
+        IListDescriptor<IParameterDataPrototype> ConstantMemorys { get; }
 
-        IListDescriptor<SWComponentTemplate.Datatype.IDataTypeMappingSet> DataTypeMappingRefs { get; }
+        IListDescriptor<IDataTypeMappingSet> DataTypeMappingRefs { get; }
     }
 }
 
@@ -34,31 +33,188 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation
 {
     public interface IImplementation : IARElement
     {
+        ISingleChildDescriptor<IMcSupportData> McSupport { get; }
     }
 }
 
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ImplementationDataTypes
 {
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.DataDictionary;
-    using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
+    /// <summary>What implementation data types and their elements have in common.</summary>
+    public interface IImplementationDataTypeContent : IIdentifiable
+    {
+        IPrimitiveDescriptor<string> Category { get; }
 
+        IListDescriptor<IImplementationDataTypeElement> SubElements { get; }
+
+        ISingleChildDescriptor<ISwDataDefProps> SwDataDefProps { get; }
+
+        /// <summary>The first variant of the SwDataDefProps, created if there is none.</summary>
+        ISwDataDefPropsConditional CreateOrGetSwDataDefProps();
+    }
+
+    public interface IImplementationDataTypeElement : IImplementationDataTypeContent
+    {
+        IPrimitiveDescriptor<uint> ArraySize { get; }
+
+        IPrimitiveDescriptor<ArraySizeSemanticsEnum?> ArraySizeSemantics { get; }
+
+        EntityFoundation.Core.ElementCheckResult TrySetArraySize(string arraySize);
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcImplementation;
+
+    public static class ImplementationExtensions
+    {
+        /// <summary>The internal behaviour the implementation implements.</summary>
+        public static IInternalBehavior GetInternalBehavior(this IImplementation implementation)
+            => (implementation as ISwcImplementation)?.BehaviorRef.Value;
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap
+{
+    public interface IFlatMap : IARElement
+    {
+        IListDescriptor<IFlatInstanceDescriptor> Instances { get; }
+    }
+
+    public interface IFlatInstanceDescriptor : IIdentifiable
+    {
+        ISingleChildDescriptor<IAnyInstanceRef> UpstreamReferenceIref { get; }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap;
+
+    public interface IMcSupportData : IARObject
+    {
+        McDataInstances McVariableInstances { get; }
+
+        McDataInstances McParameterInstances { get; }
+    }
+
+    public interface IMcDataInstance : IIdentifiable
+    {
+        IPrimitiveDescriptor<string> Category { get; }
+
+        IPrimitiveDescriptor<string> Symbol { get; }
+
+        IPrimitiveDescriptor<string> SymbolNamePattern { get; }
+
+        IPrimitiveDescriptor<uint> ArraySize { get; }
+
+        IReferenceDescriptor<IFlatInstanceDescriptor> FlatMapEntryRef { get; }
+
+        ISingleChildDescriptor<ISwDataDefProps> ResultingProperties { get; }
+
+        McDataInstances SubElements { get; }
+    }
+
+    /// <summary>A list of McDataInstances.</summary>
+    public class McDataInstances : ListDescriptor<IMcDataInstance>
+    {
+        public IMcDataInstance AddNew(bool foldOutShortNameSchema) => AddNew<IMcDataInstance>();
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap
+{
+    public interface IAliasNameSet : IARElement
+    {
+        IListDescriptor<IAliasNameAssignment> AliasNames { get; }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap;
+
+    public interface IMcFunction : IARElement
+    {
+        IListDescriptor<IMcFunction> SubFunctionRefs { get; }
+
+        ISingleChildDescriptor<IMcFunctionDataRefSet> InMeasurementSet { get; }
+
+        ISingleChildDescriptor<IMcFunctionDataRefSet> LocMeasurementSet { get; }
+
+        ISingleChildDescriptor<IMcFunctionDataRefSet> OutMeasurementSet { get; }
+
+        ISingleChildDescriptor<IMcFunctionDataRefSet> DefCalprmSet { get; }
+
+        ISingleChildDescriptor<IMcFunctionDataRefSet> RefCalprmSet { get; }
+    }
+
+    public interface IMcFunctionDataRefSet : IARObject
+    {
+        ICreateableListDescriptor<IMcFunctionDataRefSetConditional> McFunctionDataRefSetVariants { get; }
+    }
+
+    public interface IMcFunctionDataRefSetContent : IARObject
+    {
+        IListDescriptor<IFlatInstanceDescriptor> FlatMapEntryRefs { get; }
+
+        IListDescriptor<IMcDataInstance> McDataInstanceRefs { get; }
+    }
+
+    public interface IMcFunctionDataRefSetConditional : IMcFunctionDataRefSetContent
+    {
+    }
+
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.McGroups
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap;
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport;
+
+    public interface IMcGroup : IARElement
+    {
+        IListDescriptor<IMcGroup> SubGroupRefs { get; }
+
+        IListDescriptor<IMcFunction> McFunctionRefs { get; }
+
+        ISingleChildDescriptor<IMcGroupDataRefSet> RefMeasurementSet { get; }
+
+        ISingleChildDescriptor<IMcGroupDataRefSet> RefCalprmSet { get; }
+    }
+
+    public interface IMcGroupDataRefSet : IARObject
+    {
+        ICreateableListDescriptor<IMcGroupDataRefSetConditional> McGroupDataRefSetVariants { get; }
+    }
+
+    public interface IMcGroupDataRefSetContent : IARObject
+    {
+        IListDescriptor<IFlatInstanceDescriptor> FlatMapEntryRefs { get; }
+
+        IListDescriptor<IMcDataInstance> McDataInstanceRefs { get; }
+    }
+
+    public interface IMcGroupDataRefSetConditional : IMcGroupDataRefSetContent
+    {
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ModeDeclaration
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses.AnyInstanceRefSubtypes;
+
+    public interface IModeDeclarationGroupPrototype : IIdentifiable, ITargetRef
+    {
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ImplementationDataTypes
+{
     public enum ArraySizeSemanticsEnum
     {
         FIXED_SIZE,
         VARIABLE_SIZE
-    }
-
-    public interface IImplementationDataTypeElement : IIdentifiable, IHasSwDataDefProps
-    {
-        IPrimitiveDescriptor<string> Category { get; }
-
-        IPrimitiveDescriptor<ArraySizeSemanticsEnum?> ArraySizeSemantics { get; }
-
-        IPrimitiveDescriptor<string> ArraySize { get; }
-
-        IListDescriptor<IImplementationDataTypeElement> SubElements { get; }
-
-        ElementCheckResult TrySetArraySize(string arraySize);
     }
 }
 
@@ -73,22 +229,6 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap.AliasN
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap
 {
     using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap.AliasNameAssignmentSubtypes;
-    using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
-
-    public interface IFlatMap : IARElement
-    {
-        IListDescriptor<IFlatInstanceDescriptor> Instances { get; }
-    }
-
-    public interface IFlatInstanceDescriptor : IIdentifiable
-    {
-        ISingleChildDescriptor<IAnyInstanceRef> UpstreamReferenceIref { get; }
-    }
-
-    public interface IAliasNameSet : IARElement
-    {
-        IListDescriptor<IAliasNameAssignment> AliasNames { get; }
-    }
 
     public interface IAliasNameAssignment : IARObject
     {
@@ -97,64 +237,5 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap
         IReferenceDescriptor<IIdentifiableRef> IdentifiableRef { get; }
 
         IPrimitiveDescriptor<string> ShortLabel { get; }
-    }
-}
-
-namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport
-{
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap;
-    using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
-
-    public interface IMcFunction : IARElement
-    {
-        ISingleChildDescriptor<IMcFunctionDataRefSet> DefCalprmSet { get; }
-
-        ISingleChildDescriptor<IMcFunctionDataRefSet> RefCalprmSet { get; }
-
-        ISingleChildDescriptor<IMcFunctionDataRefSet> InMeasurementSet { get; }
-
-        ISingleChildDescriptor<IMcFunctionDataRefSet> OutMeasurementSet { get; }
-
-        ISingleChildDescriptor<IMcFunctionDataRefSet> LocMeasurementSet { get; }
-
-        IListDescriptor<IMcFunction> SubFunctionRefs { get; }
-    }
-
-    public interface IMcFunctionDataRefSet : IARObject
-    {
-        IListDescriptor<IMcFunctionDataRefSetConditional> McFunctionDataRefSetVariants { get; }
-    }
-
-    public interface IMcFunctionDataRefSetConditional : IARObject
-    {
-        IListDescriptor<IFlatInstanceDescriptor> FlatMapEntryRefs { get; }
-    }
-}
-
-namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.McGroups
-{
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap;
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport;
-    using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
-
-    public interface IMcGroup : IARElement
-    {
-        ISingleChildDescriptor<IMcGroupDataRefSet> RefCalprmSet { get; }
-
-        ISingleChildDescriptor<IMcGroupDataRefSet> RefMeasurementSet { get; }
-
-        IListDescriptor<IMcFunction> McFunctionRefs { get; }
-
-        IListDescriptor<IMcGroup> SubGroupRefs { get; }
-    }
-
-    public interface IMcGroupDataRefSet : IARObject
-    {
-        IListDescriptor<IMcGroupDataRefSetConditional> McGroupDataRefSetVariants { get; }
-    }
-
-    public interface IMcGroupDataRefSetConditional : IARObject
-    {
-        IListDescriptor<IFlatInstanceDescriptor> FlatMapEntryRefs { get; }
     }
 }

@@ -3,6 +3,10 @@
 using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.BaseTypes;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ImplementationDataTypes;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcInternalBehavior;
 
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.DataDictionary
 {
@@ -26,38 +30,13 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.DataDictionary
 
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.DataDictionary
 {
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.BaseTypes;
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.ComputationMethod;
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.Constraints;
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ImplementationDataTypes;
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.VariantHandling;
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype;
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcInternalBehavior;
-    using MonotonyEnum = torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses.MonotonyEnum;
+    public enum SwCalibrationAccessEnum { NotAccessible, ReadOnly, ReadWrite }
 
-    public enum CalprmAxisCategoryEnum
+    public enum CalprmAxisCategoryEnum { STD_AXIS, FIX_AXIS, COM_AXIS, RES_AXIS, CURVE_AXIS }
+
+    public interface ISwDataDefProps : IARObject
     {
-        COM_AXIS,
-        CURVE_AXIS,
-        FIX_AXIS,
-        RES_AXIS,
-        STD_AXIS
-    }
-
-    public enum SwCalibrationAccessEnum
-    {
-        NotAccessible,
-        ReadOnly,
-        ReadWrite
-    }
-
-    /// <summary>An element with data definition properties.</summary>
-    public interface IHasSwDataDefProps : IARObject
-    {
-        ISingleChildDescriptor<ISwDataDefPropsConditional> SwDataDefProps { get; }
-
-        /// <summary>The element's data definition properties, created if it has none.</summary>
-        ISwDataDefPropsConditional CreateOrGetSwDataDefProps();
+        IListDescriptor<ISwDataDefPropsConditional> SwDataDefPropsVariants { get; }
     }
 
     public interface ISwDataDefPropsConditional : IARObject
@@ -66,32 +45,25 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.DataDictionary
 
         IReferenceDescriptor<IImplementationDataType> ImplementationDataTypeRef { get; }
 
-        IReferenceDescriptor<ICompuMethod> CompuMethodRef { get; }
-
-        IReferenceDescriptor<IDataConstr> DataConstrRef { get; }
-
         IPrimitiveDescriptor<SwCalibrationAccessEnum?> SwCalibrationAccess { get; }
+
+        ISingleChildDescriptor<ISwCalprmAxisSet> SwCalprmAxisSet { get; }
+
+        IReferenceDescriptor<AsamHdo.ComputationMethod.ICompuMethod> CompuMethodRef { get; }
+
+        IReferenceDescriptor<AsamHdo.Constraints.IDataConstr> DataConstrRef { get; }
 
         IPrimitiveDescriptor<string> DisplayFormat { get; }
 
         IPrimitiveDescriptor<double?> StepSize { get; }
 
-        ISingleChildDescriptor<ISwCalprmAxisSet> SwCalprmAxisSet { get; }
-
         ISingleChildDescriptor<ISwTextProps> SwTextProps { get; }
 
-        ISingleChildDescriptor<INumericalValueVariationPoint> SwValueBlockSize { get; }
+        ISingleChildDescriptor<GenericStructure.VariantHandling.INumericalValueVariationPoint> SwValueBlockSize { get; }
 
-        IListDescriptor<INumericalValueVariationPoint> SwValueBlockSizeMults { get; }
+        IListDescriptor<GenericStructure.VariantHandling.INumericalValueVariationPoint> SwValueBlockSizeMults { get; }
 
         ElementCheckResult TrySetImplementationDataTypeRef(IImplementationDataType implementationDataType);
-    }
-
-    public interface ISwTextProps : IARObject
-    {
-        IPrimitiveDescriptor<ArraySizeSemanticsEnum?> ArraySizeSemantics { get; }
-
-        ISingleChildDescriptor<IIntegerValueVariationPoint> SwMaxTextSize { get; }
     }
 
     public interface ISwCalprmAxisSet : IARObject
@@ -101,33 +73,65 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.DataDictionary
 
     public interface ISwCalprmAxis : IARObject
     {
-        IPrimitiveDescriptor<uint?> SwAxisIndex { get; }
-
         IPrimitiveDescriptor<CalprmAxisCategoryEnum?> Category { get; }
 
-        IPrimitiveDescriptor<string> DisplayFormat { get; }
-
-        /// <summary>The axis' type properties: individual or grouped (shared) axis.</summary>
         SwCalprmAxisTypePropsDescriptor SwAxisGrouped { get; }
+
+        IPrimitiveDescriptor<uint?> SwAxisIndex { get; }
+
+        IPrimitiveDescriptor<string> DisplayFormat { get; }
     }
 
-    /// <summary>Axis type properties: an individual axis or a grouped one.</summary>
     public interface ISwCalprmAxisTypeProps : IARObject
     {
     }
 
+    public interface ISwAxisGrouped : ISwCalprmAxisTypeProps
+    {
+        ISingleChildDescriptor<IAutosarParameterRef> ArParameter { get; }
+
+        IReferenceDescriptor<IMcDataInstance> McDataInstanceRef { get; }
+
+        IReferenceDescriptor<SWComponentTemplate.Datatype.IApplicationPrimitiveDataType> SharedAxisTypeRef { get; }
+    }
+
+    /// <summary>The axis properties of a calprm axis (grouped or individual).</summary>
     public class SwCalprmAxisTypePropsDescriptor : Descriptor<ISwCalprmAxisTypeProps>
     {
-        public ISwAxisIndividual SetNewSwAxisIndividual() => SetNew<ISwAxisIndividual>();
-
-        public ISwAxisGrouped SetNewSwAxisGrouped() => SetNew<ISwAxisGrouped>();
-
-        private T SetNew<T>() where T : ISwCalprmAxisTypeProps
+        public ISwAxisGrouped SetNewSwAxisGrouped()
         {
-            var value = ModelFactory.Create<T>(Owner);
-            Set(value);
-            return value;
+            Set(ModelFactory.Create<ISwAxisGrouped>(Owner));
+            return (ISwAxisGrouped)Value;
         }
+
+        public ISwAxisIndividual SetNewSwAxisIndividual()
+        {
+            Set(ModelFactory.Create<ISwAxisIndividual>(Owner));
+            return (ISwAxisIndividual)Value;
+        }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.DataDictionary
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.ComputationMethod;
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.Constraints;
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.VariantHandling;
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype;
+    using MonotonyEnum = torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses.MonotonyEnum;
+
+    /// <summary>An element with SwDataDefProps.</summary>
+    public interface IHasSwDataDefProps : IARObject
+    {
+        /// <summary>The first variant of the element's SwDataDefProps, created if there is none.</summary>
+        ISwDataDefPropsConditional CreateOrGetSwDataDefProps();
+    }
+
+    public interface ISwTextProps : IARObject
+    {
+        IPrimitiveDescriptor<ArraySizeSemanticsEnum?> ArraySizeSemantics { get; }
+
+        ISingleChildDescriptor<IIntegerValueVariationPoint> SwMaxTextSize { get; }
     }
 
     public interface ISwAxisIndividual : ISwCalprmAxisTypeProps
@@ -145,13 +149,6 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.DataDictionary
         IPrimitiveDescriptor<MonotonyEnum?> Monotony { get; }
 
         ISingleChildDescriptor<ISwAxisGeneric> SwAxisGeneric { get; }
-    }
-
-    public interface ISwAxisGrouped : ISwCalprmAxisTypeProps
-    {
-        IReferenceDescriptor<IApplicationPrimitiveDataType> SharedAxisTypeRef { get; }
-
-        ISingleChildDescriptor<IAutosarParameterRef> ArParameter { get; }
     }
 
     /// <summary>A reference to the variable that is the input of an axis.</summary>

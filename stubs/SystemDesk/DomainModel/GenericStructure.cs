@@ -1,6 +1,7 @@
 // Stand-in for the host SystemDesk's AUTOSAR generic structure (packages, referrables, the AUTOSAR root)
 // and its project: in-memory, built on the stand-in model of EntityFoundation.cs.
 using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
 
@@ -20,7 +21,7 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTempla
         string AUTOSARPathName { get; }
     }
 
-    public interface IIdentifiable : IReferrable, CommonStructure.FlatMap.AliasNameAssignmentSubtypes.IIdentifiableRef, AnyInstanceRefSubtypes.ITargetRef, AnyInstanceRefSubtypes.IContextElementRef
+    public interface IIdentifiable : IReferrable, CommonStructure.FlatMap.AliasNameAssignmentSubtypes.IIdentifiableRef
     {
         IPrimitiveDescriptor<string> SdDescription { get; }
     }
@@ -46,6 +47,12 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTempla
     /// <summary>The elements of a package.</summary>
     public class ArPackageElements : ListDescriptor<IARElement>
     {
+        public IFlatMap AddNewFlatMap(bool createMandatoryChildren) => AddNew<IFlatMap>();
+
+        public IAliasNameSet AddNewAliasNameSet() => AddNew<IAliasNameSet>();
+
+        public IFlatMap AddNewFlatMap() => AddNew<IFlatMap>();
+
         public SWComponentTemplate.Datatype.IApplicationPrimitiveDataType AddNewApplicationPrimitiveDataType() => AddNew<SWComponentTemplate.Datatype.IApplicationPrimitiveDataType>();
 
         public SWComponentTemplate.Datatype.IApplicationArrayDataType AddNewApplicationArrayDataType() => AddNew<SWComponentTemplate.Datatype.IApplicationArrayDataType>();
@@ -63,10 +70,6 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTempla
         public DataDictionary.ISwAxisType AddNewSwAxisType() => AddNew<DataDictionary.ISwAxisType>();
 
         public SWComponentTemplate.Datatype.IDataTypeMappingSet AddNewDataTypeMappingSet() => AddNew<SWComponentTemplate.Datatype.IDataTypeMappingSet>();
-
-        public CommonStructure.FlatMap.IAliasNameSet AddNewAliasNameSet() => AddNew<CommonStructure.FlatMap.IAliasNameSet>();
-
-        public CommonStructure.FlatMap.IFlatMap AddNewFlatMap() => AddNew<CommonStructure.FlatMap.IFlatMap>();
 
         public AsamHdo.Units.IPhysicalDimension AddNewPhysicalDimension() => AddNew<AsamHdo.Units.IPhysicalDimension>();
 
@@ -93,6 +96,10 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
         IEnumerable<T> QueryElements<T>();
 
         IEnumerable<IReferrable> GetElementsByArPath(string path);
+
+        IListDescriptor<IEcuConfiguration> EcuConfigurations { get; }
+
+        IListDescriptor<VEcu.VEcuImpl.IVEcuImplementation> VEcuImplementations { get; }
     }
 
     /// <summary>The in-memory project of the stand-in host.</summary>
@@ -124,6 +131,10 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
             {
             }
         }
+
+        public IListDescriptor<IEcuConfiguration> EcuConfigurations { get; } = new ListDescriptor<IEcuConfiguration>();
+
+        public IListDescriptor<VEcu.VEcuImpl.IVEcuImplementation> VEcuImplementations { get; } = new ListDescriptor<VEcu.VEcuImpl.IVEcuImplementation>();
     }
 
     public static partial class ModelBehaviour
@@ -168,25 +179,86 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
     }
 }
 
-namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses.AnyInstanceRefSubtypes
+namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
 {
-    /// <summary>What an instance reference may point to.</summary>
-    public interface ITargetRef : IReferrable
+    using torneTec.SystemDesk.Components;
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.SystemTemplate;
+
+    /// <summary>An ECU configuration: a project-level AUTOSAR root with its ECU extract.</summary>
+    public interface IEcuConfiguration : IAUTOSAR
     {
+        IPrimitiveDescriptor<string> Name { get; }
+
+        IReferenceDescriptor<ISystem> EcuExtractSystemRef { get; }
     }
 
-    /// <summary>What an instance reference may name as context.</summary>
-    public interface IContextElementRef : IReferrable
+    public static class ProjectExtensions
+    {
+        /// <summary>The project holding the element (the stand-in host has one open project).</summary>
+        public static IProject GetProject(this IBaseElement element)
+        {
+            var root = element;
+            while (root?.Owner != null)
+            {
+                root = root.Owner;
+            }
+            var project = ProjectManagerComponentAccess.ProjectManager.ActiveProject;
+            return project != null && (project.RootAUTOSAR.Value == root || project.EcuConfigurations.Contains(root) || project.VEcuImplementations.Contains(root))
+                ? project : null;
+        }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses.AnyInstanceRefSubtypes
+{
+    /// <summary>What the target of an instance ref may be.</summary>
+    public interface ITargetRef : IIdentifiable
     {
     }
 }
 
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses
 {
-    using System.Globalization;
-    using System.Runtime.CompilerServices;
     using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses.AnyInstanceRefSubtypes;
 
+    public interface IAnyInstanceRef : IARObject
+    {
+        IListDescriptor<IIdentifiable> ContextElementRef { get; }
+
+        IReferenceDescriptor<ITargetRef> TargetRef { get; }
+    }
+
+    /// <summary>Custom string attributes of an element (name/value pairs kept with the element).</summary>
+    public static class CustomStringAttributeExtensions
+    {
+        private const string Key = "CustomStringAttributes";
+
+        public static void AddCustomStringAttribute(this IIdentifiable element, string name, string value)
+        {
+            var state = ModelFactory.StateOf(element);
+            var attributes = (Dictionary<string, string>)state.Get(Key, typeof(Dictionary<string, string>)) ?? new Dictionary<string, string>();
+            attributes[name] = value;
+            state.Set(Key, attributes);
+        }
+
+        public static string GetCustomStringAttributeValue(this IIdentifiable element, string name)
+        {
+            var attributes = (Dictionary<string, string>)ModelFactory.StateOf(element).Get(Key, typeof(Dictionary<string, string>));
+            return attributes != null && attributes.TryGetValue(name, out var value) ? value : null;
+        }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses.AnyInstanceRefSubtypes
+{
+    /// <summary>What the context of an instance ref may be.</summary>
+    public interface IContextElementRef : IIdentifiable
+    {
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses
+{
     public enum MonotonyEnum
     {
         DECREASE,
@@ -197,32 +269,10 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTempla
         STRICT_DECREASE,
         STRICT_INCREASE
     }
-
-    /// <summary>An instance reference: the target and its context path.</summary>
-    public interface IAnyInstanceRef : IARObject
-    {
-        IReferenceDescriptor<ITargetRef> TargetRef { get; }
-
-        IListDescriptor<IContextElementRef> ContextElementRef { get; }
-    }
-
-    /// <summary>Custom string attributes of identifiables (the host keeps them in the element's admin data).</summary>
-    public static class CustomStringAttributeExtensions
-    {
-        private static readonly ConditionalWeakTable<IIdentifiable, Dictionary<string, string>> Attributes = new ConditionalWeakTable<IIdentifiable, Dictionary<string, string>>();
-
-        public static void AddCustomStringAttribute(this IIdentifiable identifiable, string name, string value)
-            => Attributes.GetOrCreateValue(identifiable)[name] = value;
-
-        public static string GetCustomStringAttributeValue(this IIdentifiable identifiable, string name)
-            => Attributes.TryGetValue(identifiable, out var attributes) && attributes.TryGetValue(name, out var value) ? value : null;
-    }
 }
 
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.VariantHandling
 {
-    using System.Globalization;
-
     /// <summary>Mixed content (text) of a value: GetGuiPropertyName and AddStringContent.</summary>
     public class MixedContentDescriptor : Descriptor<string>
     {
@@ -255,6 +305,7 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
     using torneTec.SystemDesk.DomainModel.AUTOSAR.DataDictionary;
     using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.VariantHandling;
     using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype;
+    using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
 
     public static partial class ModelBehaviour
     {
@@ -266,8 +317,9 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
             var methods = ModelFactory.Methods;
             methods["CreateOrGetSwDataDefProps"] = (state, args) =>
             {
-                var props = ((IHasSwDataDefProps)state.Self).SwDataDefProps;
-                return props.Value ?? props.SetNew();
+                var descriptor = (ISingleChildDescriptor<ISwDataDefProps>)state.Get("SwDataDefProps", typeof(ISingleChildDescriptor<ISwDataDefProps>));
+                var props = descriptor.Value ?? descriptor.SetNew();
+                return props.SwDataDefPropsVariants.FirstOrDefault() ?? props.SwDataDefPropsVariants.AddNew();
             };
             methods["TrySetValue"] = (state, args) =>
                 SetText(((IValueVariationPoint)state.Self).MixedContent, args[0] is double number ? number.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(args[0], CultureInfo.InvariantCulture));
@@ -286,9 +338,10 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
             methods["TrySetArraySizeSemantics"] = (state, args) => ArrayElement(state).ArraySizeSemantics.TrySet((ArraySizeSemanticsEnum)args[0]);
             methods["TrySetMaxNumberOfElements"] = (state, args) => ArrayElement(state).MaxNumberOfElements.TrySet((string)args[0]);
             methods["TrySetElementTypeTRef"] = (state, args) => ArrayElement(state).TypeTref.TrySet((IApplicationDataType)args[0]);
-            methods["TrySetArraySize"] = (state, args) => ((IImplementationDataTypeElement)state.Self).ArraySize.TrySet((string)args[0]);
+            methods["TrySetArraySize"] = (state, args) => uint.TryParse((string)args[0], out var size)
+                ? ((IImplementationDataTypeElement)state.Self).ArraySize.TrySet(size) : new ElementCheckResult { Succeeded = false };
             methods["TrySetImplementationDataTypeRef"] = (state, args) => ((ISwDataDefPropsConditional)state.Self).ImplementationDataTypeRef.TrySet((IImplementationDataType)args[0]);
-            methods["GetBaseType"] = (state, args) => ((IImplementationDataType)state.Self).SwDataDefProps.Value?.BaseTypeRef.Value;
+            methods["GetBaseType"] = (state, args) => ((IImplementationDataType)state.Self).SwDataDefProps.Value?.SwDataDefPropsVariants.FirstOrDefault()?.BaseTypeRef.Value;
             return true;
         }
 

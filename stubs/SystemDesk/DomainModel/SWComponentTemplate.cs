@@ -2,25 +2,37 @@
 // interfaces implemented at run time by the stand-in model (EntityFoundation.cs).
 using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ImplementationDataTypes;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.InternalBehavior;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.DataDictionary;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses.AnyInstanceRefSubtypes;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcInternalBehavior.AutosarParameterRefSubtypes;
 
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype
 {
-    public interface IApplicationDataType : IAutosarDataType, DataDictionary.IHasSwDataDefProps
+    public interface IApplicationDataType : IARElement, IHasSwDataDefProps
     {
         IPrimitiveDescriptor<string> Category { get; }
 
+        ISingleChildDescriptor<ISwDataDefProps> SwDataDefProps { get; }
+
         /// <summary>The record layout of the type's values.</summary>
-        DataDictionary.ISwRecordLayout RecordLayout { get; set; }
+        ISwRecordLayout RecordLayout { get; set; }
 
         EntityFoundation.Core.ElementCheckResult TrySetCategory(string category);
     }
 
-    public interface IAutosarDataPrototype : IIdentifiable, DataDictionary.IHasSwDataDefProps
+    public interface IAutosarDataPrototype : IIdentifiable, ITargetRef
     {
-        IReferenceDescriptor<IAutosarDataType> TypeTref { get; }
+        IReferenceDescriptor<IARElement> TypeTref { get; }
+
+        ISingleChildDescriptor<ISwDataDefProps> SwDataDefProps { get; }
+
+        /// <summary>The first variant of the SwDataDefProps, created if there is none.</summary>
+        ISwDataDefPropsConditional CreateOrGetSwDataDefProps();
     }
 
-    public interface IParameterDataPrototype : IAutosarDataPrototype, SwcInternalBehavior.AutosarParameterRefSubtypes.ILocalParameterRef
+    public interface IParameterDataPrototype : IAutosarDataPrototype, ILocalParameterRef
     {
     }
 
@@ -31,12 +43,112 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype
 
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype
 {
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ImplementationDataTypes;
-    using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
+    public interface IDataTypeMappingSet : IARElement
+    {
+        IListDescriptor<IDataTypeMap> DataTypeMaps { get; }
+    }
 
-    public interface IAutosarDataType : IARElement
+    public interface IDataTypeMap : IARObject
+    {
+        IReferenceDescriptor<IApplicationDataType> ApplicationDataTypeRef { get; }
+
+        IReferenceDescriptor<IImplementationDataType> ImplementationDataTypeRef { get; }
+    }
+
+    public static class DataPrototypeExtensions
+    {
+        /// <summary>True when the prototype's calibration access is readOnly (measurable) or readWrite (calibratable).</summary>
+        public static bool IsCalibratableOrMeasurable(this IAutosarDataPrototype dataPrototype)
+            => dataPrototype.SwDataDefProps.Value?.SwDataDefPropsVariants.Any(v => v.SwCalibrationAccess.Value == SwCalibrationAccessEnum.ReadOnly
+                || v.SwCalibrationAccess.Value == SwCalibrationAccessEnum.ReadWrite) == true;
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcInternalBehavior.AutosarParameterRefSubtypes
+{
+    /// <summary>What the local parameter of an AutosarParameterRef may be.</summary>
+    public interface ILocalParameterRef : IIdentifiable
     {
     }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcInternalBehavior
+{
+    public interface ISwcInternalBehavior : IInternalBehavior
+    {
+        IListDescriptor<IInstantiationDataDefProps> InstantiationDataDefPropss { get; }
+    }
+
+    public interface IAutosarParameterRef : IARObject
+    {
+        IReferenceDescriptor<ILocalParameterRef> LocalParameterRef { get; }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Components
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcInternalBehavior;
+
+    public interface ISwComponentType : IARElement
+    {
+    }
+
+    public interface IAtomicSwComponentType : ISwComponentType
+    {
+        IListDescriptor<ISwcInternalBehavior> InternalBehaviors { get; }
+    }
+
+    public interface IApplicationSwComponentType : IAtomicSwComponentType
+    {
+    }
+
+    public interface IPortPrototype : IIdentifiable
+    {
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Composition
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Components;
+
+    public interface ICompositionSwComponentType : ISwComponentType
+    {
+        IListDescriptor<ISwComponentPrototype> Components { get; }
+    }
+
+    public interface ISwComponentPrototype : IIdentifiable
+    {
+        IReferenceDescriptor<ISwComponentType> TypeTref { get; }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcImplementation
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation;
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcInternalBehavior;
+
+    public interface ISwcImplementation : IImplementation
+    {
+        IReferenceDescriptor<ISwcInternalBehavior> BehaviorRef { get; }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.PortInterface
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype;
+
+    public interface IClientServerOperation : IIdentifiable
+    {
+    }
+
+    public interface IArgumentDataPrototype : IAutosarDataPrototype
+    {
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype
+{
+    using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 
     public interface IApplicationPrimitiveDataType : IApplicationDataType
     {
@@ -62,48 +174,15 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype
 
         IReferenceDescriptor<IApplicationDataType> TypeTref { get; }
     }
-
-    public interface IDataTypeMappingSet : IARElement
-    {
-        IListDescriptor<IDataTypeMap> DataTypeMaps { get; }
-    }
-
-    public interface IDataTypeMap : IARObject
-    {
-        IReferenceDescriptor<IApplicationDataType> ApplicationDataTypeRef { get; }
-
-        IReferenceDescriptor<IImplementationDataType> ImplementationDataTypeRef { get; }
-    }
-}
-
-namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcInternalBehavior.AutosarParameterRefSubtypes
-{
-    /// <summary>What a local parameter reference may point to.</summary>
-    public interface ILocalParameterRef : IReferrable
-    {
-    }
 }
 
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcInternalBehavior
 {
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.InternalBehavior;
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.DataDictionary;
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcInternalBehavior.AutosarParameterRefSubtypes;
-    using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
-
-    public interface ISwcInternalBehavior : IInternalBehavior
-    {
-        IListDescriptor<IInstantiationDataDefProps> InstantiationDataDefPropss { get; }
-    }
-
     /// <summary>Data definition properties of one instance of a parameter.</summary>
     public interface IInstantiationDataDefProps : IARObject, IHasSwDataDefProps
     {
         ISingleChildDescriptor<IAutosarParameterRef> ParameterInstance { get; }
-    }
 
-    public interface IAutosarParameterRef : IARObject
-    {
-        IReferenceDescriptor<ILocalParameterRef> LocalParameterRef { get; }
+        ISingleChildDescriptor<ISwDataDefProps> SwDataDefProps { get; }
     }
 }
