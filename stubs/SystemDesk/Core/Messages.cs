@@ -31,7 +31,8 @@ namespace torneTec.SystemDesk.Core
     public enum Severity
     {
         No_Severity, SevTrace, SevInfo, SevQuestion, SevWarning, SevError, Error_Fatal, Step, Debug, Verbose,
-        Info = SevInfo, Warning = SevWarning, Error = SevError
+        Info = SevInfo, Warning = SevWarning, Error = SevError,
+        High = SevError
     }
 
     public enum DialogFormat { DialogNone, DialogOK, DialogYesNo, DialogOKNeverShowAgain, DialogOKCancelNeverShowAgain }
@@ -106,5 +107,10 @@ namespace torneTec.SystemDesk.Core
         public void SetAsContext() => ContextDepth++;
 
         public void RemoveContext() => ContextDepth = Math.Max(0, ContextDepth - 1);
+
+        /// <summary>Shows the message to the user in a dialog: the stand-in host has no dialogs, Submit printed it.</summary>
+        public void Display()
+        {
+        }
     }
 }

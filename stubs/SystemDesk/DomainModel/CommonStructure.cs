@@ -21,5 +21,23 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation
 {
     public interface IImplementation : IARElement
     {
+        ISingleChildDescriptor<torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport.IMcSupportData> McSupport { get; }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation
+{
+    using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
+
+    public static class ImplementationStatic
+    {
+        public static StaticDescriptor McSupport { get; } = StaticDescriptors.For<IImplementation>(nameof(IImplementation.McSupport));
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ModeDeclaration
+{
+    public interface IModeDeclarationGroupPrototype : IIdentifiable
+    {
     }
 }

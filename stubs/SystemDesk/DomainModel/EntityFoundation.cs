@@ -18,6 +18,17 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
         void Delete();
 
         event EventHandler NotifyDeleted;
+
+        IPrimitiveDescriptor<string> Name { get; }
+
+        IPrimitiveDescriptor<string> ShortName { get; }
+
+        Guid SdId { get; }
+
+        ElementImage ActualWpfImage { get; }
+
+        /// <summary>The AUTOSAR meta-class name of the element, e.g. "ParameterDataPrototype".</summary>
+        string ElementType { get; }
     }
 
     public class ElementCheckResult
@@ -29,6 +40,15 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
         public static ElementCheckResult Ok => new ElementCheckResult();
 
         public static implicit operator bool(ElementCheckResult result) => result.Succeeded;
+
+        public string MessageText { get; set; }
+    }
+
+    /// <summary>The image the host shows for an element. The stand-in has no images: Source is null (typed
+    /// dynamic so that WPF callers take it as their ImageSource while this assembly stays free of WPF).</summary>
+    public class ElementImage
+    {
+        public dynamic Source => null;
     }
 
     /// <summary>Creates model elements (stand-in infrastructure, not a host type).</summary>
@@ -202,6 +222,11 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors
         void Set(T value);
 
         ElementCheckResult TrySet(T value);
+
+        event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>Checks whether the value may be set, without setting it.</summary>
+        ElementCheckResult CheckSet(T value);
     }
 
     public interface IReferenceDescriptor<T> : IPrimitiveDescriptor<T>
@@ -275,6 +300,8 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors
         {
             Value = value;
             ownerState?.RaisePropertyChanged(GetGuiPropertyName);
+            PropertyChanged?.Invoke(Owner, new PropertyChangedEventArgs(GetGuiPropertyName));
+            StaticDescriptors.RaisePropertyChanged(ownerState, GetGuiPropertyName);
         }
 
         public virtual ElementCheckResult TrySet(T value)
@@ -300,6 +327,17 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors
         }
 
         public override string ToString() => Value?.ToString() ?? string.Empty;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public virtual ElementCheckResult CheckSet(T value)
+        {
+            if (GetGuiPropertyName == "ShortName" && !System.Text.RegularExpressions.Regex.IsMatch(value as string ?? string.Empty, "^[a-zA-Z][a-zA-Z0-9_]{0,127}$"))
+            {
+                return new ElementCheckResult { Succeeded = false, MessageText = $"'{value}' is no valid AUTOSAR short name." };
+            }
+            return ElementCheckResult.Ok;
+        }
     }
 
     /// <summary>A list of children or references.</summary>
@@ -343,18 +381,22 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors
         {
             base.InsertItem(index, item);
             ownerState?.RaisePropertyChanged(GetGuiPropertyName);
+            StaticDescriptors.RaiseCollectionChanged(ownerState, GetGuiPropertyName, new System.Collections.Specialized.NotifyCollectionChangedEventArgs(System.Collections.Specialized.NotifyCollectionChangedAction.Add, item, index));
         }
 
         protected override void RemoveItem(int index)
         {
+            var item = this[index];
             base.RemoveItem(index);
             ownerState?.RaisePropertyChanged(GetGuiPropertyName);
+            StaticDescriptors.RaiseCollectionChanged(ownerState, GetGuiPropertyName, new System.Collections.Specialized.NotifyCollectionChangedEventArgs(System.Collections.Specialized.NotifyCollectionChangedAction.Remove, item, index));
         }
 
         protected override void ClearItems()
         {
             base.ClearItems();
             ownerState?.RaisePropertyChanged(GetGuiPropertyName);
+            StaticDescriptors.RaiseCollectionChanged(ownerState, GetGuiPropertyName, new System.Collections.Specialized.NotifyCollectionChangedEventArgs(System.Collections.Specialized.NotifyCollectionChangedAction.Reset));
         }
     }
 }

@@ -46,6 +46,24 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTempla
     /// <summary>The elements of a package.</summary>
     public class ArPackageElements : ListDescriptor<IARElement>
     {
+        public torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport.IMcFunction AddNewMcFunction(bool createMandatoryChildren = true)
+            => AddNew<torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport.IMcFunction>();
+
+        public torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.McGroups.IMcGroup AddNewMcGroup(bool createMandatoryChildren = true)
+            => AddNew<torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.McGroups.IMcGroup>();
+
+        public torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap.IAliasNameSet AddNewAliasNameSet(bool createMandatoryChildren = true)
+            => AddNew<torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap.IAliasNameSet>();
+    }
+
+    /// <summary>An element that a package holds.</summary>
+    public interface IPackageableElement : IARElement
+    {
+    }
+
+    public static class ARPackageStatic
+    {
+        public static StaticDescriptor Elements { get; } = StaticDescriptors.For<IARPackage>(nameof(IARPackage.Elements));
     }
 }
 

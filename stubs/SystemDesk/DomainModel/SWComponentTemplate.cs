@@ -21,3 +21,40 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype
     {
     }
 }
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Components
+{
+    public interface IPortPrototype : IIdentifiable
+    {
+    }
+
+    public interface IPPortPrototype : IPortPrototype
+    {
+    }
+
+    public interface IRPortPrototype : IPortPrototype
+    {
+    }
+
+    public interface IPRPortPrototype : IPortPrototype
+    {
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcInternalBehavior
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.InternalBehavior;
+
+    public interface ISwcInternalBehavior : IInternalBehavior
+    {
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.PortInterface
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype;
+
+    public interface IArgumentDataPrototype : IAutosarDataPrototype
+    {
+    }
+}

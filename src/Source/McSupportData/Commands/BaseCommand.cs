@@ -1,4 +1,3 @@
-using torneTec.SystemDesk.Components.VariableDescriptionServices.Constants;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDataHandling.Editor.ViewModel;
 using System;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.Messages;

@@ -1,7 +1,7 @@
-using torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDataHandling.EntityModels;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.McGroups;
 using torneTec.SystemDesk.GuiFoundation.Controls.TreeListControl;
+using TreeListControl = torneTec.SystemDesk.GuiFoundation.Controls.TreeListControl;
 using torneTec.SystemDesk.GuiFoundation.Helper;
 using System;
 using System.Collections.Generic;

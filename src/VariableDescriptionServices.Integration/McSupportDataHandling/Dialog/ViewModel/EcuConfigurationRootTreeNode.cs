@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Media;
-using torneTec.SystemDesk.Components.VariableDescriptionServices.Helper;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDataHandling.Helper;
 using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.McGroups;
@@ -9,6 +8,7 @@ using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateCl
 using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 using torneTec.SystemDesk.GuiFoundation.Controls.TreeListControl;
 using torneTec.SystemDesk.GuiFoundation.Helper;
+using TreeViewModel = torneTec.SystemDesk.GuiFoundation.Controls.TreeListControl.ViewModel;
 
 namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDataHandling.Dialog.ViewModel;
 
@@ -30,7 +30,7 @@ internal class EcuConfigurationRootTreeNode : BaseElementTreeNode
 
     public override bool CanDelete => false;
 
-    public EcuConfigurationRootTreeNode(ViewModel viewModel, McHierarchyTree mcHierarchyTree, IEcuConfiguration ecuConfiguration)
+    public EcuConfigurationRootTreeNode(TreeViewModel viewModel, McHierarchyTree mcHierarchyTree, IEcuConfiguration ecuConfiguration)
         : base(viewModel)
     {
         this.mcHierarchyTree = mcHierarchyTree;

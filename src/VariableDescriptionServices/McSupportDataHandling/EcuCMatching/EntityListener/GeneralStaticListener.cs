@@ -5,7 +5,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
   using System.Collections.Specialized;
   using System.ComponentModel;
   using System.Linq;
-  using torneTec.SystemDesk.Components.DialogManagerComponentAccess;
+  using static torneTec.SystemDesk.Components.DialogManagerComponentAccess;
   using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap;
   using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation;
   using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport;

@@ -7,7 +7,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
     /// <summary>
     /// Returns common properties of a tree list item.
     /// </summary>
-    public interface IVariableTreeListItem
+    public interface IVariableTreeListItem : System.IDisposable
     {
         /// <summary>
         /// Gets or sets the display name.

@@ -10,15 +10,6 @@ using torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDataHa
 
 namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDataHandling.Editor.ViewModel
 {
-    public interface IFlatInstanceViewModel
-    {
-        string ShortLabel { get; set; }
-
-        string DisplayName { get; set; }
-
-        IFlatInstanceDescriptor? FlatInstanceDescriptor { get; }
-    }
-
     internal class FlatInstanceViewModel : ArElementViewModel, IFlatInstanceViewModel
     {
         private Guid guid;

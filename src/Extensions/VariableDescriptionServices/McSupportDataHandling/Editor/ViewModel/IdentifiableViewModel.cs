@@ -7,17 +7,6 @@ using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 
 namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDataHandling.Editor.ViewModel
 {
-    internal interface IVariableTreeListItem : IVariableEditorViewModelItem, IParentable
-    {
-        ImageSource? Image { get; }
-
-        IIdentifiable? VariableEntity { get; }
-
-        int Order { get; }
-
-        bool IsExpanded { get; set; }
-    }
-
     internal class IdentifiableViewModel : ArElementViewModel, IVariableTreeListItem
     {
         private bool isExpanded;

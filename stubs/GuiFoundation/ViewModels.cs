@@ -1,0 +1,61 @@
+// Stand-in for the host SystemDesk's GUI foundation view-model bases (torneTec.SystemDesk.GuiFoundation.ViewModels.*):
+// the editor view model that owns its control (enabled state, disabled warning, refresh) and the dialog view model
+// that owns its view (title, closing).
+using torneTec.SystemDesk.GuiFoundation.Controls.Dialogs;
+using torneTec.SystemDesk.GuiFoundation.Controls.Editors;
+using torneTec.SystemDesk.GuiFoundation.Helper.PropertyChanged;
+
+namespace torneTec.SystemDesk.GuiFoundation.ViewModels.Editors
+{
+    public abstract class BaseEditorViewModel<TEditorControl> : BasePropertyChanged
+        where TEditorControl : EditorBaseControl, new()
+    {
+        private bool editorEnabled;
+
+        protected BaseEditorViewModel()
+        {
+            Control = new TEditorControl { DataContext = this };
+        }
+
+        public TEditorControl Control { get; }
+
+        /// <summary>False while the shown data is stale; the control then shows <see cref="DisabledWarningText"/> and a refresh button.</summary>
+        public bool EditorEnabled
+        {
+            get => editorEnabled;
+            set
+            {
+                if (SetValue(ref editorEnabled, value))
+                {
+                    OnPropertyChanged(nameof(DisabledWarningText));
+                }
+            }
+        }
+
+        public virtual string DisabledWarningText => string.Empty;
+
+        /// <summary>Called by the control's refresh button.</summary>
+        protected virtual void RefreshEditor()
+        {
+        }
+    }
+}
+
+namespace torneTec.SystemDesk.GuiFoundation.ViewModels.Dialogs
+{
+    public abstract class BaseViewModel<TView> : BasePropertyChanged
+        where TView : BaseView, new()
+    {
+        private TView dialog;
+
+        /// <summary>The view of the dialog, created with this view model as its data context.</summary>
+        public TView Dialog => dialog ??= new TView { DataContext = this };
+
+        public virtual string DialogTitle => string.Empty;
+
+        /// <summary>Called by the dialog manager before the dialog closes.</summary>
+        public virtual void BeforeClosingDialog()
+        {
+        }
+    }
+}
