@@ -31,7 +31,6 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation
 {
     public interface IImplementation : IARElement
     {
-        ISingleChildDescriptor<torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport.IMcSupportData> McSupport { get; }
         ISingleChildDescriptor<IMcSupportData> McSupport { get; }
     }
 }
@@ -56,18 +55,6 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation
 
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation
 {
-    using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
-
-    public static class ImplementationStatic
-    {
-        public static StaticDescriptor McSupport { get; } = StaticDescriptors.For<IImplementation>(nameof(IImplementation.McSupport));
-    }
-}
-
-namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ModeDeclaration
-{
-    public interface IModeDeclarationGroupPrototype : IIdentifiable
-    {
     using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcImplementation;
 
     public static class ImplementationExtensions
@@ -123,5 +110,20 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCal
     public class McDataInstances : ListDescriptor<IMcDataInstance>
     {
         public IMcDataInstance AddNew(bool foldOutShortNameSchema) => AddNew<IMcDataInstance>();
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation
+{
+    public static class ImplementationStatic
+    {
+        public static StaticDescriptor McSupport { get; } = StaticDescriptors.For<IImplementation>(nameof(IImplementation.McSupport));
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ModeDeclaration
+{
+    public interface IModeDeclarationGroupPrototype : IIdentifiable
+    {
     }
 }

@@ -1,9 +1,7 @@
-// Stand-in for the host SystemDesk's ECU configuration and system model (torneTec.SystemDesk.DomainModel):
-// an ECU configuration is an AUTOSAR root of its own (its ECU extract); its flat view prototype is the root
-// composition prototype of its ECU extract system. Also the element-wide members (SdId, ElementType, images)
-// and the subtree query. Interfaces implemented at run time by the stand-in model (EntityFoundation.cs).
+// Stand-in for the host SystemDesk's ECU configuration behaviour (torneTec.SystemDesk.DomainModel; the interface is in
+// GenericStructure.cs): its flat view prototype is the root composition prototype of its ECU extract system. Also the
+// element-wide members (SdId, ElementType, images), the subtree query and the ECU instance.
 using System.Runtime.CompilerServices;
-using torneTec.SystemDesk.Components;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.SystemTemplate;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
@@ -21,30 +19,7 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
         ModelChanged
     }
 
-    public interface IEcuConfiguration : IAUTOSAR, IEntityId
-    {
-        IPrimitiveDescriptor<bool> IsAsync { get; }
-
-        IPrimitiveDescriptor<AsyncReasonEnum> AsyncReason { get; }
-
-        IReferenceDescriptor<IEcuInstance> EcuInstanceRef { get; }
-
-        IReferenceDescriptor<ISystem> SourceSystemRef { get; }
-
-        IReferenceDescriptor<ISystem> EcuExtractSystemRef { get; }
-
-        void StopCheckingForAsync();
-
-        void StartCheckingForAsync();
-
-        bool CheckIsAlive();
-
-        IProject GetProject();
-
-        IRootSwCompositionPrototype GetEcuFlatViewPrototype();
-    }
-
-    public static class BaseElementExtensions
+    public static class SubtreeExtensions
     {
         /// <summary>The elements of type T in the element's subtree (the element included), up to the given depth.</summary>
         public static IEnumerable<T> GetTypeFromSubtree<T>(this IBaseElement element, int depth = int.MaxValue)
@@ -81,9 +56,8 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
             ModelFactory.Methods["StopCheckingForAsync"] = (state, args) => null;
             ModelFactory.Methods["StartCheckingForAsync"] = (state, args) => null;
             ModelFactory.Methods["CheckIsAlive"] = (state, args) => !state.IsDeleted;
-            ModelFactory.Methods["GetProject"] = (state, args) => ProjectManagerComponentAccess.ProjectManager.ActiveProject;
             ModelFactory.Methods["GetEcuFlatViewPrototype"] = (state, args)
-                => ((IEcuConfiguration)state.Self).EcuExtractSystemRef.Value?.RootSoftwareComposition.Value;
+                => ((IEcuConfiguration)state.Self).EcuExtractSystemRef.Value?.RootSoftwareCompositions.FirstOrDefault();
             return true;
         }
     }
@@ -91,15 +65,6 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
 
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SystemTemplate
 {
-    public interface ISystem : IPackageableElement
-    {
-        ISingleChildDescriptor<IRootSwCompositionPrototype> RootSoftwareComposition { get; }
-    }
-
-    public interface IRootSwCompositionPrototype : IIdentifiable
-    {
-    }
-
     public interface IEcuInstance : IPackageableElement
     {
     }

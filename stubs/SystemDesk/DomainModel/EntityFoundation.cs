@@ -223,11 +223,12 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors
 
         ElementCheckResult TrySet(T value);
 
+        bool TryGet(ref T value);
+
         event PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>Checks whether the value may be set, without setting it.</summary>
         ElementCheckResult CheckSet(T value);
-        bool TryGet(ref T value);
     }
 
     public interface IReferenceDescriptor<T> : IPrimitiveDescriptor<T>
@@ -330,15 +331,6 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors
 
         public override string ToString() => Value?.ToString() ?? string.Empty;
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        public virtual ElementCheckResult CheckSet(T value)
-        {
-            if (GetGuiPropertyName == "ShortName" && !System.Text.RegularExpressions.Regex.IsMatch(value as string ?? string.Empty, "^[a-zA-Z][a-zA-Z0-9_]{0,127}$"))
-            {
-                return new ElementCheckResult { Succeeded = false, MessageText = $"'{value}' is no valid AUTOSAR short name." };
-            }
-            return ElementCheckResult.Ok;
         /// <summary>The in-memory model has no unresolved targets: always succeeds.</summary>
         public bool TryGet(ref T value)
         {
@@ -348,6 +340,17 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors
 
         public void ForceResolve()
         {
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public virtual ElementCheckResult CheckSet(T value)
+        {
+            if (GetGuiPropertyName == "ShortName" && !System.Text.RegularExpressions.Regex.IsMatch(value as string ?? string.Empty, "^[a-zA-Z][a-zA-Z0-9_]{0,127}$"))
+            {
+                return new ElementCheckResult { Succeeded = false, MessageText = $"'{value}' is no valid AUTOSAR short name." };
+            }
+            return ElementCheckResult.Ok;
         }
     }
 

@@ -1,5 +1,5 @@
-// Stand-in for the host SystemDesk's AUTOSAR flat map model (flat maps, flat instance descriptors with their
-// upstream instance references, alias name sets and assignments) with their type-level descriptors:
+// Stand-in for the host SystemDesk's AUTOSAR flat map model: alias name sets and assignments with their type-level
+// descriptors (flat maps and flat instance descriptors are in CommonStructure.cs):
 // interfaces implemented at run time by the stand-in model (EntityFoundation.cs).
 using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
@@ -7,24 +7,6 @@ using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
 
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap
 {
-    public interface IFlatMap : IPackageableElement
-    {
-        ICreateableListDescriptor<IFlatInstanceDescriptor> Instances { get; }
-    }
-
-    public interface IFlatInstanceDescriptor : IIdentifiable
-    {
-        ISingleChildDescriptor<IAnyInstanceRef> UpstreamReferenceIref { get; }
-    }
-
-    /// <summary>An instance reference: the context elements (outermost first) and the target.</summary>
-    public interface IAnyInstanceRef : IBaseElement
-    {
-        IListDescriptor<IIdentifiable> ContextElementRef { get; }
-
-        IReferenceDescriptor<IIdentifiable> TargetRef { get; }
-    }
-
     public interface IAliasNameSet : IPackageableElement
     {
         ICreateableListDescriptor<IAliasNameAssignment> AliasNames { get; }

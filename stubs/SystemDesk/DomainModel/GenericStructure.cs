@@ -47,25 +47,15 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTempla
     /// <summary>The elements of a package.</summary>
     public class ArPackageElements : ListDescriptor<IARElement>
     {
+        public IFlatMap AddNewFlatMap(bool createMandatoryChildren) => AddNew<IFlatMap>();
+
         public torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport.IMcFunction AddNewMcFunction(bool createMandatoryChildren = true)
             => AddNew<torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport.IMcFunction>();
 
         public torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.McGroups.IMcGroup AddNewMcGroup(bool createMandatoryChildren = true)
             => AddNew<torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.McGroups.IMcGroup>();
 
-        public torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap.IAliasNameSet AddNewAliasNameSet(bool createMandatoryChildren = true)
-            => AddNew<torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap.IAliasNameSet>();
-    }
-
-    /// <summary>An element that a package holds.</summary>
-    public interface IPackageableElement : IARElement
-    {
-    }
-
-    public static class ARPackageStatic
-    {
-        public static StaticDescriptor Elements { get; } = StaticDescriptors.For<IARPackage>(nameof(IARPackage.Elements));
-        public IFlatMap AddNewFlatMap(bool createMandatoryChildren) => AddNew<IFlatMap>();
+        public IAliasNameSet AddNewAliasNameSet(bool createMandatoryChildren = true) => AddNew<IAliasNameSet>();
     }
 }
 
@@ -178,6 +168,22 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
         IPrimitiveDescriptor<string> Name { get; }
 
         IReferenceDescriptor<ISystem> EcuExtractSystemRef { get; }
+
+        IPrimitiveDescriptor<bool> IsAsync { get; }
+
+        IPrimitiveDescriptor<AsyncReasonEnum> AsyncReason { get; }
+
+        IReferenceDescriptor<IEcuInstance> EcuInstanceRef { get; }
+
+        IReferenceDescriptor<ISystem> SourceSystemRef { get; }
+
+        void StopCheckingForAsync();
+
+        void StartCheckingForAsync();
+
+        bool CheckIsAlive();
+
+        IRootSwCompositionPrototype GetEcuFlatViewPrototype();
     }
 
     public static class ProjectExtensions
@@ -234,5 +240,18 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTempla
             var attributes = (Dictionary<string, string>)ModelFactory.StateOf(element).Get(Key, typeof(Dictionary<string, string>));
             return attributes != null && attributes.TryGetValue(name, out var value) ? value : null;
         }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses
+{
+    /// <summary>An element that a package holds.</summary>
+    public interface IPackageableElement : IARElement
+    {
+    }
+
+    public static class ARPackageStatic
+    {
+        public static StaticDescriptor Elements { get; } = StaticDescriptors.For<IARPackage>(nameof(IARPackage.Elements));
     }
 }

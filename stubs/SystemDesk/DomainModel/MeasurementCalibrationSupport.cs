@@ -1,5 +1,4 @@
-// Stand-in for the host SystemDesk's AUTOSAR measurement and calibration support model (McSupportData,
-// McDataInstances, McFunctions, McGroups and their data reference sets) with their type-level descriptors:
+// Stand-in for the host SystemDesk's AUTOSAR measurement and calibration support model (McFunctions, McGroups and their data reference sets; McSupportData in CommonStructure.cs) with type-level descriptors:
 // interfaces implemented at run time by the stand-in model (EntityFoundation.cs).
 using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses;
@@ -8,20 +7,6 @@ using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
 
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport
 {
-    public interface IMcSupportData : IBaseElement
-    {
-        ICreateableListDescriptor<IMcDataInstance> McVariableInstances { get; }
-
-        ICreateableListDescriptor<IMcDataInstance> McParameterInstances { get; }
-    }
-
-    public interface IMcDataInstance : IIdentifiable
-    {
-        IPrimitiveDescriptor<string> Symbol { get; }
-
-        IReferenceDescriptor<IFlatInstanceDescriptor> FlatMapEntryRef { get; }
-    }
-
     public interface IMcFunction : IPackageableElement, IEntityId
     {
         IListDescriptor<IMcFunction> SubFunctionRefs { get; }

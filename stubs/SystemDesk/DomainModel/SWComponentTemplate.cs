@@ -33,21 +33,6 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype
     }
 }
 
-namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Components
-{
-    public interface IPortPrototype : IIdentifiable
-    {
-    }
-
-    public interface IPPortPrototype : IPortPrototype
-    {
-    }
-
-    public interface IRPortPrototype : IPortPrototype
-    {
-    }
-
-    public interface IPRPortPrototype : IPortPrototype
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype
 {
     public interface IDataTypeMappingSet : IARElement
@@ -81,21 +66,6 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcInterna
 
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcInternalBehavior
 {
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.InternalBehavior;
-
-    public interface ISwcInternalBehavior : IInternalBehavior
-    {
-    }
-}
-
-namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.PortInterface
-{
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype;
-
-    public interface IArgumentDataPrototype : IAutosarDataPrototype
-    {
-    }
-}
     public interface ISwcInternalBehavior : IInternalBehavior
     {
     }
@@ -147,5 +117,33 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcImpleme
     public interface ISwcImplementation : IImplementation
     {
         IReferenceDescriptor<ISwcInternalBehavior> BehaviorRef { get; }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Components
+{
+    public interface IPortPrototype : IIdentifiable
+    {
+    }
+
+    public interface IPPortPrototype : IPortPrototype
+    {
+    }
+
+    public interface IRPortPrototype : IPortPrototype
+    {
+    }
+
+    public interface IPRPortPrototype : IPortPrototype
+    {
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.PortInterface
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype;
+
+    public interface IArgumentDataPrototype : IAutosarDataPrototype
+    {
     }
 }
