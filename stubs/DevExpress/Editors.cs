@@ -27,6 +27,16 @@ namespace DevExpress.Xpf.Editors
             get => GetValue(ContentProperty);
             set => SetValue(ContentProperty, value);
         }
+
+        public GlyphKind GlyphKind { get; set; }
+    }
+
+    public enum GlyphKind
+    {
+        None,
+        Plus,
+        Minus,
+        Cancel
     }
 
     public class ComboBoxEdit : ComboBox
@@ -42,5 +52,7 @@ namespace DevExpress.Xpf.Editors
         }
 
         public ObservableCollection<ButtonInfo> Buttons { get; } = new ObservableCollection<ButtonInfo>();
+
+        public bool IsTextEditable { get; set; } = true;
     }
 }

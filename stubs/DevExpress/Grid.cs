@@ -33,6 +33,8 @@ namespace DevExpress.Xpf.Grid
         public bool ReadOnly { get; set; }
 
         public double Width { get; set; }
+
+        public DataTemplate CellTemplate { get; set; }
     }
 
     public class TreeListColumn : ColumnBase
@@ -95,9 +97,11 @@ namespace DevExpress.Xpf.Grid
         /// <summary>Property path of the child collection of a row object.</summary>
         public string ChildNodesPath { get; set; }
 
-        public bool TreeDerivationMode { get; set; }
+        public TreeDerivationMode TreeDerivationMode { get; set; }
 
         public bool AutoExpandAllNodes { get; set; }
+
+        public bool AutoWidth { get; set; }
 
         public bool AllowEditing { get; set; } = true;
 
@@ -124,6 +128,13 @@ namespace DevExpress.Xpf.Grid
         public void EndDataUpdate()
         {
         }
+    }
+
+    public enum TreeDerivationMode
+    {
+        Selfreference,
+        HierarchicalDataTemplate,
+        ChildNodesSelector
     }
 
     public enum MultiSelectMode

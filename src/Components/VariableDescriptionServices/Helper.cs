@@ -138,7 +138,7 @@ internal partial class ViewModelUpdater
             {
                 IVariableTreeListItem item = obsolete.ParentItem;
                 item.ChildItems.Remove(obsolete);
-                while (item != null && item.ParentItem != item &&
+                while (item != null && item.ParentItem != null &&
                        !item.ChildItems.Any())
                 {
                     IVariableTreeListItem p = item.ParentItem;

@@ -12,7 +12,7 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap
         ICreateableListDescriptor<IAliasNameAssignment> AliasNames { get; }
     }
 
-    public interface IAliasNameAssignment : IBaseElement
+    public interface IAliasNameAssignment : IARObject
     {
         IPrimitiveDescriptor<string> ShortLabel { get; }
 

@@ -30,7 +30,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
             }
             catch (Exception e)
             {
-                VariableDescriptionServicesMessages.GeneralExceptionMessage(e.Message);
+                VariableDescriptionServicesMessages.GeneralExceptionMessage(e.Message).Submit();
             }
         }
 
@@ -45,7 +45,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
             }
             catch (Exception e)
             {
-                VariableDescriptionServicesMessages.GeneralExceptionMessage(e.Message);
+                VariableDescriptionServicesMessages.GeneralExceptionMessage(e.Message).Submit();
             }
         }
 

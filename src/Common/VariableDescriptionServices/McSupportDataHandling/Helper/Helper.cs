@@ -24,7 +24,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 	/// <summary>
 	/// The helper class to encapsulate methods which are often used.
 	/// </summary>
-	internal class Helper
+	internal static class Helper
 	{
 		#region Fields
 
@@ -104,7 +104,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 		/// Executes an action in a save way by encapsulating it in a try-catch block. If an exception occurs, a messagebox is displayed.
 		/// </summary>
 		/// <param name="action">The action.</param>
-		internal static void SafeInvoke(Action action)
+		internal static void SafeInvoke(this Action action)
 		{
 			try
 			{
@@ -125,7 +125,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 		/// <returns>
 		/// The default return type of T, if execution of <paramref name="action" /> failed.
 		/// </returns>
-		internal static T SafeInvoke<T>(Func<T> action)
+		internal static T SafeInvoke<T>(this Func<T> action)
 		{
 			try
 			{

@@ -138,9 +138,9 @@ internal class EcuConfigurationRootTreeNode : BaseElementTreeNode
 
     private void ElementsOnCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs args)
     {
-        if (sender is IPackageableElement pe && pe.RootAutosar.Equals(EcuConfiguration))
+        if (sender is IARObject pe && pe.RootAutosar.Equals(EcuConfiguration))
         {
-            if (sender is IMcFunction or IMcGroup)
+            if ((args.NewItems ?? args.OldItems)?.Cast<object>().Any(item => item is IMcFunction or IMcGroup) == true)
             {
                 EntityCollectionChanged(sender, args);
             }

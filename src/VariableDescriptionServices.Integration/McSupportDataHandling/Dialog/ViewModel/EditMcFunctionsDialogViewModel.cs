@@ -89,6 +89,6 @@ internal class EditMcFunctionsDialogViewModel : BaseViewModel<EditMcFunctionsDia
     public override void BeforeClosingDialog()
     {
         base.BeforeClosingDialog();
-        mcFunctionsTree.Dispose();
+        mcFunctionsTree?.Dispose();
     }
 }

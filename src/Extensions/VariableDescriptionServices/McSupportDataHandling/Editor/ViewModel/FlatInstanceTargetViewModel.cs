@@ -103,6 +103,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 
                 FlatInstanceViewModel!.Dispose();
                 McDataInstanceViewModel!.Dispose();
+                AliasViewModel!.Dispose();
             }
         }
 

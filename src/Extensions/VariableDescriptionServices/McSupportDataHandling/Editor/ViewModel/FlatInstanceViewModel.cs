@@ -118,6 +118,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
         {
             Entity = entity;
             guid = entity!.SdId;
+            flatInstanceDescriptorShortNameWrapper = entity.ShortName.Value;
 
             OnPropertyChanged(string.Empty);
         }

@@ -9,6 +9,8 @@ using System.Windows.Input;
 
 namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDataHandling.Editor.ViewModel
 {
+    using Resources = torneTec.SystemDesk.Components.VariableDescriptionServices.Properties.Resources;
+
     /// <summary>
     /// Base class of view models that are usually connected to an AUTOSAR element.
     /// </summary>

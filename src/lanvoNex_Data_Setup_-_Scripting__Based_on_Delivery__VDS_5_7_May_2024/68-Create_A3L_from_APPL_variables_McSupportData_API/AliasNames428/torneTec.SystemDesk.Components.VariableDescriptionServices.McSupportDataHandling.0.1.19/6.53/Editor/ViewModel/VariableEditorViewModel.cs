@@ -36,6 +36,8 @@ using SelectionMode = torneTec.SystemDesk.GuiFoundation.Controls.FilteredTreeCon
 
 namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDataHandling.Editor.ViewModel
 {
+	using Resources = torneTec.SystemDesk.Components.VariableDescriptionServices.Properties.Resources;
+
 	/// <summary>
 	/// This is the class <see cref="VariableEditorViewModel"/> of VariableDescriptionServices.<para/>
 	/// For more information about MVVM please visit https://en.wikipedia.org/wiki/Model-view-viewmodel
@@ -396,7 +398,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 					preselectedElements.Intersect(selectedItem.McFunctionsAndGroups.Select(f => f.Entity)).OfType<T>().ToList();
 			}
 
-			List<T> selectedElements = Helper.Helper.ShowSelectionDialog(_ecuConfiguration, preselectedElements, SelectionMode.MultipleCheck);
+			List<T> selectedElements = Helper.Helper.ShowSelectionDialog<T>(_ecuConfiguration, preselectedElements, SelectionMode.MultipleCheck);
 			if (selectedElements == null)
 			{
 				return;
@@ -408,15 +410,16 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 								   IEnumerable<T> toRemove = preselectedElements.Except(selectedElements);
 								   foreach (T remove in toRemove)
 								   {
-									   foreach (IFlatInstanceDescriptor fid in selectedItems.Select(fi => fi.FlatInstanceViewModel.FlatInstanceDescriptor))
+									   foreach (FlatInstanceTargetViewModel fi in selectedItems)
 									   {
+										   IFlatInstanceDescriptor fid = fi.FlatInstanceViewModel.FlatInstanceDescriptor;
 										   if (remove is IMcFunction function)
 										   {
-											   Helper.Helper.UnassignVariable(function, fid);
+											   Helper.Helper.UnassignVariable(function, fid, fi.McDataInstanceViewModel.McDataInstance);
 										   }
 										   if (remove is IMcGroup group)
 										   {
-											   Helper.Helper.UnassignVariable(group, fid);
+											   Helper.Helper.UnassignVariable(group, fid, fi.McDataInstanceViewModel.McDataInstance);
 										   }
 									   }
 								   }
@@ -433,13 +436,14 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 									   {
 										   for (int i = 0; i < selectedItems.Count; i++)
 										   {
+											   IList<IMcDataInstance> rowDataInstances = new[] { selectedItems[i].McDataInstanceViewModel.McDataInstance };
 											   if (selectedItems[i].ParentItem.VariableEntity is IPPortPrototype &&
 												   flatInstances[i].UpstreamReferenceIref.Value.TargetRef.Value is
 													   IParameterDataPrototype)
 											   {
 												   Helper.Helper.AssignVariables(function,
 													   Helper.Helper.TargetListEnum.RefCalibration,
-													   flatInstances[i], dataInstances);
+													   flatInstances[i], rowDataInstances);
 											   }
 											   else
 											   {
@@ -449,7 +453,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 												   {
 													   Helper.Helper.AssignVariables(function,
 														   Helper.Helper.TargetListEnum.DefCalibration,
-														   flatInstances[i], dataInstances);
+														   flatInstances[i], rowDataInstances);
 												   }
 												   else
 												   {
@@ -457,7 +461,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 													   {
 														   Helper.Helper.AssignVariables(function,
 															   Helper.Helper.TargetListEnum.OutMeasurement,
-															   flatInstances[i], dataInstances);
+															   flatInstances[i], rowDataInstances);
 													   }
 													   else
 													   {
@@ -465,7 +469,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 														   {
 															   Helper.Helper.AssignVariables(function,
 																   Helper.Helper.TargetListEnum.InMeasurement,
-																   flatInstances[i], dataInstances);
+																   flatInstances[i], rowDataInstances);
 														   }
 														   else
 														   {
@@ -473,10 +477,10 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 															   {
 																   Helper.Helper.AssignVariables(function,
 																	   Helper.Helper.TargetListEnum.InMeasurement,
-																	   flatInstances[i], dataInstances);
+																	   flatInstances[i], rowDataInstances);
 																   Helper.Helper.AssignVariables(function,
 																	   Helper.Helper.TargetListEnum.OutMeasurement,
-																	   flatInstances[i], dataInstances);
+																	   flatInstances[i], rowDataInstances);
 															   }
 															   else
 															   {
@@ -484,7 +488,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 																   {
 																	   Helper.Helper.AssignVariables(function,
 																		   Helper.Helper.TargetListEnum.LocalMeasurement,
-																		   flatInstances[i], dataInstances);
+																		   flatInstances[i], rowDataInstances);
 																   }
 																   else
 																   {
@@ -493,7 +497,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 																	   {
 																		   Helper.Helper.AssignVariables(function,
 																			   Helper.Helper.TargetListEnum.InMeasurement,
-																			   flatInstances[i], dataInstances);
+																			   flatInstances[i], rowDataInstances);
 																	   }
 																	   else
 																	   {
@@ -502,7 +506,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 																		   {
 																			   Helper.Helper.AssignVariables(function,
 																				   Helper.Helper.TargetListEnum.OutMeasurement,
-																				   flatInstances[i], dataInstances);
+																				   flatInstances[i], rowDataInstances);
 																		   }
 																	   }
 																   }
@@ -524,7 +528,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 			{
 				foreach (FlatInstanceTargetViewModel selectedItem in SelectedItems.OfType<FlatInstanceTargetViewModel>())
 				{
-					selectedItem.UpdateFunctions(selectedElements.OfType<IMcFunction>());
+					selectedItem.UpdateFunctions(selectedItem.McFunctionsAndGroups.Select(f => f.Entity).OfType<IMcFunction>().Union(selectedElements.OfType<IMcFunction>()).Except(preselectedElements.Except(selectedElements).OfType<IMcFunction>()).ToList());
 				}
 			}
 			else
@@ -533,7 +537,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 				{
 					foreach (FlatInstanceTargetViewModel selectedItem in SelectedItems.OfType<FlatInstanceTargetViewModel>())
 					{
-						selectedItem.UpdateGroups(selectedElements.OfType<IMcGroup>());
+						selectedItem.UpdateGroups(selectedItem.McFunctionsAndGroups.Select(f => f.Entity).OfType<IMcGroup>().Union(selectedElements.OfType<IMcGroup>()).Except(preselectedElements.Except(selectedElements).OfType<IMcGroup>()).ToList());
 					}
 				}
 			}
@@ -570,7 +574,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 
 		private void LocateEntityInProjectManager(object sender, RoutedEventArgs e)
 		{
-			IIdentifiable item = FocusedItem.VariableEntity;
+			IIdentifiable item = FocusedItem?.VariableEntity;
 			if (item == null)
 			{
 				return;
@@ -583,7 +587,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 
 		private void LocateEntityInEcuConfigurationManager(object sender, RoutedEventArgs e)
 		{
-			IIdentifiable item = FocusedItem.VariableEntity;
+			IIdentifiable item = FocusedItem?.VariableEntity;
 			if (item == null)
 			{
 				return;
