@@ -1,5 +1,5 @@
-// Stand-in for DevExpress.Xpf.Grid (third-party WPF tree list): the tree list control, its view, nodes,
-// columns and event arguments, enough to compile and bind the plug-in's XAML and behaviors.
+// Stand-in for DevExpress.Xpf.Grid (third-party WPF grid and tree list, not served by NuGet): the grid, the tree list
+// control, their views, nodes, columns and event arguments, enough to compile and bind the plug-in's XAML and behaviors.
 using System.Collections;
 using System.Collections.ObjectModel;
 using System.Windows;
@@ -46,13 +46,6 @@ namespace DevExpress.Xpf.Grid
         public int RowHandle { get; set; }
     }
 
-    public class RowDoubleClickEventArgs : RoutedEventArgs
-    {
-        public HitInfo HitInfo { get; set; } = new HitInfo();
-    }
-
-    public delegate void RowDoubleClickEventHandler(object sender, RowDoubleClickEventArgs e);
-
     public class TreeListShowingEditorEventArgs : RoutedEventArgs
     {
         public int RowHandle { get; set; }
@@ -80,7 +73,7 @@ namespace DevExpress.Xpf.Grid
 
     public delegate void TreeListNodeAllowEventHandler(object sender, TreeListNodeAllowEventArgs e);
 
-    public class TreeListView : Control
+    public class TreeListView : DataViewBase
     {
         public event RowDoubleClickEventHandler RowDoubleClick;
 
@@ -191,5 +184,74 @@ namespace DevExpress.Xpf.Grid
         public void RefreshData()
         {
         }
+    }
+
+    public class GridColumn : FrameworkContentElement
+    {
+        public string FieldName { get; set; }
+
+        public object Header { get; set; }
+
+        public bool ReadOnly { get; set; }
+    }
+
+    public class GridColumnCollection : ObservableCollection<GridColumn>
+    {
+    }
+
+    public class DataViewBase : Control
+    {
+    }
+
+    public class TableHitInfo
+    {
+        public int RowHandle { get; set; }
+    }
+
+    public class RowDoubleClickEventArgs : RoutedEventArgs
+    {
+        public TableHitInfo HitInfo { get; set; }
+    }
+
+    public delegate void RowDoubleClickEventHandler(object sender, RowDoubleClickEventArgs e);
+
+    public class TableView : DataViewBase
+    {
+        public event RowDoubleClickEventHandler RowDoubleClick;
+
+        public bool AllowEditing { get; set; }
+
+        public bool ShowGroupPanel { get; set; }
+
+        public bool AutoWidth { get; set; }
+
+        public FrameworkElement GetRowElementByRowHandle(int rowHandle) => null;
+    }
+
+    [System.Windows.Markup.ContentProperty("Columns")]
+    public class GridControl : Control
+    {
+        public static readonly DependencyProperty ItemsSourceProperty =
+            DependencyProperty.Register(nameof(ItemsSource), typeof(IEnumerable), typeof(GridControl));
+
+        public IEnumerable ItemsSource
+        {
+            get => (IEnumerable)GetValue(ItemsSourceProperty);
+            set => SetValue(ItemsSourceProperty, value);
+        }
+
+        public GridColumnCollection Columns { get; } = new GridColumnCollection();
+
+        public DataViewBase View { get; set; }
+    }
+
+    public class RowData
+    {
+        public object Row { get; set; }
+    }
+
+    public class GridRow : FrameworkElement
+    {
+        public FrameworkElement RowDataContent { get; set; }
     }
 }

@@ -9,28 +9,6 @@ using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 
 namespace torneTec.SystemDesk.GuiFoundation.Helper
 {
-    public class RelayCommand : ICommand
-    {
-        private readonly Action<object> execute;
-        private readonly Predicate<object> canExecute;
-
-        public RelayCommand(Action<object> execute, Predicate<object> canExecute = null)
-        {
-            this.execute = execute ?? throw new ArgumentNullException(nameof(execute));
-            this.canExecute = canExecute;
-        }
-
-        public event EventHandler CanExecuteChanged
-        {
-            add => CommandManager.RequerySuggested += value;
-            remove => CommandManager.RequerySuggested -= value;
-        }
-
-        public bool CanExecute(object parameter) => canExecute?.Invoke(parameter) ?? true;
-
-        public void Execute(object parameter) => execute(parameter);
-    }
-
     public class RelayCommand<T> : ICommand
     {
         private readonly Action<T> execute;
@@ -42,11 +20,7 @@ namespace torneTec.SystemDesk.GuiFoundation.Helper
             this.canExecute = canExecute;
         }
 
-        public event EventHandler CanExecuteChanged
-        {
-            add => CommandManager.RequerySuggested += value;
-            remove => CommandManager.RequerySuggested -= value;
-        }
+        public event EventHandler CanExecuteChanged;
 
         public bool CanExecute(object parameter) => canExecute?.Invoke(parameter is T t ? t : default) ?? true;
 

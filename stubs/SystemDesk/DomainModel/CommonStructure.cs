@@ -123,7 +123,9 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation
 
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ModeDeclaration
 {
-    public interface IModeDeclarationGroupPrototype : IIdentifiable
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses.AnyInstanceRefSubtypes;
+
+    public interface IModeDeclarationGroupPrototype : IIdentifiable, ITargetRef
     {
     }
 }

@@ -146,4 +146,8 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.PortInterf
     public interface IArgumentDataPrototype : IAutosarDataPrototype
     {
     }
+
+    public interface IClientServerOperation : IIdentifiable
+    {
+    }
 }
