@@ -27,6 +27,7 @@ namespace Host
             {
                 component.CreateParts();
             }
+            StartWpfComponent(components, nameof(VariableEditorComponent), () => new VariableEditorComponent());
             foreach (var component in components)
             {
                 component.PrepareToStart();
