@@ -29,6 +29,7 @@ namespace Host
             {
                 component.CreateParts();
             }
+            StartWpfComponent(components, nameof(VariableEditorComponent), () => new VariableEditorComponent());
             foreach (var component in components)
             {
                 component.PrepareToStart();

@@ -1,5 +1,6 @@
-// Stand-in for namespaces of the host SystemDesk that the project's files import but take nothing from
-// (so the using directives resolve).
+// Host namespaces that project files import without using a type of them (the host has types there).
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.BaseClasses { internal class __Seed {} }
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.SoftwareComponentTemplate { internal class __Seed {} }
 namespace torneTec.SystemDesk.Model { internal class __Seed {} }
 namespace torneTec.SystemDesk.Core.Exceptions { internal class __Seed {} }
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR { internal class __Seed {} }

@@ -9,7 +9,10 @@ namespace torneTec.SystemDesk.GuiFoundation.Controls.FilteredTreeControl
 {
     public enum SelectionMode
     {
-        Single
+        Single,
+        SingleSelection = Single,
+        Multiple,
+        MultipleCheck
     }
 }
 
@@ -47,6 +50,15 @@ namespace torneTec.SystemDesk.GuiFoundation.Helper.Dialogs
     public interface IDialogManager
     {
         SelectionDialogResult ShowSelectionDialog<T>(SelectionDialogConfiguration<T> configuration);
+
+        /// <summary>The dialogs open now.</summary>
+        int OpenedDialogsCount { get; }
+
+        /// <summary>Shows the dialog of a dialog view model; true if it was committed.</summary>
+        bool? ShowDialog(object viewModel);
+
+        /// <summary>Shows the properties dialog of an element.</summary>
+        bool? ShowDialog(object element, object parent, DialogConfiguration configuration);
     }
 }
 
@@ -60,6 +72,26 @@ namespace torneTec.SystemDesk.Components
         {
             public SelectionDialogResult ShowSelectionDialog<T>(SelectionDialogConfiguration<T> configuration)
                 => new SelectionDialogResult(true, configuration.PreSelectedElements?.OfType<T>().OfType<IBaseElement>());
+
+            public int OpenedDialogsCount { get; private set; }
+
+            /// <summary>No window system here: the dialog is counted while open and ends cancelled (null), nothing changed.</summary>
+            public bool? ShowDialog(object viewModel) => Show();
+
+            public bool? ShowDialog(object element, object parent, DialogConfiguration configuration) => Show();
+
+            private bool? Show()
+            {
+                OpenedDialogsCount++;
+                try
+                {
+                    return null;
+                }
+                finally
+                {
+                    OpenedDialogsCount--;
+                }
+            }
         }
     }
 }

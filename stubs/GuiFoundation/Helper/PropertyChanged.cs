@@ -52,5 +52,22 @@ namespace torneTec.SystemDesk.GuiFoundation.Helper.PropertyChanged
                 ErrorsChanged?.Invoke(this, new DataErrorsChangedEventArgs(propertyName));
             }
         }
+
+        /// <summary>An error of the given severity (the stand-in keeps the message only).</summary>
+        protected void AddError(string propertyName, string error, torneTec.SystemDesk.Core.Severity severity) => AddError(propertyName, error);
+
+        protected bool SetValue<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
+        {
+            if (EqualityComparer<T>.Default.Equals(field, value))
+            {
+                return false;
+            }
+            field = value;
+            OnPropertyChanged(propertyName);
+            return true;
+        }
+
+        protected void OnPropertyChanged<T>(System.Linq.Expressions.Expression<Func<T>> property)
+            => OnPropertyChanged(((System.Linq.Expressions.MemberExpression)property.Body).Member.Name);
     }
 }

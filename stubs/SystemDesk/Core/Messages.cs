@@ -31,7 +31,8 @@ namespace torneTec.SystemDesk.Core
     public enum Severity
     {
         No_Severity, SevTrace, SevInfo, SevQuestion, SevWarning, SevError, Error_Fatal, Step, Debug, Verbose,
-        Info = SevInfo, Warning = SevWarning, Error = SevError
+        Info = SevInfo, Warning = SevWarning, Error = SevError,
+        High = SevError
     }
 
     public enum DialogFormat { DialogNone, DialogOK, DialogYesNo, DialogOKNeverShowAgain, DialogOKCancelNeverShowAgain }

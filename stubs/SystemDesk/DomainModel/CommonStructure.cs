@@ -122,81 +122,11 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCal
     }
 }
 
-namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation
 {
-    public interface IAliasNameSet : IARElement
+    public static class ImplementationStatic
     {
-        IListDescriptor<IAliasNameAssignment> AliasNames { get; }
-    }
-}
-
-namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport
-{
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap;
-
-    public interface IMcFunction : IARElement
-    {
-        IListDescriptor<IMcFunction> SubFunctionRefs { get; }
-
-        ISingleChildDescriptor<IMcFunctionDataRefSet> InMeasurementSet { get; }
-
-        ISingleChildDescriptor<IMcFunctionDataRefSet> LocMeasurementSet { get; }
-
-        ISingleChildDescriptor<IMcFunctionDataRefSet> OutMeasurementSet { get; }
-
-        ISingleChildDescriptor<IMcFunctionDataRefSet> DefCalprmSet { get; }
-
-        ISingleChildDescriptor<IMcFunctionDataRefSet> RefCalprmSet { get; }
-    }
-
-    public interface IMcFunctionDataRefSet : IARObject
-    {
-        ICreateableListDescriptor<IMcFunctionDataRefSetConditional> McFunctionDataRefSetVariants { get; }
-    }
-
-    public interface IMcFunctionDataRefSetContent : IARObject
-    {
-        IListDescriptor<IFlatInstanceDescriptor> FlatMapEntryRefs { get; }
-
-        IListDescriptor<IMcDataInstance> McDataInstanceRefs { get; }
-    }
-
-    public interface IMcFunctionDataRefSetConditional : IMcFunctionDataRefSetContent
-    {
-    }
-
-}
-
-namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.McGroups
-{
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap;
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport;
-
-    public interface IMcGroup : IARElement
-    {
-        IListDescriptor<IMcGroup> SubGroupRefs { get; }
-
-        IListDescriptor<IMcFunction> McFunctionRefs { get; }
-
-        ISingleChildDescriptor<IMcGroupDataRefSet> RefMeasurementSet { get; }
-
-        ISingleChildDescriptor<IMcGroupDataRefSet> RefCalprmSet { get; }
-    }
-
-    public interface IMcGroupDataRefSet : IARObject
-    {
-        ICreateableListDescriptor<IMcGroupDataRefSetConditional> McGroupDataRefSetVariants { get; }
-    }
-
-    public interface IMcGroupDataRefSetContent : IARObject
-    {
-        IListDescriptor<IFlatInstanceDescriptor> FlatMapEntryRefs { get; }
-
-        IListDescriptor<IMcDataInstance> McDataInstanceRefs { get; }
-    }
-
-    public interface IMcGroupDataRefSetConditional : IMcGroupDataRefSetContent
-    {
+        public static StaticDescriptor McSupport { get; } = StaticDescriptors.For<IImplementation>(nameof(IImplementation.McSupport));
     }
 }
 
@@ -223,19 +153,5 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap.AliasN
     /// <summary>What an alias name assignment may name.</summary>
     public interface IIdentifiableRef : IReferrable
     {
-    }
-}
-
-namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap
-{
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap.AliasNameAssignmentSubtypes;
-
-    public interface IAliasNameAssignment : IARObject
-    {
-        IReferenceDescriptor<IFlatInstanceDescriptor> FlatInstanceRef { get; }
-
-        IReferenceDescriptor<IIdentifiableRef> IdentifiableRef { get; }
-
-        IPrimitiveDescriptor<string> ShortLabel { get; }
     }
 }

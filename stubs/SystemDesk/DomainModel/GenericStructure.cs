@@ -49,7 +49,13 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTempla
     {
         public IFlatMap AddNewFlatMap(bool createMandatoryChildren) => AddNew<IFlatMap>();
 
-        public IAliasNameSet AddNewAliasNameSet() => AddNew<IAliasNameSet>();
+        public torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport.IMcFunction AddNewMcFunction(bool createMandatoryChildren = true)
+            => AddNew<torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport.IMcFunction>();
+
+        public torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.McGroups.IMcGroup AddNewMcGroup(bool createMandatoryChildren = true)
+            => AddNew<torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.McGroups.IMcGroup>();
+
+        public IAliasNameSet AddNewAliasNameSet(bool createMandatoryChildren = true) => AddNew<IAliasNameSet>();
 
         public IFlatMap AddNewFlatMap() => AddNew<IFlatMap>();
 
@@ -72,10 +78,6 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTempla
         public SWComponentTemplate.Datatype.IDataTypeMappingSet AddNewDataTypeMappingSet() => AddNew<SWComponentTemplate.Datatype.IDataTypeMappingSet>();
 
         public AsamHdo.Units.IPhysicalDimension AddNewPhysicalDimension() => AddNew<AsamHdo.Units.IPhysicalDimension>();
-
-        public CommonStructure.McGroups.IMcGroup AddNewMcGroup() => AddNew<CommonStructure.McGroups.IMcGroup>();
-
-        public CommonStructure.MeasurementCalibrationSupport.IMcFunction AddNewMcFunction() => AddNew<CommonStructure.MeasurementCalibrationSupport.IMcFunction>();
 
         public AsamHdo.BaseTypes.ISwBaseType AddNewSwBaseType() => AddNew<AsamHdo.BaseTypes.ISwBaseType>();
     }
@@ -190,6 +192,22 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
         IPrimitiveDescriptor<string> Name { get; }
 
         IReferenceDescriptor<ISystem> EcuExtractSystemRef { get; }
+
+        IPrimitiveDescriptor<bool> IsAsync { get; }
+
+        IPrimitiveDescriptor<AsyncReasonEnum> AsyncReason { get; }
+
+        IReferenceDescriptor<IEcuInstance> EcuInstanceRef { get; }
+
+        IReferenceDescriptor<ISystem> SourceSystemRef { get; }
+
+        void StopCheckingForAsync();
+
+        void StartCheckingForAsync();
+
+        bool CheckIsAlive();
+
+        IRootSwCompositionPrototype GetEcuFlatViewPrototype();
     }
 
     public static class ProjectExtensions
@@ -246,6 +264,19 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTempla
             var attributes = (Dictionary<string, string>)ModelFactory.StateOf(element).Get(Key, typeof(Dictionary<string, string>));
             return attributes != null && attributes.TryGetValue(name, out var value) ? value : null;
         }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses
+{
+    /// <summary>An element that a package holds.</summary>
+    public interface IPackageableElement : IARElement
+    {
+    }
+
+    public static class ARPackageStatic
+    {
+        public static StaticDescriptor Elements { get; } = StaticDescriptors.For<IARPackage>(nameof(IARPackage.Elements));
     }
 }
 

@@ -101,10 +101,6 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Components
     public interface IApplicationSwComponentType : IAtomicSwComponentType
     {
     }
-
-    public interface IPortPrototype : IIdentifiable
-    {
-    }
 }
 
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Composition
@@ -133,15 +129,34 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcImpleme
     }
 }
 
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Components
+{
+    public interface IPortPrototype : IIdentifiable
+    {
+    }
+
+    public interface IPPortPrototype : IPortPrototype
+    {
+    }
+
+    public interface IRPortPrototype : IPortPrototype
+    {
+    }
+
+    public interface IPRPortPrototype : IPortPrototype
+    {
+    }
+}
+
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.PortInterface
 {
     using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype;
 
-    public interface IClientServerOperation : IIdentifiable
+    public interface IArgumentDataPrototype : IAutosarDataPrototype
     {
     }
 
-    public interface IArgumentDataPrototype : IAutosarDataPrototype
+    public interface IClientServerOperation : IIdentifiable
     {
     }
 }
