@@ -7,7 +7,6 @@ using torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling.Int
 using torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDataHandling;
 using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.Core.Scripting;
-using torneTec.SystemDesk.Core.Special;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
@@ -25,7 +24,7 @@ namespace VariableDescriptionServices.Tests
         public A2LExportTests()
         {
             new McSupportDataGenerationComponent().CreateParts();
-            ServiceProvider.RegisterService<IEnvironmentManager>(new EnvironmentManager());
+            ServiceProvider.RegisterService<IEnvironmentManager>(new EnvironmentManager(AppDomain.CurrentDomain.BaseDirectory));
             ServiceProvider.RegisterService<IPythonExecutionService>(new PythonExecutionService());
             model.StaticMemory("Speed", model.UInt8);
             model.ConstantMemory("Gain", model.SInt16);
@@ -156,7 +155,7 @@ namespace VariableDescriptionServices.Tests
         {
             var root = Directory.CreateDirectory(Path.Combine(folder, "Root", "Tools", "A2LGenerator")).FullName;
             ServiceProvider.RegisterService<IEnvironmentManager>(new EnvironmentManager(Path.Combine(folder, "Root")));
-            File.Copy(Path.Combine(new EnvironmentManager().ApplicationRoot, "Tools", "A2LGenerator", "A2L_Validation.vrc"), Path.Combine(root, "A2L_Validation.vrc"));
+            File.Copy(Path.Combine(new EnvironmentManager(AppDomain.CurrentDomain.BaseDirectory).ApplicationRoot, "Tools", "A2LGenerator", "A2L_Validation.vrc"), Path.Combine(root, "A2L_Validation.vrc"));
             try
             {
                 Assert.Equal(new[] { 1016, 1108 }, Codes(Export(Options(), out var noScript)));
@@ -171,7 +170,7 @@ namespace VariableDescriptionServices.Tests
             }
             finally
             {
-                ServiceProvider.RegisterService<IEnvironmentManager>(new EnvironmentManager());
+                ServiceProvider.RegisterService<IEnvironmentManager>(new EnvironmentManager(AppDomain.CurrentDomain.BaseDirectory));
             }
         }
 

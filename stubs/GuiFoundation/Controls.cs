@@ -1,21 +1,46 @@
 // Stand-in for the host SystemDesk's GUI foundation controls (torneTec.SystemDesk.GuiFoundation.Controls.*):
-// the base view of dialogs and the filtered tree control that shows a filtered tree view model as a tree of
-// check boxes.
+// the base control of editors, the base view of dialogs, the tree list that shows a tree view model and the filtered
+// tree control that shows a filtered tree view model as a tree of check boxes.
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Data;
-using torneTec.SystemDesk.GuiFoundation.Controls.FilteredTreeControl;
-using torneTec.SystemDesk.GuiFoundation.Controls.FilteredTreeControl.ViewModels;
+
+namespace torneTec.SystemDesk.GuiFoundation.Controls.Editors
+{
+    public class EditorBaseControl : UserControl
+    {
+    }
+}
 
 namespace torneTec.SystemDesk.GuiFoundation.Controls.Dialogs
 {
-    public class BaseView : UserControl
+    /// <summary>The view of a dialog: the window the dialog manager shows (owner, dialog result, close).</summary>
+    public class BaseView : Window
     {
+    }
+}
+
+namespace torneTec.SystemDesk.GuiFoundation.Controls.TreeListControl
+{
+    /// <summary>Shows the nodes of a tree view model (<see cref="ViewModel"/>) with selection, in-place rename,
+    /// context menus, keys and drag and drop handed on to the nodes.</summary>
+    public class ExtendedTreeList : UserControl
+    {
+        public static readonly DependencyProperty ViewModelProperty =
+            DependencyProperty.Register(nameof(ViewModel), typeof(ViewModel), typeof(ExtendedTreeList));
+
+        public ViewModel ViewModel
+        {
+            get => (ViewModel)GetValue(ViewModelProperty);
+            set => SetValue(ViewModelProperty, value);
+        }
     }
 }
 
 namespace torneTec.SystemDesk.GuiFoundation.Controls.FilteredTreeControl
 {
+    using System.Windows.Data;
+    using torneTec.SystemDesk.GuiFoundation.Controls.FilteredTreeControl.ViewModels;
+
     /// <summary>Shows the elements of <see cref="ViewModel"/> as a tree; each node has a check box bound to IsSelected.</summary>
     public class FilteredTreeControl : UserControl
     {

@@ -1,27 +1,62 @@
-// Stand-in for the host SystemDesk's GUI foundation dialog view-model base (torneTec.SystemDesk.GuiFoundation
-// .ViewModels.Dialogs): the view model of a dialog that the host's dialog manager shows in a window (Dialog) with
-// the view as content; size, help ids, title, OK handling and validation errors per property.
-using System.Windows;
-using System.Windows.Input;
+// Stand-in for the host SystemDesk's GUI foundation view-model bases (torneTec.SystemDesk.GuiFoundation.ViewModels.*):
+// the editor view model that owns its control (enabled state, disabled warning, refresh) and the dialog view model
+// that owns its view (title, closing).
 using torneTec.SystemDesk.GuiFoundation.Controls.Dialogs;
-using torneTec.SystemDesk.GuiFoundation.Helper;
+using torneTec.SystemDesk.GuiFoundation.Controls.Editors;
 using torneTec.SystemDesk.GuiFoundation.Helper.PropertyChanged;
+
+namespace torneTec.SystemDesk.GuiFoundation.ViewModels.Editors
+{
+    public abstract class BaseEditorViewModel<TEditorControl> : BasePropertyChanged
+        where TEditorControl : EditorBaseControl, new()
+    {
+        private bool editorEnabled;
+
+        protected BaseEditorViewModel()
+        {
+            Control = new TEditorControl { DataContext = this };
+        }
+
+        public TEditorControl Control { get; }
+
+        /// <summary>False while the shown data is stale; the control then shows <see cref="DisabledWarningText"/> and a refresh button.</summary>
+        public bool EditorEnabled
+        {
+            get => editorEnabled;
+            set
+            {
+                if (SetValue(ref editorEnabled, value))
+                {
+                    OnPropertyChanged(nameof(DisabledWarningText));
+                }
+            }
+        }
+
+        public virtual string DisabledWarningText => string.Empty;
+
+        /// <summary>Called by the control's refresh button.</summary>
+        protected virtual void RefreshEditor()
+        {
+        }
+    }
+}
 
 namespace torneTec.SystemDesk.GuiFoundation.ViewModels.Dialogs
 {
     public abstract class BaseViewModel<TView> : BasePropertyChanged
         where TView : BaseView, new()
     {
-        private TView view;
-        private ICommand okCommand;
+        private TView dialog;
 
-        /// <summary>The view, created with this view model as its data context.</summary>
-        public TView View => view ??= new TView { DataContext = this };
-
-        /// <summary>The window the dialog manager shows the view in (set while the dialog is open).</summary>
-        public Window Dialog { get; set; }
+        /// <summary>The view of the dialog, created with this view model as its data context.</summary>
+        public TView Dialog => dialog ??= new TView { DataContext = this };
 
         public virtual string DialogTitle => string.Empty;
+
+        /// <summary>Called by the dialog manager before the dialog closes.</summary>
+        public virtual void BeforeClosingDialog()
+        {
+        }
 
         public double DialogWidth { get; set; }
 
@@ -31,27 +66,26 @@ namespace torneTec.SystemDesk.GuiFoundation.ViewModels.Dialogs
 
         public double DialogMinHeight { get; set; }
 
+        /// <summary>Help ids of the dialog.</summary>
         public int MainModuleNumber { get; set; }
 
         public int SubModuleNumber { get; set; }
 
         public int ContextId { get; set; }
 
-        /// <summary>The dialog's OK button.</summary>
-        public ICommand OkCommand => okCommand ??= new RelayCommand(o => OnOkButtonClicked(), o => CanHitOkButton());
+        private System.Windows.Input.ICommand okCommand;
+
+        /// <summary>The dialog's OK button: enabled while <see cref="CanHitOkButton"/>.</summary>
+        public System.Windows.Input.ICommand OkCommand => okCommand ??= new torneTec.SystemDesk.GuiFoundation.Helper.RelayCommand(o => OnOkButtonClicked(), o => CanHitOkButton());
 
         /// <summary>Called by the dialog manager before the dialog opens.</summary>
         public virtual void BeforeOpeningDialog()
         {
         }
 
-        /// <summary>Called by the dialog manager before the dialog closes.</summary>
-        public virtual void BeforeClosingDialog()
-        {
-        }
-
         protected virtual bool CanHitOkButton() => ErrorCount == 0;
 
+        /// <summary>Closes the dialog with result true.</summary>
         protected virtual void OnOkButtonClicked()
         {
             Dialog.DialogResult = true;

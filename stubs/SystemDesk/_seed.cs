@@ -2,3 +2,6 @@
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.BaseClasses { internal class __Seed {} }
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.SoftwareComponentTemplate { internal class __Seed {} }
 namespace torneTec.SystemDesk.DomainModel.GeneratedApi { internal class __Seed {} }
+namespace torneTec.SystemDesk.Model { internal class __Seed {} }
+namespace torneTec.SystemDesk.Core.Exceptions { internal class __Seed {} }
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR { internal class __Seed {} }

@@ -1,7 +1,6 @@
 // Stand-in for the host's GuiFoundation dialog manager (torneTec.SystemDesk.GuiFoundation.Helper.Dialogs,
 // torneTec.SystemDesk.Components.DialogManagerComponentAccess). No user here: a selection dialog is
-// answered with its default, the pre-selected elements; file dialogs and dialogs of view models end as
-// cancelled (no file chosen, no result).
+// answered with its default, the pre-selected elements.
 using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 using torneTec.SystemDesk.GuiFoundation.Controls.FilteredTreeControl;
 using torneTec.SystemDesk.GuiFoundation.Helper.Dialogs;
@@ -13,7 +12,9 @@ namespace torneTec.SystemDesk.GuiFoundation.Controls.FilteredTreeControl
     public enum SelectionMode
     {
         Single,
-        Multiple
+        SingleSelection = Single,
+        Multiple,
+        MultipleCheck
     }
 }
 
@@ -52,13 +53,22 @@ namespace torneTec.SystemDesk.GuiFoundation.Helper.Dialogs
     {
         SelectionDialogResult ShowSelectionDialog<T>(SelectionDialogConfiguration<T> configuration);
 
+        /// <summary>The dialogs open now.</summary>
+        int OpenedDialogsCount { get; }
+
+        /// <summary>Shows the dialog of a dialog view model; true if it was committed.</summary>
+        bool? ShowDialog(object viewModel);
+
+        /// <summary>Shows the properties dialog of an element.</summary>
+        bool? ShowDialog(object element, object parent, DialogConfiguration configuration);
+
         OpenFileDialogResult ShowOpenFileDialog(IPersistentFileDialogCategory category, OpenFileDialogConfiguration configuration);
 
         OpenFileDialogResult ShowOpenFileDialog(IPersistentFileDialogCategory category, OpenFileDialogConfiguration configuration, object owner);
 
         SaveFileDialogResult ShowSaveFileDialog(IPersistentFileDialogCategory category, SaveFileDialogConfiguration configuration, object owner);
 
-        /// <summary>Shows the view of a dialog view model; true if it was closed with OK.</summary>
+        /// <summary>Shows the dialog of a dialog view model; true if it was closed with OK.</summary>
         bool? ShowDialog(object viewModel, object owner, bool showInCentralDialogHost, UserTransactionType userTransactionType);
     }
 }
@@ -74,6 +84,14 @@ namespace torneTec.SystemDesk.Components
             public SelectionDialogResult ShowSelectionDialog<T>(SelectionDialogConfiguration<T> configuration)
                 => new SelectionDialogResult(true, configuration.PreSelectedElements?.OfType<T>().OfType<IBaseElement>());
 
+            public int OpenedDialogsCount { get; private set; }
+
+            /// <summary>No window system here: the dialog is counted while open and ends cancelled (null), nothing changed.</summary>
+            public bool? ShowDialog(object viewModel) => Show();
+
+            public bool? ShowDialog(object element, object parent, DialogConfiguration configuration) => Show();
+
+            /// <summary>No user here: file dialogs end cancelled (no file chosen).</summary>
             public OpenFileDialogResult ShowOpenFileDialog(IPersistentFileDialogCategory category, OpenFileDialogConfiguration configuration)
                 => new OpenFileDialogResult(null);
 
@@ -83,7 +101,20 @@ namespace torneTec.SystemDesk.Components
             public SaveFileDialogResult ShowSaveFileDialog(IPersistentFileDialogCategory category, SaveFileDialogConfiguration configuration, object owner)
                 => new SaveFileDialogResult(null);
 
-            public bool? ShowDialog(object viewModel, object owner, bool showInCentralDialogHost, UserTransactionType userTransactionType) => null;
+            public bool? ShowDialog(object viewModel, object owner, bool showInCentralDialogHost, UserTransactionType userTransactionType) => Show();
+
+            private bool? Show()
+            {
+                OpenedDialogsCount++;
+                try
+                {
+                    return null;
+                }
+                finally
+                {
+                    OpenedDialogsCount--;
+                }
+            }
         }
     }
 }

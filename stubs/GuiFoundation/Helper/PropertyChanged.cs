@@ -53,16 +53,9 @@ namespace torneTec.SystemDesk.GuiFoundation.Helper.PropertyChanged
             }
         }
 
-        /// <summary>Deletes the errors of all properties.</summary>
-        protected void DeleteError()
-        {
-            foreach (var propertyName in errors.Keys.ToList())
-            {
-                DeleteError(propertyName);
-            }
-        }
+        /// <summary>An error of the given severity (the stand-in keeps the message only).</summary>
+        protected void AddError(string propertyName, string error, torneTec.SystemDesk.Core.Severity severity) => AddError(propertyName, error);
 
-        /// <summary>Sets the field and raises PropertyChanged if the value changed.</summary>
         protected bool SetValue<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
         {
             if (EqualityComparer<T>.Default.Equals(field, value))
@@ -74,8 +67,16 @@ namespace torneTec.SystemDesk.GuiFoundation.Helper.PropertyChanged
             return true;
         }
 
-        /// <summary>Raises PropertyChanged for the property the expression names (() => this.Property).</summary>
         protected void OnPropertyChanged<T>(System.Linq.Expressions.Expression<Func<T>> property)
             => OnPropertyChanged(((System.Linq.Expressions.MemberExpression)property.Body).Member.Name);
+
+        /// <summary>Deletes the errors of all properties.</summary>
+        protected void DeleteError()
+        {
+            foreach (var propertyName in errors.Keys.ToList())
+            {
+                DeleteError(propertyName);
+            }
+        }
     }
 }

@@ -1,59 +1,11 @@
-// Stand-in for the host SystemDesk's environment, transactions and assembly resolver (torneTec.SystemDesk.Core,
-// Core.Special, Core.Reflection, Core.Enumerations): the installation paths the host reports, undo
-// transactions (none here) and the model query helper the plug-in calls.
+// Stand-in for the host SystemDesk's special helpers and assembly resolver (torneTec.SystemDesk.Core.Special,
+// Core.Reflection): the model query helper the plug-in calls and the folders the host loads assemblies from.
 using System.IO;
 using System.Reflection;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 
-namespace torneTec.SystemDesk.Core.Enumerations
-{
-    public enum UserTransactionType { None, OpenStack }
-}
-
-namespace torneTec.SystemDesk.Core
-{
-    using torneTec.SystemDesk.Core.Enumerations;
-
-    public static class UserTransactionManager
-    {
-        /// <summary>Opens an undo transaction; the stand-in host keeps no undo stack.</summary>
-        public static IDisposable CreateTransaction(string name, string displayName, UserTransactionType type, bool hidden, bool keepOpen)
-            => new Scope();
-
-        private sealed class Scope : IDisposable
-        {
-            public void Dispose()
-            {
-            }
-        }
-    }
-}
-
 namespace torneTec.SystemDesk.Core.Special
 {
-    /// <summary>The host's installation paths.</summary>
-    public interface IEnvironmentManager
-    {
-        /// <summary>Installation folder (holds Tools/, Bsw/).</summary>
-        string ApplicationRoot { get; }
-
-        /// <summary>Machine-wide program data folder (holds Automation/).</summary>
-        string ApplicationProgramData { get; }
-    }
-
-    /// <summary>The stand-in host's paths: by default the folder the host program runs from.</summary>
-    public class EnvironmentManager : IEnvironmentManager
-    {
-        public EnvironmentManager(string applicationRoot = null)
-        {
-            ApplicationRoot = applicationRoot ?? Path.GetDirectoryName(typeof(EnvironmentManager).Assembly.Location);
-        }
-
-        public string ApplicationRoot { get; }
-
-        public string ApplicationProgramData => Path.Combine(ApplicationRoot, "ProgramData");
-    }
-
     public static class ModelQueryExtensions
     {
         /// <summary>The elements of type T in the element's subtree, down to <paramref name="depth"/> levels.</summary>

@@ -12,12 +12,14 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation
 {
     public interface IImplementationDataType : IARElement, IImplementationDataTypeContent
     {
+        /// <summary>The base type of a VALUE type (BaseTypeRef of its first SwDataDefProps variant); null if it has none.</summary>
+        AsamHdo.BaseTypes.ISwBaseType GetBaseType();
     }
 }
 
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.InternalBehavior
 {
-    public interface IInternalBehavior : IIdentifiable
+    public interface IInternalBehavior : IIdentifiable, GenericStructure.GeneralTemplateClasses.AnyInstanceRefSubtypes.IContextElementRef
     {
         IListDescriptor<IVariableDataPrototype> StaticMemorys { get; }
 
@@ -49,11 +51,18 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation
         IListDescriptor<IImplementationDataTypeElement> SubElements { get; }
 
         ISingleChildDescriptor<ISwDataDefProps> SwDataDefProps { get; }
+
+        /// <summary>The first variant of the SwDataDefProps, created if there is none.</summary>
+        ISwDataDefPropsConditional CreateOrGetSwDataDefProps();
     }
 
     public interface IImplementationDataTypeElement : IImplementationDataTypeContent
     {
         IPrimitiveDescriptor<uint> ArraySize { get; }
+
+        IPrimitiveDescriptor<ArraySizeSemanticsEnum?> ArraySizeSemantics { get; }
+
+        EntityFoundation.Core.ElementCheckResult TrySetArraySize(string arraySize);
     }
 }
 
@@ -117,79 +126,11 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCal
     }
 }
 
-namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation
 {
-    public interface IAliasNameSet : IARElement
+    public static class ImplementationStatic
     {
-    }
-}
-
-namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport
-{
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap;
-
-    public interface IMcFunction : IARElement
-    {
-        IListDescriptor<IMcFunction> SubFunctionRefs { get; }
-
-        ISingleChildDescriptor<IMcFunctionDataRefSet> InMeasurementSet { get; }
-
-        ISingleChildDescriptor<IMcFunctionDataRefSet> LocMeasurementSet { get; }
-
-        ISingleChildDescriptor<IMcFunctionDataRefSet> OutMeasurementSet { get; }
-
-        ISingleChildDescriptor<IMcFunctionDataRefSet> DefCalprmSet { get; }
-
-        ISingleChildDescriptor<IMcFunctionDataRefSet> RefCalprmSet { get; }
-    }
-
-    public interface IMcFunctionDataRefSet : IARObject
-    {
-        ICreateableListDescriptor<IMcFunctionDataRefSetConditional> McFunctionDataRefSetVariants { get; }
-    }
-
-    public interface IMcFunctionDataRefSetContent : IARObject
-    {
-        IListDescriptor<IFlatInstanceDescriptor> FlatMapEntryRefs { get; }
-
-        IListDescriptor<IMcDataInstance> McDataInstanceRefs { get; }
-    }
-
-    public interface IMcFunctionDataRefSetConditional : IMcFunctionDataRefSetContent
-    {
-    }
-}
-
-namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.McGroups
-{
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap;
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibrationSupport;
-
-    public interface IMcGroup : IARElement
-    {
-        IListDescriptor<IMcGroup> SubGroupRefs { get; }
-
-        IListDescriptor<IMcFunction> McFunctionRefs { get; }
-
-        ISingleChildDescriptor<IMcGroupDataRefSet> RefMeasurementSet { get; }
-
-        ISingleChildDescriptor<IMcGroupDataRefSet> RefCalprmSet { get; }
-    }
-
-    public interface IMcGroupDataRefSet : IARObject
-    {
-        ICreateableListDescriptor<IMcGroupDataRefSetConditional> McGroupDataRefSetVariants { get; }
-    }
-
-    public interface IMcGroupDataRefSetContent : IARObject
-    {
-        IListDescriptor<IFlatInstanceDescriptor> FlatMapEntryRefs { get; }
-
-        IListDescriptor<IMcDataInstance> McDataInstanceRefs { get; }
-    }
-
-    public interface IMcGroupDataRefSetConditional : IMcGroupDataRefSetContent
-    {
+        public static StaticDescriptor McSupport { get; } = StaticDescriptors.For<IImplementation>(nameof(IImplementation.McSupport));
     }
 }
 
@@ -198,6 +139,23 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ModeDeclaratio
     using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses.AnyInstanceRefSubtypes;
 
     public interface IModeDeclarationGroupPrototype : IIdentifiable, ITargetRef
+    {
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ImplementationDataTypes
+{
+    public enum ArraySizeSemanticsEnum
+    {
+        FIXED_SIZE,
+        VARIABLE_SIZE
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap.AliasNameAssignmentSubtypes
+{
+    /// <summary>What an alias name assignment may name.</summary>
+    public interface IIdentifiableRef : IReferrable
     {
     }
 }

@@ -12,14 +12,19 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.DataDictionary
 {
     public interface ISwRecordLayout : IARElement
     {
+        ISingleChildDescriptor<ISwRecordLayoutGroup> SwRecordLayoutGroup { get; }
     }
 
     public interface ISwGenericAxisParamType : IIdentifiable
     {
+        IPrimitiveDescriptor<string> Category { get; }
     }
 
     public interface ISwGenericAxisParam : IBaseElement
     {
+        IReferenceDescriptor<ISwGenericAxisParamType> SwGenericAxisParamTypeRef { get; }
+
+        IListDescriptor<GenericStructure.VariantHandling.INumericalValueVariationPoint> Vf { get; }
     }
 }
 
@@ -27,7 +32,7 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.DataDictionary
 {
     public enum SwCalibrationAccessEnum { NotAccessible, ReadOnly, ReadWrite }
 
-    public enum CalprmAxisCategoryEnum { STD_AXIS, FIX_AXIS, COM_AXIS, RES_AXIS }
+    public enum CalprmAxisCategoryEnum { STD_AXIS, FIX_AXIS, COM_AXIS, RES_AXIS, CURVE_AXIS }
 
     public interface ISwDataDefProps : IARObject
     {
@@ -43,6 +48,22 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.DataDictionary
         IPrimitiveDescriptor<SwCalibrationAccessEnum?> SwCalibrationAccess { get; }
 
         ISingleChildDescriptor<ISwCalprmAxisSet> SwCalprmAxisSet { get; }
+
+        IReferenceDescriptor<AsamHdo.ComputationMethod.ICompuMethod> CompuMethodRef { get; }
+
+        IReferenceDescriptor<AsamHdo.Constraints.IDataConstr> DataConstrRef { get; }
+
+        IPrimitiveDescriptor<string> DisplayFormat { get; }
+
+        IPrimitiveDescriptor<double?> StepSize { get; }
+
+        ISingleChildDescriptor<ISwTextProps> SwTextProps { get; }
+
+        ISingleChildDescriptor<GenericStructure.VariantHandling.INumericalValueVariationPoint> SwValueBlockSize { get; }
+
+        IListDescriptor<GenericStructure.VariantHandling.INumericalValueVariationPoint> SwValueBlockSizeMults { get; }
+
+        ElementCheckResult TrySetImplementationDataTypeRef(IImplementationDataType implementationDataType);
     }
 
     public interface ISwCalprmAxisSet : IARObject
@@ -55,6 +76,10 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.DataDictionary
         IPrimitiveDescriptor<CalprmAxisCategoryEnum?> Category { get; }
 
         SwCalprmAxisTypePropsDescriptor SwAxisGrouped { get; }
+
+        IPrimitiveDescriptor<uint?> SwAxisIndex { get; }
+
+        IPrimitiveDescriptor<string> DisplayFormat { get; }
     }
 
     public interface ISwCalprmAxisTypeProps : IARObject
@@ -66,6 +91,8 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.DataDictionary
         ISingleChildDescriptor<IAutosarParameterRef> ArParameter { get; }
 
         IReferenceDescriptor<IMcDataInstance> McDataInstanceRef { get; }
+
+        IReferenceDescriptor<SWComponentTemplate.Datatype.IApplicationPrimitiveDataType> SharedAxisTypeRef { get; }
     }
 
     /// <summary>The axis properties of a calprm axis (grouped or individual).</summary>
@@ -76,5 +103,111 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.DataDictionary
             Set(ModelFactory.Create<ISwAxisGrouped>(Owner));
             return (ISwAxisGrouped)Value;
         }
+
+        public ISwAxisIndividual SetNewSwAxisIndividual()
+        {
+            Set(ModelFactory.Create<ISwAxisIndividual>(Owner));
+            return (ISwAxisIndividual)Value;
+        }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.DataDictionary
+{
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.ComputationMethod;
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.Constraints;
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.VariantHandling;
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype;
+    using MonotonyEnum = torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses.MonotonyEnum;
+
+    /// <summary>An element with SwDataDefProps.</summary>
+    public interface IHasSwDataDefProps : IARObject
+    {
+        /// <summary>The first variant of the element's SwDataDefProps, created if there is none.</summary>
+        ISwDataDefPropsConditional CreateOrGetSwDataDefProps();
+    }
+
+    public interface ISwTextProps : IARObject
+    {
+        IPrimitiveDescriptor<ArraySizeSemanticsEnum?> ArraySizeSemantics { get; }
+
+        ISingleChildDescriptor<IIntegerValueVariationPoint> SwMaxTextSize { get; }
+    }
+
+    public interface ISwAxisIndividual : ISwCalprmAxisTypeProps
+    {
+        IReferenceDescriptor<ICompuMethod> CompuMethodRef { get; }
+
+        IReferenceDescriptor<IDataConstr> DataConstrRef { get; }
+
+        ISingleChildDescriptor<IIntegerValueVariationPoint> SwMaxAxisPoints { get; }
+
+        ISingleChildDescriptor<IIntegerValueVariationPoint> SwMinAxisPoints { get; }
+
+        IListDescriptor<ISwVariableRefProxy> SwVariableRefs { get; }
+
+        IPrimitiveDescriptor<MonotonyEnum?> Monotony { get; }
+
+        ISingleChildDescriptor<ISwAxisGeneric> SwAxisGeneric { get; }
+    }
+
+    /// <summary>A reference to the variable that is the input of an axis.</summary>
+    public interface ISwVariableRefProxy : IARObject
+    {
+        ISingleChildDescriptor<IAutosarVariableRef> AutosarVariable { get; }
+    }
+
+    public interface IAutosarVariableRef : IARObject
+    {
+        IReferenceDescriptor<IVariableDataPrototype> LocalVariableRef { get; }
+    }
+
+    public interface ISwAxisGeneric : IARObject
+    {
+        IReferenceDescriptor<ISwAxisType> SwAxisTypeRef { get; }
+
+        IListDescriptor<ISwGenericAxisParam> SwGenericAxisParams { get; }
+    }
+
+    public interface ISwAxisType : IARElement
+    {
+        IPrimitiveDescriptor<string> Category { get; }
+
+        IListDescriptor<ISwGenericAxisParamType> SwGenericAxisParamTypes { get; }
+    }
+
+    public interface ISwRecordLayoutGroup : IARObject
+    {
+        IPrimitiveDescriptor<string> ShortLabel { get; }
+
+        IPrimitiveDescriptor<string> Category { get; }
+
+        IPrimitiveDescriptor<uint?> SwRecordLayoutGroupAxis { get; }
+
+        IPrimitiveDescriptor<string> SwRecordLayoutGroupIndex { get; }
+
+        IPrimitiveDescriptor<int?> SwRecordLayoutGroupFrom { get; }
+
+        IPrimitiveDescriptor<int?> SwRecordLayoutGroupTo { get; }
+
+        ISingleChildDescriptor<ISwRecordLayoutGroupContent> SwRecordLayoutGroupContent { get; }
+    }
+
+    public interface ISwRecordLayoutGroupContent : IARObject
+    {
+        IListDescriptor<ISwRecordLayoutV> SwRecordLayoutV { get; }
+
+        IListDescriptor<ISwRecordLayoutGroup> SwRecordLayoutGroup { get; }
+    }
+
+    public interface ISwRecordLayoutV : IARObject
+    {
+        IPrimitiveDescriptor<string> SwRecordLayoutVProp { get; }
+
+        IReferenceDescriptor<ISwBaseType> BaseTypeRef { get; }
+
+        IPrimitiveDescriptor<uint?> SwRecordLayoutVAxis { get; }
+
+        IPrimitiveDescriptor<string> SwRecordLayoutVIndex { get; }
     }
 }

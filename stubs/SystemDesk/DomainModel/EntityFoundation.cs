@@ -19,7 +19,15 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
 
         event EventHandler NotifyDeleted;
 
-        /// <summary>The name of the element's meta-model class, e.g. "ParameterDataPrototype".</summary>
+        IPrimitiveDescriptor<string> Name { get; }
+
+        IPrimitiveDescriptor<string> ShortName { get; }
+
+        Guid SdId { get; }
+
+        ElementImage ActualWpfImage { get; }
+
+        /// <summary>The AUTOSAR meta-class name of the element, e.g. "ParameterDataPrototype".</summary>
         string ElementType { get; }
     }
 
@@ -32,6 +40,15 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
         public static ElementCheckResult Ok => new ElementCheckResult();
 
         public static implicit operator bool(ElementCheckResult result) => result.Succeeded;
+
+        public string MessageText { get; set; }
+    }
+
+    /// <summary>The image the host shows for an element. The stand-in has no images: Source is null (typed
+    /// dynamic so that WPF callers take it as their ImageSource while this assembly stays free of WPF).</summary>
+    public class ElementImage
+    {
+        public dynamic Source => null;
     }
 
     /// <summary>Creates model elements (stand-in infrastructure, not a host type).</summary>
@@ -137,6 +154,7 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
                 child.Delete();
             }
             ModelFactory.StateOf(Owner)?.Values.OfType<IStandInDescriptor>().ToList().ForEach(d => d.Forget(Self));
+            ReferenceIndex.Forget(Self);
             IsDeleted = true;
             notifyDeleted?.Invoke(Self, EventArgs.Empty);
         }
@@ -207,6 +225,11 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors
         ElementCheckResult TrySet(T value);
 
         bool TryGet(ref T value);
+
+        event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>Checks whether the value may be set, without setting it.</summary>
+        ElementCheckResult CheckSet(T value);
     }
 
     public interface IReferenceDescriptor<T> : IPrimitiveDescriptor<T>
@@ -279,8 +302,11 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors
 
         public virtual void Set(T value)
         {
+            ReferenceIndex.Add(this, value);
             Value = value;
             ownerState?.RaisePropertyChanged(GetGuiPropertyName);
+            PropertyChanged?.Invoke(Owner, new PropertyChangedEventArgs(GetGuiPropertyName));
+            StaticDescriptors.RaisePropertyChanged(ownerState, GetGuiPropertyName);
         }
 
         public virtual ElementCheckResult TrySet(T value)
@@ -316,6 +342,17 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors
 
         public void ForceResolve()
         {
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public virtual ElementCheckResult CheckSet(T value)
+        {
+            if (GetGuiPropertyName == "ShortName" && !System.Text.RegularExpressions.Regex.IsMatch(value as string ?? string.Empty, "^[a-zA-Z][a-zA-Z0-9_]{0,127}$"))
+            {
+                return new ElementCheckResult { Succeeded = false, MessageText = $"'{value}' is no valid AUTOSAR short name." };
+            }
+            return ElementCheckResult.Ok;
         }
     }
 
@@ -358,20 +395,25 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors
 
         protected override void InsertItem(int index, T item)
         {
+            ReferenceIndex.Add(this, item);
             base.InsertItem(index, item);
             ownerState?.RaisePropertyChanged(GetGuiPropertyName);
+            StaticDescriptors.RaiseCollectionChanged(ownerState, GetGuiPropertyName, new System.Collections.Specialized.NotifyCollectionChangedEventArgs(System.Collections.Specialized.NotifyCollectionChangedAction.Add, item, index));
         }
 
         protected override void RemoveItem(int index)
         {
+            var item = this[index];
             base.RemoveItem(index);
             ownerState?.RaisePropertyChanged(GetGuiPropertyName);
+            StaticDescriptors.RaiseCollectionChanged(ownerState, GetGuiPropertyName, new System.Collections.Specialized.NotifyCollectionChangedEventArgs(System.Collections.Specialized.NotifyCollectionChangedAction.Remove, item, index));
         }
 
         protected override void ClearItems()
         {
             base.ClearItems();
             ownerState?.RaisePropertyChanged(GetGuiPropertyName);
+            StaticDescriptors.RaiseCollectionChanged(ownerState, GetGuiPropertyName, new System.Collections.Specialized.NotifyCollectionChangedEventArgs(System.Collections.Specialized.NotifyCollectionChangedAction.Reset));
         }
     }
 }
@@ -436,15 +478,32 @@ namespace torneTec.SystemDesk.DomainModel.Extensions.EntityFoundation.EntityFoun
 
 namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
 {
-    public static partial class ModelBehaviour
-    {
-        private static readonly bool ElementTypeRegistered = RegisterElementType();
+    using System.Runtime.CompilerServices;
+    using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
 
-        /// <summary>ElementType of every element: its interface name without the leading I.</summary>
-        private static bool RegisterElementType()
+    /// <summary>
+    /// The descriptors that refer to an element (not a host type): a deleted element leaves no reference behind,
+    /// as in the host, where a reference never points to a deleted element.
+    /// </summary>
+    internal static class ReferenceIndex
+    {
+        private static readonly ConditionalWeakTable<IBaseElement, List<IStandInDescriptor>> Referrers = new ConditionalWeakTable<IBaseElement, List<IStandInDescriptor>>();
+
+        internal static void Add(IStandInDescriptor descriptor, object value)
         {
-            ModelFactory.ComputedProperties["ElementType"] = state => state.Type.Name.Substring(1);
-            return true;
+            if (value is IBaseElement element && element.Owner != ((IBaseDescriptor)descriptor).Owner)
+            {
+                Referrers.GetOrCreateValue(element).Add(descriptor);
+            }
+        }
+
+        internal static void Forget(IBaseElement element)
+        {
+            if (Referrers.TryGetValue(element, out var descriptors))
+            {
+                Referrers.Remove(element);
+                descriptors.Distinct().ToList().ForEach(descriptor => descriptor.Forget(element));
+            }
         }
     }
 }

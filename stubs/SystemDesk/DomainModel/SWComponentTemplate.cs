@@ -10,11 +10,16 @@ using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcInternalBeh
 
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype
 {
-    public interface IApplicationDataType : IARElement
+    public interface IApplicationDataType : IARElement, IHasSwDataDefProps
     {
         IPrimitiveDescriptor<string> Category { get; }
 
         ISingleChildDescriptor<ISwDataDefProps> SwDataDefProps { get; }
+
+        /// <summary>The record layout of the type's values.</summary>
+        ISwRecordLayout RecordLayout { get; set; }
+
+        EntityFoundation.Core.ElementCheckResult TrySetCategory(string category);
     }
 
     public interface IAutosarDataPrototype : IIdentifiable, ITargetRef
@@ -22,6 +27,9 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype
         IReferenceDescriptor<IARElement> TypeTref { get; }
 
         ISingleChildDescriptor<ISwDataDefProps> SwDataDefProps { get; }
+
+        /// <summary>The first variant of the SwDataDefProps, created if there is none.</summary>
+        ISwDataDefPropsConditional CreateOrGetSwDataDefProps();
     }
 
     public interface IParameterDataPrototype : IAutosarDataPrototype, ILocalParameterRef
@@ -68,6 +76,7 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcInterna
 {
     public interface ISwcInternalBehavior : IInternalBehavior
     {
+        IListDescriptor<IInstantiationDataDefProps> InstantiationDataDefPropss { get; }
     }
 
     public interface IAutosarParameterRef : IARObject
@@ -90,10 +99,6 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Components
     }
 
     public interface IApplicationSwComponentType : IAtomicSwComponentType
-    {
-    }
-
-    public interface IPortPrototype : IIdentifiable
     {
     }
 }
@@ -124,15 +129,75 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcImpleme
     }
 }
 
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Components
+{
+    public interface IPortPrototype : IIdentifiable
+    {
+    }
+
+    public interface IPPortPrototype : IPortPrototype
+    {
+    }
+
+    public interface IRPortPrototype : IPortPrototype
+    {
+    }
+
+    public interface IPRPortPrototype : IPortPrototype
+    {
+    }
+}
+
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.PortInterface
 {
     using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype;
 
-    public interface IClientServerOperation : IIdentifiable
+    public interface IArgumentDataPrototype : IAutosarDataPrototype
     {
     }
 
-    public interface IArgumentDataPrototype : IAutosarDataPrototype
+    public interface IClientServerOperation : IIdentifiable
     {
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype
+{
+    using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
+
+    public interface IApplicationPrimitiveDataType : IApplicationDataType
+    {
+    }
+
+    public interface IApplicationArrayDataType : IApplicationDataType
+    {
+        ISingleChildDescriptor<IApplicationArrayElement> Element { get; }
+
+        ElementCheckResult TrySetArraySizeSemantics(ArraySizeSemanticsEnum arraySizeSemantics);
+
+        ElementCheckResult TrySetMaxNumberOfElements(string maxNumberOfElements);
+
+        ElementCheckResult TrySetElementTypeTRef(IApplicationDataType elementType);
+    }
+
+    /// <summary>The element of an array type: size and element type.</summary>
+    public interface IApplicationArrayElement : IIdentifiable
+    {
+        IPrimitiveDescriptor<ArraySizeSemanticsEnum?> ArraySizeSemantics { get; }
+
+        IPrimitiveDescriptor<string> MaxNumberOfElements { get; }
+
+        IReferenceDescriptor<IApplicationDataType> TypeTref { get; }
+    }
+}
+
+namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcInternalBehavior
+{
+    /// <summary>Data definition properties of one instance of a parameter.</summary>
+    public interface IInstantiationDataDefProps : IARObject, IHasSwDataDefProps
+    {
+        ISingleChildDescriptor<IAutosarParameterRef> ParameterInstance { get; }
+
+        ISingleChildDescriptor<ISwDataDefProps> SwDataDefProps { get; }
     }
 }

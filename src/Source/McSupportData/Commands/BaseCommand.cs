@@ -1,4 +1,3 @@
-using torneTec.SystemDesk.Components.VariableDescriptionServices.Constants;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDataHandling.Editor.ViewModel;
 using System;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.Messages;
@@ -31,7 +30,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
             }
             catch (Exception e)
             {
-                VariableDescriptionServicesMessages.GeneralExceptionMessage(e.Message);
+                VariableDescriptionServicesMessages.GeneralExceptionMessage(e.Message).Submit();
             }
         }
 
@@ -46,7 +45,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
             }
             catch (Exception e)
             {
-                VariableDescriptionServicesMessages.GeneralExceptionMessage(e.Message);
+                VariableDescriptionServicesMessages.GeneralExceptionMessage(e.Message).Submit();
             }
         }
 

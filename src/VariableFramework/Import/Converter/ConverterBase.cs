@@ -15,6 +15,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using SymbolLink = torneTec.Common.VariableFramework.A2LParser.Model.SymbolLink;
+using ICompuMethod = torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.ComputationMethod.ICompuMethod;
 
 namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling.Internal.ImportExport.Import.Converter
 {
@@ -293,7 +294,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 			var result = subElement.TrySetArraySize(matrixDimCollection.ElementAt(matrixDim).ToString());
 			if (!result)
 			{
-				var rawMessage = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(name, matrixDim.ToString(), subElement, subElement.ArraySize.GetGuiPropertyName);
+				var rawMessage = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(name, matrixDimCollection.ElementAt(matrixDim).ToString(), subElement, subElement.ArraySize.GetGuiPropertyName);
 				rawMessage.AddChild(result.Message);
 				rawMessage.Submit();
 			}

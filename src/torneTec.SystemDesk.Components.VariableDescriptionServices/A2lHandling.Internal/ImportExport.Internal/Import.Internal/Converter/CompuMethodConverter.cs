@@ -16,6 +16,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 
     using A2LModel = torneTec.Common.VariableFramework.A2LParser.Model;
     using ICompuMethod = torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.ComputationMethod.ICompuMethod;
+    using IUnit = torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.Units.IUnit;
 
     internal class CompuMethodConverter : ConverterBase
     {
@@ -60,7 +61,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                                                                                             a2LCompuMethod.Name,
                                                                                             a2LCompuMethod.ConversionType.ToString(),
                                                                                             compuMethod,
-                                                                                            compuMethod.SdDescription.GetGuiPropertyName);
+                                                                                            compuMethod.Category.GetGuiPropertyName);
                             errorMessage.AddChild(elementCheckResult.Message);
                             errorMessage.Submit();
                         }

@@ -5,7 +5,7 @@ using System.Linq;
 using torneTec.Common.VariableFramework.A2LParser;
 using torneTec.Common.VariableFramework.A2LParser.Model;
 using torneTec.SystemDesk.Components.AutosarSerializer;
-using torneTec.SystemDesk.Components.ProjectManagerComponentAccess;
+using static torneTec.SystemDesk.Components.ProjectManagerComponentAccess;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.Messages;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.Properties;
 using torneTec.SystemDesk.Core;
@@ -46,7 +46,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                     VariableDescriptionServicesMessages.ErrFileNotExistMessage().Submit();
                     return message;
                 }
-                using var transaction = UserTransactionManager.CreateTransaction("ImportA2LFile(VariableDescriptionServices)", Resources.ImportTransaction, Core.Enumerations.UserTransactionType.SystemDeskTransaction, $"InternalBehavior={internalBehavior} FileName={a2LFileName}", canBeUndone: false);
+                using var transaction = UserTransactionManager.CreateTransaction("ImportA2LFile(VariableDescriptionServices)", Properties.Resources.ImportTransaction, Core.Enumerations.UserTransactionType.SystemDeskTransaction, $"InternalBehavior={internalBehavior} FileName={a2LFileName}", canBeUndone: false);
                 A2LParser a2LParser = new A2LParser();
                 A2LParseResult parseResult = a2LParser.Parse(a2LFileName);
                 if (!parseResult.ParseSucceeded)

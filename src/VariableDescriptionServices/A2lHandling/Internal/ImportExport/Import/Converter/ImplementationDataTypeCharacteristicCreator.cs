@@ -3,7 +3,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 using System.Collections.Generic;
 using torneTec.Common.VariableFramework.A2LParser.Model;
 using DomainModel.AUTOSAR.CommonStructure.ImplementationDataTypes;
-using SoftwareSystemHelper.AUTOSAR.DataAccess;
+using DomainModel.SoftwareSystemHelper.CommonStructure.ImplementationDataType;
 using System.Linq;
 using System;
 using global::torneTec.SystemDesk.Components.VariableDescriptionServices.Messages;
@@ -44,7 +44,7 @@ internal class ImplementationDataTypeCharacteristicCreator : ImplementationDataT
 
 	private void CreateImplementationDataTypeForRecordLayout(IRecordLayout a2LRecordLayout, ICharacteristic a2LCharacteristic)
 	{
-		IRecordLayoutElementBase? baseRecordLayoutElement = a2LRecordLayout.RecordLayoutElements.FirstOrDefault();
+		IRecordLayoutElementBase? baseRecordLayoutElement = a2LRecordLayout.RecordLayoutElements.FirstOrDefault(e => e.Type == RecordLayoutElementTypeEnum.FNC_VALUES);
 
 		IRecordLayoutElementTyped? concreteRecordLayoutElement = (IRecordLayoutElementTyped?)baseRecordLayoutElement;
 

@@ -3,6 +3,7 @@ using torneTec.Common.VariableFramework.A2LParser.Model;
 using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.ComputationMethod;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.Messages;
+using ICompuMethod = torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.ComputationMethod.ICompuMethod;
 
 namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling.Internal.ImportExport.Import.Converter
 {
@@ -23,7 +24,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
             var compu = CompuMethod.CompuInternalToPhys.SetNew();
             if (compu != null)
             {
-                var compuDefaultValue = compu.CompuDefaultValue.SetNew();
+                var compuDefaultValue = A2LCompuVTab.DefaultValue != null ? compu.CompuDefaultValue.SetNew() : null;
                 if (compuDefaultValue != null)
                 {
                     var result = compuDefaultValue.Vt.TrySet(A2LCompuVTab.DefaultValue);

@@ -5,6 +5,7 @@ using torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.ComputationMethod;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.VariantHandling;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.Messages;
+using ICompuMethod = torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.ComputationMethod.ICompuMethod;
 
 namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling.Internal.ImportExport.Import.Converter
 {
@@ -25,7 +26,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
             var compu = CompuMethod.CompuInternalToPhys.SetNew();
             if (compu != null)
             {
-                var compuDefaultValue = compu.CompuDefaultValue.SetNew();
+                var compuDefaultValue = A2LCompuVTabRange.DefaultValue != null ? compu.CompuDefaultValue.SetNew() : null;
                 if (compuDefaultValue != null)
                 {
                     var result = compuDefaultValue.Vt.TrySet(A2LCompuVTabRange.DefaultValue);
