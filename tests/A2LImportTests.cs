@@ -1,5 +1,6 @@
 using torneTec.Common.MessageHandler;
 using torneTec.SystemDesk.Components;
+using torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling.Internal;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling.Internal.ImportExport.Import;
 using torneTec.SystemDesk.Core;
@@ -24,14 +25,16 @@ using Severity = torneTec.SystemDesk.Core.Severity;
 
 namespace VariableDescriptionServices.Tests
 {
-    /// <summary>An internal behaviour of a fresh project, with tests/Data/import.a2l imported into it.</summary>
+    /// <summary>An internal behaviour of a fresh project, with tests/Data/import.a2l imported into it through the
+    /// IVariableDescriptionServices the VariableDescriptionServices component registers.</summary>
     public class ImportedA2L
     {
         public ImportedA2L()
         {
             Behavior = NewBehavior();
             var before = RawMessage.MessageLog.Count;
-            Result = new A2LImporter().ImportA2L(Behavior, DataFile("import.a2l"));
+            new VariableDescriptionServicesComponent().CreateParts();
+            Result = ServiceProvider.TryGetService<IVariableDescriptionServices>().ImportA2LFile(Behavior, DataFile("import.a2l"));
             Messages = RawMessage.MessageLog.Skip(before).SelectMany(m => new[] { m }.Concat(m.Children)).ToList();
         }
 

@@ -1,4 +1,7 @@
 using System.Xml;
+using torneTec.SystemDesk.Components;
+using torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling;
+using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling.Internal;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling.Internal.VariableCalculation;
 using Xunit;
@@ -9,6 +12,13 @@ namespace VariableDescriptionServices.Tests
     public class TypeDescriptionTests
     {
         private readonly ModelBuilder model = new ModelBuilder();
+
+        /// <summary>The type-description services the VariableDescriptionServices component registers.</summary>
+        private static IAccessVariableDescriptionServices Services()
+        {
+            new VariableDescriptionServicesComponent().CreateParts();
+            return ServiceProvider.TryGetService<IAccessVariableDescriptionServices>();
+        }
 
         [Fact]
         public void DescribeDatatypeWritesTheTypedefOfStructuresArraysAndReferences()
@@ -24,7 +34,7 @@ namespace VariableDescriptionServices.Tests
             var alias = model.Idt("RecordAlias", "TYPE_REFERENCE");
             alias.SwDataDefProps.SetNew().SwDataDefPropsVariants.AddNew().ImplementationDataTypeRef.Set(record);
 
-            var typedef = VariableDescriptionCreator.GenerateTypeInfo(alias).DocumentElement;
+            var typedef = Services().DescribeDatatype(alias).DocumentElement;
 
             Assert.Equal("<Typedef SymbolName=\"RecordAlias\" BaseType=\"STRUCT\"><Components>"
                 + "<Typedef SymbolName=\"count\" BaseType=\"INT16\" />"
@@ -56,9 +66,9 @@ namespace VariableDescriptionServices.Tests
             var matrix = VariableDescriptionCreator.GenerateTypeInfo(model.Array("Matrix", model.UInt8, 2, 3));
             var vector = VariableDescriptionCreator.GenerateTypeInfo(model.Array("Vector", model.SInt16, 4));
 
-            var member = ComponentMarkingUtilities.MarkComponent(VariableDescriptionCreator.GenerateTypeInfo(record), new[] { "Record", "b" }, 0);
+            var member = Services().MarkComponent(Services().DescribeDatatype(record), new[] { "Record", "b" }, 0);
 
-            Assert.Equal("Record + STRUCT{UINT8 + INT16[0]}[0]", VariableCalculation.GenerateAdressFormula(member));
+            Assert.Equal("Record + STRUCT{UINT8 + INT16[0]}[0]", Services().GenerateAdressFormula(member));
             Assert.Equal("Matrix + UINT8(6)[5]", VariableCalculation.GenerateAdressFormula(ComponentMarkingUtilities.MarkComponent(matrix, new[] { "Matrix", "[1][2]" }, 0)));
             Assert.Equal("Vector + INT16(4)[3]", VariableCalculation.GenerateAdressFormula(ComponentMarkingUtilities.MarkComponent(vector, new[] { "Vector", "[3]" }, 0)));
             Assert.Equal("Vector + INT16(4)", VariableCalculation.GenerateAdressFormula(vector));

@@ -1,8 +1,9 @@
-// The example's `import <file.a2l>` command: imports the file into the demo project's internal behaviour and
+// The example's `import <file.a2l>` command: imports the file into the demo project's internal behaviour (through
+// the IVariableDescriptionServices the VariableDescriptionServices component registered) and
 // prints what the import created, package by package, with the elements' key properties (the messages are
 // printed as the import submits them).
 using torneTec.SystemDesk.Components;
-using torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling.Internal.ImportExport.Import;
+using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.ComputationMethod;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.Constraints;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.Units;
@@ -24,7 +25,7 @@ namespace Host
         private static void Import(string fileName)
         {
             var internalBehavior = ProjectManagerComponentAccess.ProjectManager.ActiveProject.QueryElements<IInternalBehavior>().First();
-            new A2LImporter().ImportA2L(internalBehavior, fileName);
+            ServiceProvider.TryGetService<IVariableDescriptionServices>().ImportA2LFile(internalBehavior, fileName);
 
             Console.WriteLine($"internal behaviour {internalBehavior.AUTOSARPathName}: {internalBehavior.ConstantMemorys.Count} const memories, {internalBehavior.StaticMemorys.Count} static memories, "
                 + $"{((ISwcInternalBehavior)internalBehavior).InstantiationDataDefPropss.Count} instantiation data def props");

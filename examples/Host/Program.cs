@@ -3,8 +3,10 @@
 // named on its command line, in order, through the services the components registered.
 using torneTec.SystemDesk.ComponentFoundation;
 using torneTec.SystemDesk.Components;
+using torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDataHandling;
 using torneTec.SystemDesk.Core;
+using torneTec.SystemDesk.Core.Scripting;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 
 namespace Host
@@ -16,14 +18,20 @@ namespace Host
         {
             { "import", (1, args => Import(args[0])) },
             { "generate", (0, Generate) },
+            { "export", (1, args => Export(args[0])) },
+            { "export-vecu", (1, args => ExportVEcu(args[0])) },
+            { "describe", (1, args => Describe(args[0])) },
+            { "mark", (2, args => Mark(args[0], args[1])) },
         };
 
         private static int Main(string[] args)
         {
             ServiceProvider.RegisterService<IEnvironmentManager>(new EnvironmentManager(AppDomain.CurrentDomain.BaseDirectory));
+            ServiceProvider.RegisterService<IPythonExecutionService>(new PythonExecutionService());
             var components = new List<ComponentBase>
             {
                 new McSupportDataGenerationComponent(),
+                new VariableDescriptionServicesComponent(),
             };
             foreach (var component in components)
             {

@@ -382,6 +382,11 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors
         {
             var item = (TSub)ModelFactory.Create(typeof(TSub), Owner);
             Add(item);
+            // As in the host, a new referrable gets a default short name unique among its siblings.
+            if (item is AUTOSAR.GenericStructure.GeneralTemplateClasses.IReferrable referrable && referrable.ShortName.Value == null)
+            {
+                referrable.ShortName.Set(torneTec.SystemDesk.Core.ElementNameHelper.CreateNewDefaultName(referrable, typeof(TSub).Name.Substring(1), typeof(TSub).Name.Substring(1)));
+            }
             return item;
         }
 

@@ -2,8 +2,9 @@
 // StringTemplate A2lGenerator.a2l.st). It writes the A2L file from the input it is handed: the template's
 // $ProjectName$, $ModuleName$, $EcuConfiguration$, $RecordLayouts$, $Characteristics$ and $Measurements$ are replaced by the
 // input's names and by the McSupport instances of the selected implementations (parameter instances as
-// CHARACTERISTIC, variable instances as MEASUREMENT, named after their data prototype; a value or an array of
-// values is one object with its ASAP2 data type from the base type, a structure is written member by member).
+// CHARACTERISTIC, variable instances as MEASUREMENT, named after their data prototype; a value or a (multi-
+// dimensional) array of values is one object with its ASAP2 data type from the base type, a structure is written
+// member by member).
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -78,7 +79,13 @@ namespace torneTec.SystemDesk.Tools.A2LGenerator
         /// <summary>Writes an instance: a value or an array of values as one object, a structure member by member.</summary>
         private static void Write(StringBuilder output, A2LExportResult result, string keyword, IMcDataInstance instance, string name, bool exportSymbolLink, ISet<string> recordLayouts)
         {
-            var element = instance.ArraySize.Value > 0 && instance.SubElements.Count == 1 ? instance.SubElements[0] : instance;
+            var dimensions = new List<uint>();
+            var element = instance;
+            while (element.ArraySize.Value > 0 && element.SubElements.Count == 1)
+            {
+                dimensions.Add(element.ArraySize.Value);
+                element = element.SubElements[0];
+            }
             if (element.SubElements.Count > 0)
             {
                 foreach (var subElement in instance.SubElements)
@@ -106,7 +113,7 @@ namespace torneTec.SystemDesk.Tools.A2LGenerator
                 : $"      {(element == instance ? "VALUE" : "VAL_BLK")} 0x0 RL_{dataType} 0 NO_COMPU_METHOD {lower} {upper}\n");
             if (element != instance)
             {
-                output.Append($"      MATRIX_DIM {instance.ArraySize.Value}\n");
+                output.Append($"      MATRIX_DIM {string.Join(" ", dimensions)}\n");
             }
             if (exportSymbolLink)
             {

@@ -1,0 +1,62 @@
+// The example's `export <file.a2l>`, `export-vecu <file.a2l>`, `describe <implementation data type>` and
+// `mark <implementation data type> <path>` commands, through the services the VariableDescriptionServices
+// component registered (IVariableDescriptionServices, IAccessVariableDescriptionServices).
+using torneTec.SystemDesk.Components;
+using torneTec.SystemDesk.Core;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ImplementationDataTypes;
+
+namespace Host
+{
+    internal static partial class Program
+    {
+        private static IVariableDescriptionServices Services => ServiceProvider.TryGetService<IVariableDescriptionServices>();
+
+        private static IAccessVariableDescriptionServices TypeServices => ServiceProvider.TryGetService<IAccessVariableDescriptionServices>();
+
+        /// <summary>Exports the demo ECU configuration (the file name as a file dialog would give it: absolute).</summary>
+        private static void Export(string fileName)
+        {
+            var project = ProjectManagerComponentAccess.ProjectManager.ActiveProject;
+            var options = Services.CreateA2LExportOptions(project.EcuConfigurations.First());
+            options.A2LFileName = Path.GetFullPath(fileName);
+            options.Interactive = false;
+            Console.WriteLine($"exported: {Services.ExportA2LFile(options)}");
+            PrintFile(options.A2LFileName);
+        }
+
+        /// <summary>Exports the demo VEcu implementation: its classic VEcus' A2L files merged by the merge tool.</summary>
+        private static void ExportVEcu(string fileName)
+        {
+            var project = ProjectManagerComponentAccess.ProjectManager.ActiveProject;
+            var options = Services.CreateA2LExportOptions(project.VEcuImplementations.First());
+            options.A2LFileName = Path.GetFullPath(fileName);
+            options.Interactive = false;
+            Console.WriteLine($"exported: {Services.ExportA2LFile(options)}");
+            PrintFile(options.A2LFileName);
+        }
+
+        private static void Describe(string typeName)
+        {
+            var description = TypeServices.DescribeDatatype(DataType(typeName));
+            Console.WriteLine(description?.OuterXml);
+            Console.WriteLine($"address formula: {TypeServices.GenerateAdressFormula(description)}");
+        }
+
+        /// <summary>The address formula of a component of the type: path of member names and [index] parts, '.'-separated.</summary>
+        private static void Mark(string typeName, string path)
+        {
+            var hierarchy = new[] { typeName }.Concat(path.Split('.')).ToArray();
+            var marked = TypeServices.MarkComponent(TypeServices.DescribeDatatype(DataType(typeName)), hierarchy, 0);
+            Console.WriteLine($"address formula of {typeName}.{path}: {TypeServices.GenerateAdressFormula(marked)}");
+        }
+
+        private static IImplementationDataType DataType(string name)
+            => ProjectManagerComponentAccess.ProjectManager.ActiveProject.QueryElements<IImplementationDataType>().FirstOrDefault(t => t.ShortName.Value == name)
+                ?? throw new ArgumentException($"no implementation data type {name}");
+
+        private static void PrintFile(string fileName)
+        {
+            Console.WriteLine(File.Exists(fileName) ? File.ReadAllText(fileName) : $"(no file {fileName})");
+        }
+    }
+}
