@@ -1,3 +1,4 @@
+using torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling.Internal.ImportExport.Import;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDataHandling;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDataHandling.Generation.Services;
 using torneTec.SystemDesk.Core;
@@ -160,6 +161,27 @@ namespace VariableDescriptionServices.Tests
             Assert.Equal(new[] { 1044, 15 }, withoutIdt.Select(m => m.MessageCode));
             Assert.Equal((1043, Severity.SevError), (withoutBehavior.Last().MessageCode, withoutBehavior.Last().Severity));
             Assert.Null(orphan.McSupport.Value);
+        }
+
+        [Fact]
+        public void ImportedA2LMemoriesGetInstancesWithSymbolLinksArraySizesAndComAxisLinks()
+        {
+            ServiceProvider.RegisterService<IEnvironmentManager>(new EnvironmentManager(Path.GetTempPath()));
+            new A2LImporter().ImportA2L(model.Behavior, ImportedA2L.DataFile("import.a2l"));
+
+            var messages = Generate();
+
+            // ASCII and CUBOID characteristics get no implementation data type from the import
+            Assert.Equal(new[] { "CM_C_ascii", "CM_C_cub" }, messages.Where(m => m.Severity != Severity.SevInfo).Select(m => m.Parameters[0].Value));
+            Assert.Equal((5, 16), (model.Implementation.McSupport.Value.McVariableInstances.Count, model.Implementation.McSupport.Value.McParameterInstances.Count));
+            var axis = Instance("ConstantMemory_CM_A_speed");
+            Assert.Equal(("a_speed_sym", "COM_AXIS", "a_speed_sym + OFFSET{4}"), (axis.Symbol.Value, axis.Category.Value, axis.SymbolNamePattern.Value));
+            var matrix = Instance("StaticMemory_SM_M_arr2");
+            Assert.Equal(("M_arr2", "ARRAY", 2u, 3u), (matrix.Symbol.Value, matrix.Category.Value, matrix.ArraySize.Value, matrix.SubElements.Single().ArraySize.Value));
+            var map = Instance("ConstantMemory_CM_C_map_com");
+            var axes = map.ResultingProperties.Value.SwDataDefPropsVariants.Single().SwCalprmAxisSet.Value.SwCalprmAxis;
+            Assert.Equal(("MAP", "STD_AXIS COM_AXIS"), (map.Category.Value, string.Join(" ", axes.Select(a => a.Category.Value))));
+            Assert.Same(axis, ((ISwAxisGrouped)axes[1].SwAxisGrouped.Value).McDataInstanceRef.Value);
         }
     }
 }

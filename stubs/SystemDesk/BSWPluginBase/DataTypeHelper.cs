@@ -1,10 +1,11 @@
 // Stand-in for the host SystemDesk's BSW plug-in base (torneTec.SystemDesk.BSWPluginBase): the DataTypeHelper
 // that resolves a data prototype's implementation data type (directly or through the internal behaviour's
-// data type mappings) and walks its array sizes and sub-elements.
+// data type mappings) and walks its array sizes and sub-elements; the SwDataDefProps that apply to a prototype.
 using torneTec.SystemDesk.BSWPluginBase;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ImplementationDataTypes;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.InternalBehavior;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype;
+using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcInternalBehavior;
 using torneTec.SystemDesk.DomainModel.SoftwareSystemHelper.CommonStructure.ImplementationDataType;
 using torneTec.SystemDesk.DomainModel.SoftwareSystemHelper.SwDataDefProps;
 
@@ -99,9 +100,12 @@ namespace torneTec.SystemDesk.BSWPluginBase.DataTypeHelper
             }
         }
 
-        /// <summary>The SwDataDefProps that apply: the prototype's, the implementation data type's, the application data type's.</summary>
+        /// <summary>The SwDataDefProps that apply: the behaviour's instantiation data def props of the prototype, the prototype's,
+        /// the implementation data type's, the application data type's.</summary>
         public ISwDataDefPropsHelper GetResultingSwDataDefProps()
-            => new SwDataDefPropsHelper(new[] { AutosarDataPrototype?.SwDataDefProps.Value, ImplementationDataType?.SwDataDefProps.Value, ResultingImplementationDataType?.SwDataDefProps.Value, ApplicationDataType?.SwDataDefProps.Value }
+            => new SwDataDefPropsHelper(((InternalBehavior as ISwcInternalBehavior)?.InstantiationDataDefPropss ?? Enumerable.Empty<IInstantiationDataDefProps>())
+                .Where(i => AutosarDataPrototype != null && i.ParameterInstance.Value?.LocalParameterRef.Value == (object)AutosarDataPrototype).Select(i => i.SwDataDefProps.Value)
+                .Concat(new[] { AutosarDataPrototype?.SwDataDefProps.Value, ImplementationDataType?.SwDataDefProps.Value, ResultingImplementationDataType?.SwDataDefProps.Value, ApplicationDataType?.SwDataDefProps.Value })
                 .Where(p => p != null).SelectMany(p => p.SwDataDefPropsVariants).Distinct());
     }
 }

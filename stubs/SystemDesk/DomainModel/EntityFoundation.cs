@@ -382,6 +382,8 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors
         {
             var item = (TSub)ModelFactory.Create(typeof(TSub), Owner);
             Add(item);
+            // the host names a new element by its kind, unique among its siblings
+            (item as AUTOSAR.GenericStructure.GeneralTemplateClasses.IReferrable)?.ShortName.Set(ElementNameHelper.CreateNewDefaultName((IBaseElement)item, null, typeof(TSub).Name.Substring(1)));
             return item;
         }
 

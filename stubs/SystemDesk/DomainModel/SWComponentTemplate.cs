@@ -57,10 +57,10 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype
 
     public static class DataPrototypeExtensions
     {
-        /// <summary>True when the prototype's calibration access is readOnly (measurable) or readWrite (calibratable).</summary>
+        /// <summary>True when the prototype's calibration access is readOnly (measurable) or readWrite (calibratable);
+        /// an unset access is readOnly (AUTOSAR's default).</summary>
         public static bool IsCalibratableOrMeasurable(this IAutosarDataPrototype dataPrototype)
-            => dataPrototype.SwDataDefProps.Value?.SwDataDefPropsVariants.Any(v => v.SwCalibrationAccess.Value == SwCalibrationAccessEnum.ReadOnly
-                || v.SwCalibrationAccess.Value == SwCalibrationAccessEnum.ReadWrite) == true;
+            => dataPrototype.SwDataDefProps.Value?.SwDataDefPropsVariants.Any(v => v.SwCalibrationAccess.Value == SwCalibrationAccessEnum.NotAccessible) != true;
     }
 }
 

@@ -101,51 +101,56 @@ namespace torneTec.SystemDesk.DomainModel.SoftwareSystemHelper.SwDataDefProps
     {
         /// <summary>
         /// Sets the instance's ResultingProperties to one variant holding, per property, the value of the most specific
-        /// source that has one; owned parts (e.g. the calprm axis set) are copied.
+        /// source that has one; owned parts (e.g. the calprm axis set) are copied, merged from all sources that have one
+        /// of the same kind, calprm axes by their SwAxisIndex (e.g. a type's COM_AXIS with its instantiation's parameter).
         /// </summary>
         public static void SetResultingPropertiesCopy(this IMcDataInstance instance, ISwDataDefPropsHelper props)
+            => Merge(instance.ResultingProperties.SetNew().SwDataDefPropsVariants.AddNew(), props.Sources.Cast<IBaseElement>().ToList());
+
+        private static void Merge(IBaseElement target, IList<IBaseElement> sources)
         {
-            var target = instance.ResultingProperties.SetNew().SwDataDefPropsVariants.AddNew();
-            foreach (var property in typeof(ISwDataDefPropsConditional).GetProperties())
+            var type = ModelFactory.StateOf(target).Type;
+            foreach (var property in new[] { type }.Concat(type.GetInterfaces()).SelectMany(t => t.GetProperties())
+                .Where(p => typeof(IBaseDescriptor).IsAssignableFrom(p.PropertyType)))
             {
-                foreach (var source in props.Sources)
+                var to = property.GetValue(target);
+                if (to is IList list)
                 {
-                    var value = ValueOf(property.GetValue(source));
-                    if (value != null)
+                    var lists = sources.Select(s => ((IList)property.GetValue(s)).Cast<object>().ToList()).Where(l => l.Count > 0).ToList();
+                    var groups = lists.SelectMany(l => l).All(item => item is ISwCalprmAxis)
+                        ? lists.AsEnumerable().Reverse().SelectMany(l => l).GroupBy(axis => ((ISwCalprmAxis)axis).SwAxisIndex.Value).Select(g => g.Reverse().ToList())
+                        : lists.Take(1).SelectMany(l => l).Select(item => new List<object> { item });
+                    foreach (var parts in groups.ToList())
                     {
-                        SetValue(property.GetValue(target), value is IBaseElement child && child.Owner == source ? Copy(child, target) : value);
-                        break;
+                        list.Add(Part(parts, sources, target));
+                    }
+                }
+                else
+                {
+                    var values = sources.Select(s => ValueOf(property.GetValue(s))).Where(v => v != null).ToList();
+                    if (values.Count > 0)
+                    {
+                        SetValue(to, Part(values, sources, target));
                     }
                 }
             }
+        }
+
+        /// <summary>A value as it is; an owned part as a copy merged from the parts of its kind.</summary>
+        private static object Part(IList<object> parts, IList<IBaseElement> sources, IBaseElement owner)
+        {
+            if (!(parts[0] is IBaseElement part && sources.Contains(part.Owner)))
+            {
+                return parts[0];
+            }
+            var kind = ModelFactory.StateOf(part).Type;
+            var copy = (IBaseElement)ModelFactory.Create(kind, owner);
+            Merge(copy, parts.OfType<IBaseElement>().Where(p => ModelFactory.StateOf(p).Type == kind).ToList());
+            return copy;
         }
 
         private static object ValueOf(object descriptor) => descriptor?.GetType().GetProperty("Value")?.GetValue(descriptor);
 
         private static void SetValue(object descriptor, object value) => descriptor.GetType().GetMethod("Set").Invoke(descriptor, new[] { value });
-
-        private static IBaseElement Copy(IBaseElement element, IBaseElement owner)
-        {
-            var type = ModelFactory.StateOf(element).Type;
-            var copy = (IBaseElement)ModelFactory.Create(type, owner);
-            foreach (var property in new[] { type }.Concat(type.GetInterfaces()).SelectMany(t => t.GetProperties())
-                .Where(p => typeof(IBaseDescriptor).IsAssignableFrom(p.PropertyType)))
-            {
-                var from = property.GetValue(element);
-                var to = property.GetValue(copy);
-                if (from is IList list)
-                {
-                    foreach (var item in list.Cast<object>().ToList())
-                    {
-                        ((IList)to).Add(item is IBaseElement child && child.Owner == element ? Copy(child, copy) : item);
-                    }
-                }
-                else if (ValueOf(from) is object value)
-                {
-                    SetValue(to, value is IBaseElement child && child.Owner == element ? Copy(child, copy) : value);
-                }
-            }
-            return copy;
-        }
     }
 }
