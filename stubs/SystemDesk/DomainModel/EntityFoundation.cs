@@ -387,6 +387,8 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors
             {
                 referrable.ShortName.Set(torneTec.SystemDesk.Core.ElementNameHelper.CreateNewDefaultName(referrable, typeof(TSub).Name.Substring(1), typeof(TSub).Name.Substring(1)));
             }
+            // the host names a new element by its kind, unique among its siblings
+            (item as AUTOSAR.GenericStructure.GeneralTemplateClasses.IReferrable)?.ShortName.Set(ElementNameHelper.CreateNewDefaultName((IBaseElement)item, null, typeof(TSub).Name.Substring(1)));
             return item;
         }
 
