@@ -382,11 +382,6 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors
         {
             var item = (TSub)ModelFactory.Create(typeof(TSub), Owner);
             Add(item);
-            // As in the host, a new referrable gets a default short name unique among its siblings.
-            if (item is AUTOSAR.GenericStructure.GeneralTemplateClasses.IReferrable referrable && referrable.ShortName.Value == null)
-            {
-                referrable.ShortName.Set(torneTec.SystemDesk.Core.ElementNameHelper.CreateNewDefaultName(referrable, typeof(TSub).Name.Substring(1), typeof(TSub).Name.Substring(1)));
-            }
             // the host names a new element by its kind, unique among its siblings
             (item as AUTOSAR.GenericStructure.GeneralTemplateClasses.IReferrable)?.ShortName.Set(ElementNameHelper.CreateNewDefaultName((IBaseElement)item, null, typeof(TSub).Name.Substring(1)));
             return item;

@@ -99,7 +99,7 @@ namespace torneTec.SystemDesk.Tools.A2LGenerator
             var dataType = DataTypeOf(baseType);
             if (dataType == null)
             {
-                result.Add(MessageSeverity.Warning, $"{name}: no supported base type, not exported");
+                result.Add(MessageSeverity.Warning, $"{name}: {instance.Category.Value} without a base type the stand-in writes (values and arrays of values), not exported");
                 return;
             }
             var (lower, upper) = Limits(dataType);
