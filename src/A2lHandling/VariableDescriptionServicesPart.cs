@@ -175,8 +175,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                 IImplementation element = implementation.SwcImplementation ?? implementation.BswImplementation;
                 IInternalBehavior internalBehavior = element?.GetInternalBehavior();
 
-                if (element?.McSupport.Value == null
-                    && (internalBehavior?.ConstantMemorys.Count > 0 || internalBehavior?.StaticMemorys.Count > 0))
+                if (internalBehavior?.ConstantMemorys.Count > 0 || internalBehavior?.StaticMemorys.Count > 0)
                 {
                     elements.Add(element);
                 }
