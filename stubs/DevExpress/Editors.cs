@@ -33,10 +33,7 @@ namespace DevExpress.Xpf.Editors
 
     public enum GlyphKind
     {
-        None,
-        Plus,
-        Minus,
-        Cancel
+        Plus
     }
 
     public class ComboBoxEdit : ComboBox

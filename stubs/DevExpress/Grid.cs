@@ -28,7 +28,7 @@ namespace DevExpress.Xpf.Grid
 
         public string FieldName { get; set; }
 
-        public DefaultBoolean AllowEditing { get; set; } = DefaultBoolean.Default;
+        public DefaultBoolean AllowEditing { get; set; }
 
         public bool ReadOnly { get; set; }
 
@@ -68,7 +68,6 @@ namespace DevExpress.Xpf.Grid
 
     public class TreeListNodeAllowEventArgs : TreeListNodeEventArgs
     {
-        public bool Allow { get; set; } = true;
     }
 
     public delegate void TreeListNodeAllowEventHandler(object sender, TreeListNodeAllowEventArgs e);
@@ -92,13 +91,9 @@ namespace DevExpress.Xpf.Grid
 
         public TreeDerivationMode TreeDerivationMode { get; set; }
 
-        public bool AutoExpandAllNodes { get; set; }
-
         public bool AutoWidth { get; set; }
 
         public bool AllowEditing { get; set; } = true;
-
-        public bool ShowIndicator { get; set; } = true;
 
         public string ExpandStateFieldName { get; set; }
 
@@ -125,16 +120,12 @@ namespace DevExpress.Xpf.Grid
 
     public enum TreeDerivationMode
     {
-        Selfreference,
-        HierarchicalDataTemplate,
         ChildNodesSelector
     }
 
     public enum MultiSelectMode
     {
-        None,
-        Row,
-        Cell
+        Row
     }
 
     public class TreeListControl : Control

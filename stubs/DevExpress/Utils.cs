@@ -4,7 +4,6 @@ namespace DevExpress.Utils
     public enum DefaultBoolean
     {
         True,
-        False,
-        Default
+        False
     }
 }

@@ -1,32 +1,13 @@
-// Stand-in for the host SystemDesk's GUI foundation helpers (torneTec.SystemDesk.GuiFoundation.Helper): commands,
+// Stand-in for the host SystemDesk's GUI foundation helpers (torneTec.SystemDesk.GuiFoundation.Helper):
 // context-menu building, data-update brackets for tree lists, argument asserts and the pattern check of names.
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Input;
 using DevExpress.Xpf.Grid;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 
 namespace torneTec.SystemDesk.GuiFoundation.Helper
 {
-    public class RelayCommand<T> : ICommand
-    {
-        private readonly Action<T> execute;
-        private readonly Predicate<T> canExecute;
-
-        public RelayCommand(Action<T> execute, Predicate<T> canExecute = null)
-        {
-            this.execute = execute ?? throw new ArgumentNullException(nameof(execute));
-            this.canExecute = canExecute;
-        }
-
-        public event EventHandler CanExecuteChanged;
-
-        public bool CanExecute(object parameter) => canExecute?.Invoke(parameter is T t ? t : default) ?? true;
-
-        public void Execute(object parameter) => execute(parameter is T t ? t : default);
-    }
-
     public static class MenuHelper
     {
         public static MenuItem AddMenuItem(this ItemCollection items, string header, RoutedEventHandler click = null, Image icon = null, string gesture = null)

@@ -47,19 +47,18 @@ namespace torneTec.SystemDesk.Components
     {
         public static IPreference Preference { get; } = new StandInPreferenceManager();
 
-        /// <summary>Keeps what components register (stand-in).</summary>
+        /// <summary>No preferences dialog or script host here: registrations are not kept.</summary>
         private sealed class StandInPreferenceManager : IPreference
         {
             public bool PreferencesModified { get; set; }
 
-            public Dictionary<string, (string Description, Func<PreferenceControlBase> Create)> Pages { get; } = new Dictionary<string, (string, Func<PreferenceControlBase>)>();
-
-            public Dictionary<string, IPreferenceTab> Tabs { get; } = new Dictionary<string, IPreferenceTab>();
-
             public void RegisterPreferenceControl(string title, string description, Func<PreferenceControlBase> createControl)
-                => Pages[title] = (description, createControl);
+            {
+            }
 
-            public void RegisterPreferenceTab(IPreferenceTab tab) => Tabs[tab.Name] = tab;
+            public void RegisterPreferenceTab(IPreferenceTab tab)
+            {
+            }
         }
     }
 }

@@ -28,8 +28,6 @@ namespace torneTec.SystemDesk.GuiFoundation.Controls.TreeListControl
 
         bool IsExpanded { get; set; }
 
-        bool IsLoaded { get; }
-
         bool CanDelete { get; }
 
         bool CanRename { get; }
@@ -255,23 +253,7 @@ namespace torneTec.SystemDesk.GuiFoundation.Controls.TreeListControl
 
         public override object Tag => Entity;
 
-        public override Guid Id => Entity.SdId;
-
         public override string DisplayName => Entity.ShortName.Value;
-
-        /// <summary>In-place rename.</summary>
-        public virtual string EditName
-        {
-            get => Entity.ShortName.Value;
-            set
-            {
-                if (CanRename && Entity.ShortName.CheckSet(value))
-                {
-                    Entity.ShortName.Set(value);
-                    OnPropertyChanged(nameof(DisplayName));
-                }
-            }
-        }
 
         public override void Delete()
         {
@@ -297,12 +279,7 @@ namespace torneTec.SystemDesk.GuiFoundation.Controls.TreeListControl
 
         public ObservableCollection<ITreeNode> Elements { get; } = new ObservableCollection<ITreeNode>();
 
-        public ObservableCollection<ITreeNode> SelectedElements => SelectedElementsInternal;
-
         protected ObservableCollection<ITreeNode> SelectedElementsInternal { get; } = new ObservableCollection<ITreeNode>();
-
-        /// <summary>The node edited in place, if any.</summary>
-        public ITreeNode EditedElement { get; private set; }
 
         public bool IsUpdateSuspended => suspended > 0;
 
@@ -335,7 +312,6 @@ namespace torneTec.SystemDesk.GuiFoundation.Controls.TreeListControl
         {
             SelectedElementsInternal.Clear();
             SelectedElementsInternal.Add(node);
-            EditedElement = node;
         }
 
         public void SuspendUpdate() => suspended++;
@@ -362,7 +338,9 @@ namespace torneTec.SystemDesk.GuiFoundation.Controls.TreeListControl
         }
 
         /// <summary>Called when the in-place editor closes.</summary>
-        public virtual void HiddenEditor() => EditedElement = null;
+        public virtual void HiddenEditor()
+        {
+        }
 
         public void Dispose()
         {

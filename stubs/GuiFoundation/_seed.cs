@@ -1,16 +1,4 @@
-namespace torneTec.SystemDesk.GuiFoundation { internal class __Seed {} }
-namespace torneTec.SystemDesk.GuiFoundation.Controls.Dialogs { internal class __Seed {} }
-namespace torneTec.SystemDesk.GuiFoundation.Controls.Editors { internal class __Seed {} }
-namespace torneTec.SystemDesk.GuiFoundation.Controls.FilteredTreeControl { internal class __Seed {} }
-namespace torneTec.SystemDesk.GuiFoundation.Controls.FilteredTreeControl.ViewModels { internal class __Seed {} }
-namespace torneTec.SystemDesk.GuiFoundation.Controls.TreeListControl { internal class __Seed {} }
+// GuiFoundation namespaces that project files import without using a type of them (the host has types there).
 namespace torneTec.SystemDesk.GuiFoundation.Controls.TreeListControl.Delete { internal class __Seed {} }
-namespace torneTec.SystemDesk.GuiFoundation.Helper { internal class __Seed {} }
-namespace torneTec.SystemDesk.GuiFoundation.Helper.Dialogs { internal class __Seed {} }
-namespace torneTec.SystemDesk.GuiFoundation.Helper.Dialogs.PersistentFile { internal class __Seed {} }
-namespace torneTec.SystemDesk.GuiFoundation.Helper.PropertyChanged { internal class __Seed {} }
 namespace torneTec.SystemDesk.GuiFoundation.Interfaces { internal class __Seed {} }
 namespace torneTec.SystemDesk.GuiFoundation.Services { internal class __Seed {} }
-namespace torneTec.SystemDesk.GuiFoundation.ViewModels.Dialogs { internal class __Seed {} }
-namespace torneTec.SystemDesk.GuiFoundation.ViewModels.Editors { internal class __Seed {} }
-namespace torneTec.SystemDesk.DialogFoundation.DialogBase { internal class __Seed {} }

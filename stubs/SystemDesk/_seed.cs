@@ -4,4 +4,4 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.SoftwareCompo
 namespace torneTec.SystemDesk.DomainModel.GeneratedApi { internal class __Seed {} }
 namespace torneTec.SystemDesk.Model { internal class __Seed {} }
 namespace torneTec.SystemDesk.Core.Exceptions { internal class __Seed {} }
-namespace torneTec.SystemDesk.DomainModel.AUTOSAR { internal class __Seed {} }
+namespace torneTec.SystemDesk.Core.Severities { internal class __Seed {} }

@@ -84,12 +84,12 @@ namespace torneTec.SystemDesk.Components
             public SelectionDialogResult ShowSelectionDialog<T>(SelectionDialogConfiguration<T> configuration)
                 => new SelectionDialogResult(true, configuration.PreSelectedElements?.OfType<T>().OfType<IBaseElement>());
 
-            public int OpenedDialogsCount { get; private set; }
+            /// <summary>No window system here: a dialog ends cancelled (null) at once, nothing changed.</summary>
+            public int OpenedDialogsCount => 0;
 
-            /// <summary>No window system here: the dialog is counted while open and ends cancelled (null), nothing changed.</summary>
-            public bool? ShowDialog(object viewModel) => Show();
+            public bool? ShowDialog(object viewModel) => null;
 
-            public bool? ShowDialog(object element, object parent, DialogConfiguration configuration) => Show();
+            public bool? ShowDialog(object element, object parent, DialogConfiguration configuration) => null;
 
             /// <summary>No user here: file dialogs end cancelled (no file chosen).</summary>
             public OpenFileDialogResult ShowOpenFileDialog(IPersistentFileDialogCategory category, OpenFileDialogConfiguration configuration)
@@ -101,20 +101,7 @@ namespace torneTec.SystemDesk.Components
             public SaveFileDialogResult ShowSaveFileDialog(IPersistentFileDialogCategory category, SaveFileDialogConfiguration configuration, object owner)
                 => new SaveFileDialogResult(null);
 
-            public bool? ShowDialog(object viewModel, object owner, bool showInCentralDialogHost, UserTransactionType userTransactionType) => Show();
-
-            private bool? Show()
-            {
-                OpenedDialogsCount++;
-                try
-                {
-                    return null;
-                }
-                finally
-                {
-                    OpenedDialogsCount--;
-                }
-            }
+            public bool? ShowDialog(object viewModel, object owner, bool showInCentralDialogHost, UserTransactionType userTransactionType) => null;
         }
     }
 }
@@ -130,15 +117,9 @@ namespace torneTec.SystemDesk.GuiFoundation.Helper.Dialogs
         public string InitialDirectory { get; set; }
     }
 
-    public class SaveFileDialogConfiguration
+    public class SaveFileDialogConfiguration : OpenFileDialogConfiguration
     {
-        public string Title { get; set; }
-
-        public string Filter { get; set; }
-
-        public bool OverwritePrompt { get; set; } = true;
-
-        public string InitialDirectory { get; set; }
+        public bool OverwritePrompt { get; set; }
     }
 
     /// <summary>The chosen file; true if one was chosen.</summary>
@@ -154,17 +135,12 @@ namespace torneTec.SystemDesk.GuiFoundation.Helper.Dialogs
         public static implicit operator bool(OpenFileDialogResult result) => result?.FileName != null;
     }
 
-    /// <summary>The chosen file; true if one was chosen.</summary>
-    public class SaveFileDialogResult
+    public class SaveFileDialogResult : OpenFileDialogResult
     {
         public SaveFileDialogResult(string fileName)
+            : base(fileName)
         {
-            FileName = fileName;
         }
-
-        public string FileName { get; }
-
-        public static implicit operator bool(SaveFileDialogResult result) => result?.FileName != null;
     }
 }
 
@@ -173,21 +149,14 @@ namespace torneTec.SystemDesk.GuiFoundation.Helper.Dialogs.PersistentFile
     /// <summary>Under which category a file dialog remembers its last folder.</summary>
     public interface IPersistentFileDialogCategory
     {
-        string Name { get; }
     }
 
     public static class PersistentFileDialogCategories
     {
-        public static IPersistentFileDialogCategory None { get; } = new Category(string.Empty);
+        public static IPersistentFileDialogCategory None { get; } = new Category();
 
         private sealed class Category : IPersistentFileDialogCategory
         {
-            public Category(string name)
-            {
-                Name = name;
-            }
-
-            public string Name { get; }
         }
     }
 }

@@ -1,15 +1,15 @@
-// Stand-in for the host's GuiFoundation command helper (torneTec.SystemDesk.GuiFoundation.Helper): an ICommand
-// that runs a delegate (ICommand lives in System.dll, so this is WPF-free).
+// Stand-in for the host's GuiFoundation command helpers (torneTec.SystemDesk.GuiFoundation.Helper): ICommands
+// that run a delegate (ICommand lives in System.dll, so these are WPF-free).
 using System.Windows.Input;
 
 namespace torneTec.SystemDesk.GuiFoundation.Helper
 {
-    public class RelayCommand : ICommand
+    public class RelayCommand<T> : ICommand
     {
-        private readonly Action<object> execute;
-        private readonly Predicate<object> canExecute;
+        private readonly Action<T> execute;
+        private readonly Predicate<T> canExecute;
 
-        public RelayCommand(Action<object> execute, Predicate<object> canExecute = null)
+        public RelayCommand(Action<T> execute, Predicate<T> canExecute = null)
         {
             this.execute = execute;
             this.canExecute = canExecute;
@@ -17,8 +17,16 @@ namespace torneTec.SystemDesk.GuiFoundation.Helper
 
         public event EventHandler CanExecuteChanged;
 
-        public bool CanExecute(object parameter) => canExecute?.Invoke(parameter) ?? true;
+        public bool CanExecute(object parameter) => canExecute?.Invoke(parameter is T t ? t : default) ?? true;
 
-        public void Execute(object parameter) => execute(parameter);
+        public void Execute(object parameter) => execute(parameter is T t ? t : default);
+    }
+
+    public class RelayCommand : RelayCommand<object>
+    {
+        public RelayCommand(Action<object> execute, Predicate<object> canExecute = null)
+            : base(execute, canExecute)
+        {
+        }
     }
 }

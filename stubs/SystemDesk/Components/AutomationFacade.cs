@@ -30,7 +30,6 @@ namespace torneTec.SystemDesk.Components.AutomationFacade.AUTOSAR.CommonStructur
 {
     public interface IImplementation : IAutomationBase
     {
-        string ShortName { get; }
     }
 }
 
@@ -85,8 +84,6 @@ namespace torneTec.SystemDesk.Components
             public ImplementationEntity(DomainImplementation implementation) : base(implementation)
             {
             }
-
-            public string ShortName => ((DomainImplementation)ModelElement).ShortName.Value;
         }
 
         private sealed class EcuConfigurationEntity : Entity, AutomationFacade.IEcuConfiguration

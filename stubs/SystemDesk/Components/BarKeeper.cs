@@ -2,7 +2,6 @@
 // and the ribbon, whose bar items run the commands registered for them. In memory: windows are kept and their
 // events can be raised; registered commands are kept per bar item key. The application window has no main
 // window here (no WPF window system).
-// events can be raised; registered commands are kept per bar item key.
 using torneTec.SystemDesk.Components.BarKeeper;
 
 namespace torneTec.SystemDesk.Components.BarKeeper
@@ -17,7 +16,6 @@ namespace torneTec.SystemDesk.Components.BarKeeper
 
     public enum RibbonCategoryContext
     {
-        None,
         VariableEditor
     }
 

@@ -1,12 +1,10 @@
 // Stand-in for the host SystemDesk's AUTOSAR view and ECU configuration manager (torneTec.SystemDesk.Components.
 // ARViewComponentAccess, EcuConfigurationManagerComponentAccess): the views that locate (select) an element.
-// The stand-in has no views: Locate remembers the element last located.
+// The stand-in has no views: Locate does nothing.
 namespace torneTec.SystemDesk.Components
 {
     public interface ILocateView
     {
-        object LastLocated { get; }
-
         void Locate(object element);
     }
 
@@ -34,8 +32,8 @@ namespace torneTec.SystemDesk.Components
 
     internal sealed class StandInView : ILocateView
     {
-        public object LastLocated { get; private set; }
-
-        public void Locate(object element) => LastLocated = element;
+        public void Locate(object element)
+        {
+        }
     }
 }

@@ -15,9 +15,9 @@ using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 
 namespace torneTec.SystemDesk.Core.Services
 {
-    public enum RuleSelectionBy { ManualSelection, Task }
+    public enum RuleSelectionBy { ManualSelection }
 
-    public enum RuleMustMatch { AllConditions, AnyCondition }
+    public enum RuleMustMatch { AllConditions }
 
     public interface IValidationManager
     {
@@ -89,7 +89,7 @@ namespace torneTec.SystemDesk.Components
                     Report("-", "An element to validate does not exist", null);
                     valid = false;
                 }
-                foreach (var element in elements.Where(e => e != null).SelectMany(ModelFactory.Descendants))
+                foreach (var element in elements.Where(e => e != null).SelectMany(e => ModelFactory.Descendants(e)))
                 {
                     foreach (var rule in Rules.Where(r => (RuleIdsToForceEnable.Contains(r.Key) || taskRules.Contains(r.Key)) && r.Value.Violates(element)))
                     {

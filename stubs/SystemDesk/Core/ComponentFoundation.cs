@@ -12,9 +12,6 @@ namespace torneTec.SystemDesk.Core
         public static void RegisterService<T>(T service) => Services[typeof(T)] = service;
 
         public static T TryGetService<T>() where T : class => Services.TryGetValue(typeof(T), out var service) ? (T)service : null;
-
-        /// <summary>Forgets every service (stand-in only: a new host session).</summary>
-        public static void Clear() => Services.Clear();
     }
 
     public interface IProjectCloseAdmin

@@ -10,17 +10,7 @@ namespace torneTec.SystemDesk.Core.Special
     {
         /// <summary>The elements of type T in the element's subtree, down to <paramref name="depth"/> levels.</summary>
         public static IEnumerable<T> GetTypeFromSubtree<T>(this IBaseElement element, int depth = int.MaxValue)
-        {
-            var level = new List<IBaseElement> { element };
-            for (var index = 0; index <= depth && level.Count > 0; index++)
-            {
-                foreach (var item in level.OfType<T>())
-                {
-                    yield return item;
-                }
-                level = level.SelectMany(e => ModelFactory.Descendants(e).Skip(1).Where(d => d.Owner == e)).ToList();
-            }
-        }
+            => ModelFactory.Descendants(element, depth).OfType<T>();
     }
 }
 

@@ -6,21 +6,20 @@ using torneTec.SystemDesk.Core.MessageHelper;
 
 namespace torneTec.SystemDesk.Core.Enumerations
 {
-    public enum LinkType { None, Entity, URL, File }
+    public enum LinkType { None, Entity, URL }
 }
 
 namespace torneTec.SystemDesk.Core.MessageHelper
 {
     public class ParameterLinkItem
     {
-        public LinkType LinkType { get; private set; }
         public object Target { get; private set; }
         public string Value { get; private set; }
 
         public static ParameterLinkItem Create(LinkType linkType, object value) => Create(linkType, value, value?.ToString());
 
         public static ParameterLinkItem Create(LinkType linkType, object target, string value)
-            => new ParameterLinkItem { LinkType = linkType, Target = target, Value = value };
+            => new ParameterLinkItem { Target = target, Value = value };
 
         public override string ToString() => Value;
     }
@@ -113,8 +112,6 @@ namespace torneTec.SystemDesk.Core.MessageHelper
 
         public RawMessage Message { get; }
 
-        public Severity Severity => Message.Severity;
-
         /// <summary>True if the message or one submitted while it was a context is an error.</summary>
         public bool AnyError => new[] { Message }.Concat(submittedInContext).Any(m => m.Severity == Severity.SevError || m.Severity == Severity.Error_Fatal);
 
@@ -155,12 +152,4 @@ namespace torneTec.SystemDesk.Core.MessageHelper
 namespace torneTec.SystemDesk.Core
 {
     public enum DialogResultCode { None, OK, Cancel, Yes, No }
-}
-
-namespace torneTec.SystemDesk.Core.Severities
-{
-    // Imported by project files; the stand-in keeps Severity in torneTec.SystemDesk.Core.
-    internal class __Seed
-    {
-    }
 }

@@ -1,39 +1,17 @@
 // Stand-in for the host SystemDesk's progress dialogs (torneTec.SystemDesk.Core.Progress): progress bars are
-// opened, advanced and closed; the stand-in host prints each step.
+// opened, advanced and closed; the stand-in host prints the title and each text step.
 namespace torneTec.SystemDesk.Core.Progress
 {
     public class ProgressBarSettings
     {
         public string Title { get; private set; }
 
-        public double Minimum { get; private set; }
-
-        public double Maximum { get; private set; }
-
-        public double Step { get; private set; }
-
-        public bool CanCancel { get; private set; }
-
-        public bool IsIndeterminate { get; private set; }
-
-        public object Owner { get; private set; }
-
         public static ProgressBarSettings Create(string title, double minimum, double maximum, double step, bool canCancel, bool isIndeterminate, object owner)
-            => new ProgressBarSettings { Title = title, Minimum = minimum, Maximum = maximum, Step = step, CanCancel = canCancel, IsIndeterminate = isIndeterminate, Owner = owner };
+            => new ProgressBarSettings { Title = title };
     }
 
     public class ProgressBarSet
     {
-        internal ProgressBarSet(ProgressBarSettings settings)
-        {
-            Settings = settings;
-        }
-
-        public ProgressBarSettings Settings { get; }
-
-        public double Value { get; internal set; }
-
-        public bool IsClosed { get; internal set; }
     }
 
     public static class ProgressDialogManager
@@ -41,12 +19,11 @@ namespace torneTec.SystemDesk.Core.Progress
         public static ProgressBarSet OpenProgressBar(ProgressBarSettings settings)
         {
             Console.WriteLine($"progress: {settings.Title}");
-            return new ProgressBarSet(settings);
+            return new ProgressBarSet();
         }
 
         public static void ReportProgress(ProgressBarSet progressBarSet, double value)
         {
-            progressBarSet.Value = value;
         }
 
         public static void ReportProgress(ProgressBarSet progressBarSet, string text)
@@ -56,7 +33,6 @@ namespace torneTec.SystemDesk.Core.Progress
 
         public static void CloseProgressBar(ProgressBarSet progressBarSet)
         {
-            progressBarSet.IsClosed = true;
         }
     }
 }

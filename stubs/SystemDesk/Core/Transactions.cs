@@ -10,7 +10,6 @@ namespace torneTec.SystemDesk.Core.Enumerations
     {
         None,
         NonAtomic,
-        Atomic,
         SystemDeskTransaction,
         OpenStack
     }
@@ -21,18 +20,12 @@ namespace torneTec.SystemDesk.Core
 
     public sealed class UserTransaction : IDisposable
     {
-        internal UserTransaction(string name, string text, UserTransactionType type)
+        internal UserTransaction(UserTransactionType type)
         {
-            Name = name;
-            Text = text;
             Type = type;
         }
 
         public Guid ID { get; } = Guid.NewGuid();
-
-        public string Name { get; }
-
-        public string Text { get; }
 
         public UserTransactionType Type { get; }
 
@@ -50,7 +43,7 @@ namespace torneTec.SystemDesk.Core
 
         public static UserTransaction CreateTransaction(string name, string text, UserTransactionType type = UserTransactionType.NonAtomic, bool showProgress = true, bool cancelable = false)
         {
-            var transaction = new UserTransaction(name, text, type);
+            var transaction = new UserTransaction(type);
             Open.Push(transaction);
             return transaction;
         }

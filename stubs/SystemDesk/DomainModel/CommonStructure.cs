@@ -66,18 +66,6 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation
     }
 }
 
-namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation
-{
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcImplementation;
-
-    public static class ImplementationExtensions
-    {
-        /// <summary>The internal behaviour the implementation implements.</summary>
-        internal static IInternalBehavior GetInternalBehavior(IImplementation implementation)
-            => (implementation as ISwcImplementation)?.BehaviorRef.Value;
-    }
-}
-
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap
 {
     public interface IFlatMap : IARElement
@@ -147,8 +135,7 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation
 {
     public enum ArraySizeSemanticsEnum
     {
-        FIXED_SIZE,
-        VARIABLE_SIZE
+        FIXED_SIZE
     }
 }
 
@@ -162,7 +149,7 @@ namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap.AliasN
 
 namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
 {
-    using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.Implementation;
+    using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.SwcImplementation;
 
     public static partial class ModelBehaviour
     {
@@ -170,7 +157,7 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
 
         private static bool RegisterImplementation()
         {
-            ModelFactory.Methods["GetInternalBehavior"] = (state, args) => ImplementationExtensions.GetInternalBehavior((IImplementation)state.Self);
+            ModelFactory.Methods["GetInternalBehavior"] = (state, args) => (state.Self as ISwcImplementation)?.BehaviorRef.Value;
             return true;
         }
     }

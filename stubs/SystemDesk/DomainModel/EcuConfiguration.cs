@@ -1,10 +1,8 @@
 // Stand-in for the host SystemDesk's ECU configuration behaviour (torneTec.SystemDesk.DomainModel; the interface is in
 // GenericStructure.cs): its flat view prototype is the root composition prototype of its ECU extract system. Also the
 // element-wide members (SdId, ElementType, images), the subtree query and the ECU instance.
-using System.Runtime.CompilerServices;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.SystemTemplate;
-using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
 
 namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
 {
@@ -15,42 +13,23 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
 
     public enum AsyncReasonEnum
     {
-        None,
-        ModelChanged
+        None
     }
 
     public static class SubtreeExtensions
     {
         /// <summary>The elements of type T in the element's subtree (the element included), up to the given depth.</summary>
         public static IEnumerable<T> GetTypeFromSubtree<T>(this IBaseElement element, int depth = int.MaxValue)
-            => Subtree(element, depth).OfType<T>();
-
-        private static IEnumerable<IBaseElement> Subtree(IBaseElement element, int depth)
-        {
-            yield return element;
-            if (depth <= 0)
-            {
-                yield break;
-            }
-            foreach (var child in ModelFactory.StateOf(element)?.Values.OfType<IStandInDescriptor>().SelectMany(d => d.Children).ToList() ?? new List<IBaseElement>())
-            {
-                foreach (var descendant in Subtree(child, depth - 1))
-                {
-                    yield return descendant;
-                }
-            }
-        }
+            => ModelFactory.Descendants(element, depth).OfType<T>();
     }
 
     public static partial class ModelBehaviour
     {
-        private static readonly ConditionalWeakTable<ElementState, object> Ids = new ConditionalWeakTable<ElementState, object>();
-
         private static readonly bool EcuConfigurationRegistered = RegisterEcuConfiguration();
 
         private static bool RegisterEcuConfiguration()
         {
-            ModelFactory.ComputedProperties["SdId"] = state => Ids.GetValue(state, s => Guid.NewGuid());
+            ModelFactory.ComputedProperties["SdId"] = state => state.Id;
             ModelFactory.ComputedProperties["ElementType"] = state => state.Type.Name.Substring(1);
             ModelFactory.ComputedProperties["ActualWpfImage"] = state => new ElementImage();
             ModelFactory.Methods["StopCheckingForAsync"] = (state, args) => null;

@@ -67,17 +67,21 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
             ModelBehaviour.Register();
         }
 
-        /// <summary>The element and all elements it holds, depth first.</summary>
-        public static IEnumerable<IBaseElement> Descendants(IBaseElement element)
+        /// <summary>The element and the elements it holds down to <paramref name="depth"/> levels, depth first.</summary>
+        public static IEnumerable<IBaseElement> Descendants(IBaseElement element, int depth = int.MaxValue)
         {
             if (element == null)
             {
                 yield break;
             }
             yield return element;
-            foreach (var child in StateOf(element)?.Values.OfType<IStandInDescriptor>().SelectMany(d => d.Children).ToList() ?? new List<IBaseElement>())
+            if (depth <= 0)
             {
-                foreach (var descendant in Descendants(child))
+                yield break;
+            }
+            foreach (var child in StateOf(element)?.Children.ToList() ?? new List<IBaseElement>())
+            {
+                foreach (var descendant in Descendants(child, depth - 1))
                 {
                     yield return descendant;
                 }
@@ -124,6 +128,12 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
 
         public IEnumerable<object> Values => values.Values;
 
+        /// <summary>The elements this element holds.</summary>
+        public IEnumerable<IBaseElement> Children => values.Values.OfType<IStandInDescriptor>().SelectMany(d => d.Children);
+
+        /// <summary>The element's SdId.</summary>
+        public Guid Id { get; } = Guid.NewGuid();
+
         public object Get(string name, Type propertyType)
         {
             if (ModelFactory.ComputedProperties.TryGetValue(name, out var computed))
@@ -149,7 +159,7 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
 
         public void Delete()
         {
-            foreach (var child in values.Values.OfType<IStandInDescriptor>().SelectMany(d => d.Children).ToList())
+            foreach (var child in Children.ToList())
             {
                 child.Delete();
             }
@@ -430,15 +440,12 @@ namespace torneTec.SystemDesk.DomainModel.Extensions.EntityFoundation.EntityFoun
     /// <summary>An element that refers to another one.</summary>
     public class ElementReference
     {
-        public ElementReference(IBaseElement element, string propertyName)
+        public ElementReference(IBaseElement element)
         {
             Element = element;
-            PropertyName = propertyName;
         }
 
         public IBaseElement Element { get; }
-
-        public string PropertyName { get; }
     }
 
     public static class BaseElementExtensions
@@ -457,7 +464,7 @@ namespace torneTec.SystemDesk.DomainModel.Extensions.EntityFoundation.EntityFoun
             var project = ProjectManagerComponentAccess.ProjectManager.ActiveProject;
             var roots = project != null && (project.RootAUTOSAR.Value == root || project.EcuConfigurations.Contains(root))
                 ? new IBaseElement[] { project.RootAUTOSAR.Value }.Concat(project.EcuConfigurations) : new[] { root };
-            foreach (var holder in roots.SelectMany(ModelFactory.Descendants))
+            foreach (var holder in roots.SelectMany(r => ModelFactory.Descendants(r)))
             {
                 var state = ModelFactory.StateOf(holder);
                 foreach (var descriptor in state.Values.OfType<IStandInDescriptor>().Cast<IBaseDescriptor>())
@@ -470,7 +477,7 @@ namespace torneTec.SystemDesk.DomainModel.Extensions.EntityFoundation.EntityFoun
                         {
                             referrer = referrer.Owner;
                         }
-                        yield return new ElementReference(referrer ?? holder, descriptor.GetGuiPropertyName);
+                        yield return new ElementReference(referrer ?? holder);
                     }
                 }
             }
