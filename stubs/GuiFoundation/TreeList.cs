@@ -16,8 +16,6 @@ namespace torneTec.SystemDesk.GuiFoundation.Controls.TreeListControl
 {
     public interface ITreeNode : IDisposable
     {
-        ViewModel ViewModel { get; }
-
         ITreeNode Owner { get; }
 
         ObservableCollection<ITreeNode> Children { get; }
@@ -29,8 +27,6 @@ namespace torneTec.SystemDesk.GuiFoundation.Controls.TreeListControl
         bool IsExpanded { get; set; }
 
         bool CanDelete { get; }
-
-        bool CanRename { get; }
 
         void ConnectEvents();
 

@@ -64,9 +64,9 @@ namespace torneTec.SystemDesk.Components
                 => element == null ? null : entities.GetValue(element, e => e is DomainImplementation implementation ? new ImplementationEntity(implementation)
                     : e is DomainEcuConfiguration ecuConfiguration ? new EcuConfigurationEntity(ecuConfiguration) : (IAutomationBase)new Entity((IBaseElement)e));
 
-            public IDisposable AllowAutomationUseWithModalExtraDialogUntilDispose() => new Scope();
+            public IDisposable AllowAutomationUseWithModalExtraDialogUntilDispose() => new NoOpScope();
 
-            public IDisposable DisableCreationOfUserTransactionsUntilDispose() => new Scope();
+            public IDisposable DisableCreationOfUserTransactionsUntilDispose() => new NoOpScope();
         }
 
         private class Entity : IAutomationBase
@@ -93,13 +93,6 @@ namespace torneTec.SystemDesk.Components
             }
 
             public string Name => ((DomainEcuConfiguration)ModelElement).Name.Value;
-        }
-
-        private sealed class Scope : IDisposable
-        {
-            public void Dispose()
-            {
-            }
         }
     }
 }

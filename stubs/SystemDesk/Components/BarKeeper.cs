@@ -1,7 +1,7 @@
 // Stand-in for the host SystemDesk's bar keeper (torneTec.SystemDesk.Components.BarKeeper*): the MDI windows
 // and the ribbon, whose bar items run the commands registered for them. In memory: windows are kept and their
-// events can be raised; registered commands are kept per bar item key. The application window has no main
-// window here (no WPF window system).
+// events can be raised; there is no ribbon (no bar items, registered commands are not kept). The application
+// window has no main window here (no WPF window system).
 using torneTec.SystemDesk.Components.BarKeeper;
 
 namespace torneTec.SystemDesk.Components.BarKeeper
@@ -84,25 +84,14 @@ namespace torneTec.SystemDesk.Components
 
         private sealed class StandInBarKeeper : IBarKeeper
         {
-            private readonly Dictionary<string, AbstractCommand> commands = new Dictionary<string, AbstractCommand>();
-
             public IWindow CreateMdiWindow(string name, string caption, RibbonCategoryContext context) => new StandInWindow { Caption = caption };
 
             public void AddCommand(AbstractCommand command, string barItemKey)
             {
-                if (string.IsNullOrEmpty(barItemKey))
-                {
-                    throw new ArgumentException("A command needs the key of its bar item.", nameof(barItemKey));
-                }
-                commands[barItemKey] = command;
             }
 
             public void RemoveCommand(AbstractCommand command, string barItemKey)
             {
-                if (commands.TryGetValue(barItemKey ?? string.Empty, out var registered) && registered == command)
-                {
-                    commands.Remove(barItemKey);
-                }
             }
 
             public object GetBarItem(string barItemKey) => null;

@@ -1,5 +1,6 @@
 // Stand-in for the host SystemDesk's project manager (torneTec.SystemDesk.Components.ProjectManager*):
 // holds the active in-memory project that the host (here: the example or a test) opens.
+using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 
 namespace torneTec.SystemDesk.Components.ProjectManager
@@ -31,14 +32,7 @@ namespace torneTec.SystemDesk.Components
 
             public IPropertiesView PropertiesView => this;
 
-            public IDisposable ClearPropertiesViewTemporarily() => new EmptyScope();
-        }
-
-        private sealed class EmptyScope : IDisposable
-        {
-            public void Dispose()
-            {
-            }
+            public IDisposable ClearPropertiesViewTemporarily() => new NoOpScope();
         }
     }
 }

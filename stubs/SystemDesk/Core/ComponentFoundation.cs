@@ -43,6 +43,14 @@ namespace torneTec.SystemDesk.Core
     {
         public static IHelpContext CreateHelpContext(int mainModuleNumber, int subModuleNumber, int contextId) => null;
     }
+
+    /// <summary>A scope that changes nothing in the stand-in host (stand-in infrastructure, not a host type).</summary>
+    internal sealed class NoOpScope : IDisposable
+    {
+        public void Dispose()
+        {
+        }
+    }
 }
 
 namespace torneTec.SystemDesk.ComponentFoundation

@@ -14,7 +14,7 @@ namespace torneTec.SystemDesk.Core
             displayName = (element as IReferrable)?.ShortName.Value ?? element?.ToString();
         }
 
-        public static IDisposable DelayUniqueNameCreation() => new Scope();
+        public static IDisposable DelayUniqueNameCreation() => new NoOpScope();
 
         /// <summary>A name based on <paramref name="baseName"/> that no sibling of the element has yet.</summary>
         public static string CreateNewDefaultName(IBaseElement element, string baseName, string defaultName)
@@ -40,13 +40,6 @@ namespace torneTec.SystemDesk.Core
             }
             var hash = ((uint)name.GetHashCode()).ToString("X8");
             return name.Substring(0, maxLength - hash.Length - 1) + "_" + hash;
-        }
-
-        private sealed class Scope : IDisposable
-        {
-            public void Dispose()
-            {
-            }
         }
     }
 }

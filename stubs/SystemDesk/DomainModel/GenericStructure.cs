@@ -120,19 +120,12 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
 
         public ISingleChildDescriptor<IAUTOSAR> RootAUTOSAR { get; } = new Descriptor<IAUTOSAR>();
 
-        public IDisposable DelayTargetResolve() => new Scope();
+        public IDisposable DelayTargetResolve() => new torneTec.SystemDesk.Core.NoOpScope();
 
         public IEnumerable<T> QueryElements<T>() => ModelFactory.Descendants(RootAUTOSAR.Value).OfType<T>();
 
         public IEnumerable<IReferrable> GetElementsByArPath(string path)
             => QueryElements<IReferrable>().Where(r => r.AUTOSARPathName == path);
-
-        private sealed class Scope : IDisposable
-        {
-            public void Dispose()
-            {
-            }
-        }
 
         public IListDescriptor<IEcuConfiguration> EcuConfigurations { get; } = new ListDescriptor<IEcuConfiguration>();
 
