@@ -30,10 +30,6 @@ namespace DevExpress.Xpf.Grid
 
         public DefaultBoolean AllowEditing { get; set; }
 
-        public bool ReadOnly { get; set; }
-
-        public double Width { get; set; }
-
         public DataTemplate CellTemplate { get; set; }
     }
 
@@ -92,8 +88,6 @@ namespace DevExpress.Xpf.Grid
         public TreeDerivationMode TreeDerivationMode { get; set; }
 
         public bool AutoWidth { get; set; }
-
-        public bool AllowEditing { get; set; } = true;
 
         public string ExpandStateFieldName { get; set; }
 

@@ -3,7 +3,6 @@
 using System.Collections.ObjectModel;
 using System.Windows.Media;
 using torneTec.SystemDesk.GuiFoundation.Controls.FilteredTreeControl.ViewModels;
-using torneTec.SystemDesk.GuiFoundation.Helper.Dialogs;
 using torneTec.SystemDesk.GuiFoundation.Helper.PropertyChanged;
 
 namespace torneTec.SystemDesk.GuiFoundation.Controls.FilteredTreeControl

@@ -1,7 +1,6 @@
 // Stand-in for the host SystemDesk's BSW plug-in base (torneTec.SystemDesk.BSWPluginBase): the DataTypeHelper
 // that resolves a data prototype's implementation data type (directly or through the internal behaviour's
 // data type mappings) and walks its array sizes and sub-elements; the SwDataDefProps that apply to a prototype.
-using torneTec.SystemDesk.BSWPluginBase;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.ImplementationDataTypes;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.InternalBehavior;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.SWComponentTemplate.Datatype;

@@ -4,7 +4,6 @@
 // messages into SystemDesk messages.
 using System.Runtime.CompilerServices;
 using torneTec.SystemDesk.Components.AutomationFacade;
-using torneTec.SystemDesk.Components.BswAutomationBase.BswModuleScript;
 using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.Core.Enumerations;
 using torneTec.SystemDesk.Core.MessageHelper;

@@ -6,7 +6,6 @@
 using torneTec.SystemDesk.Components.AutosarSerializer;
 using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses;
-using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 
 namespace torneTec.SystemDesk.Components.AutosarSerializer
 {

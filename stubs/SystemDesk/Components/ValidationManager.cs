@@ -3,7 +3,6 @@
 // (R100 short names are AUTOSAR identifiers, R878 McSupport instances have a symbol). A rule runs when it is
 // force-enabled or named by the chosen task of a rule configuration file (one rule id per line, "# Task: name"
 // lines name the task). Each violation is submitted as an error message.
-using System.IO;
 using System.Text.RegularExpressions;
 using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.Core.Enumerations;

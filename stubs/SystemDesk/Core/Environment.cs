@@ -1,7 +1,6 @@
 // Stand-in for the host SystemDesk's special helpers and assembly resolver (torneTec.SystemDesk.Core.Special,
-// Core.Reflection): the model query helper the plug-in calls and the folders the host loads assemblies from.
-using System.IO;
-using System.Reflection;
+// Core.Reflection): the model query helper the plug-in calls and the folders the host loads assemblies from (the
+// stand-in host loads no assemblies from them).
 using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 
 namespace torneTec.SystemDesk.Core.Special
@@ -18,15 +17,9 @@ namespace torneTec.SystemDesk.Core.Reflection
 {
     public static class AssemblyResolver
     {
-        private static readonly List<string> Locations = new List<string>();
-
         /// <summary>Adds a folder in which the host looks for assemblies that fail to load.</summary>
         public static void AddAssemblyLocation(string path)
         {
-            if (!Locations.Contains(path))
-            {
-                Locations.Add(path);
-            }
         }
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for the host SystemDesk's Python execution service (torneTec.SystemDesk.Core.Scripting). This machine
 // runs no IronPython: a script file must exist and is "run" by the host-side stand-in of that script (by module
 // name, see Modules); the functions the file defines (def name(...)) are the ones GetMethod finds.
-using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
 

@@ -2,7 +2,6 @@
 // GenericStructure.cs): its flat view prototype is the root composition prototype of its ECU extract system. Also the
 // element-wide members (SdId, ElementType, images), the subtree query and the ECU instance.
 using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses;
-using torneTec.SystemDesk.DomainModel.AUTOSAR.SystemTemplate;
 
 namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
 {

@@ -4,7 +4,6 @@
 // plain properties keep what is set, Owner/Delete/NotifyDeleted/PropertyChanged work for all elements.
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using System.Reflection;
 using Castle.DynamicProxy;
 using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;

@@ -2,7 +2,6 @@
 // descriptors (flat maps and flat instance descriptors are in CommonStructure.cs):
 // interfaces implemented at run time by the stand-in model (EntityFoundation.cs).
 using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses;
-using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
 
 namespace torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap

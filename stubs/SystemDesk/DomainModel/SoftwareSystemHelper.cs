@@ -8,7 +8,6 @@ using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.MeasurementCalibra
 using torneTec.SystemDesk.DomainModel.AUTOSAR.DataDictionary;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
-using torneTec.SystemDesk.DomainModel.SoftwareSystemHelper;
 
 namespace torneTec.SystemDesk.DomainModel.SoftwareSystemHelper
 {

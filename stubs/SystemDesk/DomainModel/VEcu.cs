@@ -2,7 +2,6 @@
 // interfaces implemented at run time by the stand-in model (EntityFoundation.cs).
 using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
-using torneTec.SystemDesk.DomainModel.VEcu;
 using torneTec.SystemDesk.DomainModel.VEcu.General;
 
 namespace torneTec.SystemDesk.DomainModel.VEcu.General

@@ -5,7 +5,6 @@
 // CHARACTERISTIC, variable instances as MEASUREMENT, named after their data prototype; a value or a (multi-
 // dimensional) array of values is one object with its ASAP2 data type from the base type, a structure is written
 // member by member).
-using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
 using torneTec.SystemDesk.Components.AutomationFacade.AUTOSAR.CommonStructure.Implementation;
