@@ -95,6 +95,7 @@ internal partial class ViewModelUpdater
                 >> referencingMcGroups
             = GetInstancesDict<IMcGroup>(config,
                                          Helper.GetReferencedInstances);
+        CollectInstanceData(config);
         foreach (IFlatInstanceDescriptor instance in
                  config.GetTypeFromSubtree<IFlatInstanceDescriptor>(200))
         {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling.Internal.ImportExport.Common;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDataHandling.Editor.ViewModel;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.FlatMap;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.CommonStructure.McGroups;
@@ -11,6 +12,9 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 
 internal partial class ViewModelUpdater
 {
+    private IDictionary<IFlatInstanceDescriptor, IMcDataInstance> dataInstances;
+    private IDictionary<IFlatInstanceDescriptor, IAliasNameAssignment> aliases;
+
     /// <summary>
     /// Adds the row of one flat instance below the root: a node per context element of its upstream instance reference
     /// (kept across refreshes in <see cref="createdElements"/>, keyed by their path below the root) and a new leaf row
@@ -47,17 +51,29 @@ internal partial class ViewModelUpdater
             parent = item;
         }
 
-        IMcDataInstance dataInstance = (editorViewModel.EcuCfgInstance?.Implementations ?? Enumerable.Empty<SystemAnalysis.InstanceStructure.ImplementationInstance>())
+        var leaf = new FlatInstanceTargetViewModel(editorViewModel, target, instance, mcFunctions, mcGroups,
+            dataInstances.GetValueOrDefault(instance), aliases.GetValueOrDefault(instance));
+        leafItems.Add(leaf);
+        AddChild(parent, leaf);
+    }
+
+    /// <summary>
+    /// Collects, once per tree, the first McDataInstance (of the implementations of the ECU configuration) and the first
+    /// alias name assignment that refer to each flat instance.
+    /// </summary>
+    private void CollectInstanceData(IEcuConfiguration config)
+    {
+        dataInstances = (editorViewModel.EcuCfgInstance?.Implementations ?? Enumerable.Empty<SystemAnalysis.InstanceStructure.ImplementationInstance>())
             .Select(implementation => implementation.Type.McSupport.Value)
             .Where(mcSupport => mcSupport != null)
             .SelectMany(mcSupport => mcSupport.McVariableInstances.Concat(mcSupport.McParameterInstances))
-            .FirstOrDefault(mcDataInstance => mcDataInstance.FlatMapEntryRef.Value == instance);
-        IAliasNameAssignment alias = editorViewModel.EcuCfg.GetTypeFromSubtree<IAliasNameAssignment>(200)
-            .FirstOrDefault(assignment => assignment.FlatInstanceRef.Value == instance);
-
-        var leaf = new FlatInstanceTargetViewModel(editorViewModel, target, instance, mcFunctions, mcGroups, dataInstance, alias);
-        leafItems.Add(leaf);
-        AddChild(parent, leaf);
+            .Where(mcDataInstance => mcDataInstance.FlatMapEntryRef.Value != null)
+            .GroupBy(mcDataInstance => mcDataInstance.FlatMapEntryRef.Value)
+            .ToDictionary(group => group.Key, group => group.First());
+        aliases = config.GetTypeFromSubtree<IAliasNameAssignment>(200)
+            .Where(assignment => assignment.FlatInstanceRef.Value != null)
+            .GroupBy(assignment => assignment.FlatInstanceRef.Value)
+            .ToDictionary(group => group.Key, group => group.First());
     }
 
     private static void AddChild(IVariableTreeListItem parent, IVariableTreeListItem child)
