@@ -13,22 +13,17 @@ namespace Host
 
         private static IAccessVariableDescriptionServices TypeServices => ServiceProvider.TryGetService<IAccessVariableDescriptionServices>();
 
-        /// <summary>Exports the demo ECU configuration (the file name as a file dialog would give it: absolute).</summary>
+        /// <summary>Exports the demo ECU configuration.</summary>
         private static void Export(string fileName)
-        {
-            var project = ProjectManagerComponentAccess.ProjectManager.ActiveProject;
-            var options = Services.CreateA2LExportOptions(project.EcuConfigurations.First());
-            options.A2LFileName = Path.GetFullPath(fileName);
-            options.Interactive = false;
-            Console.WriteLine($"exported: {Services.ExportA2LFile(options)}");
-            PrintFile(options.A2LFileName);
-        }
+            => Export(Services.CreateA2LExportOptions(ProjectManagerComponentAccess.ProjectManager.ActiveProject.EcuConfigurations.First()), fileName);
 
         /// <summary>Exports the demo VEcu implementation: its classic VEcus' A2L files merged by the merge tool.</summary>
         private static void ExportVEcu(string fileName)
+            => Export(Services.CreateA2LExportOptions(ProjectManagerComponentAccess.ProjectManager.ActiveProject.VEcuImplementations.First()), fileName);
+
+        /// <summary>Exports with the options non-interactively (the file name as a file dialog would give it: absolute).</summary>
+        private static void Export(IA2LExportOptions options, string fileName)
         {
-            var project = ProjectManagerComponentAccess.ProjectManager.ActiveProject;
-            var options = Services.CreateA2LExportOptions(project.VEcuImplementations.First());
             options.A2LFileName = Path.GetFullPath(fileName);
             options.Interactive = false;
             Console.WriteLine($"exported: {Services.ExportA2LFile(options)}");
