@@ -66,6 +66,7 @@ namespace VariableDescriptionServices.Tests
             model.Element(outer, "b", inner);
             model.StaticMemory("Record", outer);
             model.StaticMemory("Matrix", model.Array("Matrix_2x3", model.UInt8, 2, 3));
+            model.StaticMemory("Inputs", model.Array("Inputs_3", inner, 3));
 
             Generate();
 
@@ -79,6 +80,8 @@ namespace VariableDescriptionServices.Tests
             var row = matrix.SubElements.Single();
             Assert.Equal(("[0]", "ARRAY", 3u), (row.Symbol.Value, row.Category.Value, row.ArraySize.Value));
             Assert.Equal("[0]", row.SubElements.Single().Symbol.Value);
+            var input = Instance("StaticMemory_Inputs").SubElements.Single();
+            Assert.Equal(new[] { "Inputs + STRUCT{UINT8[0] + INT16}(3)[0]", "Inputs + STRUCT{UINT8 + INT16[0]}(3)[0]" }, input.SubElements.Select(s => s.SymbolNamePattern.Value));
         }
 
         [Fact]

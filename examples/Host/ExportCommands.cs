@@ -21,10 +21,11 @@ namespace Host
         private static void ExportVEcu(string fileName)
             => Export(Services.CreateA2LExportOptions(ProjectManagerComponentAccess.ProjectManager.ActiveProject.VEcuImplementations.First()), fileName);
 
-        /// <summary>Exports with the options non-interactively (the file name as a file dialog would give it: absolute).</summary>
+        /// <summary>Exports with the options non-interactively (the file name as a file dialog would give it: absolute;
+        /// an empty name is handed on as it is, for the program's check).</summary>
         private static void Export(IA2LExportOptions options, string fileName)
         {
-            options.A2LFileName = Path.GetFullPath(fileName);
+            options.A2LFileName = fileName.Length == 0 ? fileName : Path.GetFullPath(fileName);
             options.Interactive = false;
             Console.WriteLine($"exported: {Services.ExportA2LFile(options)}");
             PrintFile(options.A2LFileName);
@@ -32,7 +33,11 @@ namespace Host
 
         private static void Describe(string typeName)
         {
-            var description = TypeServices.DescribeDatatype(DataType(typeName));
+            if (DataType(typeName) is not { } type)
+            {
+                return;
+            }
+            var description = TypeServices.DescribeDatatype(type);
             Console.WriteLine(description?.OuterXml);
             Console.WriteLine($"address formula: {TypeServices.GenerateAdressFormula(description)}");
         }
@@ -40,14 +45,25 @@ namespace Host
         /// <summary>The address formula of a component of the type: path of member names and [index] parts, '.'-separated.</summary>
         private static void Mark(string typeName, string path)
         {
+            if (DataType(typeName) is not { } type)
+            {
+                return;
+            }
             var hierarchy = new[] { typeName }.Concat(path.Split('.')).ToArray();
-            var marked = TypeServices.MarkComponent(TypeServices.DescribeDatatype(DataType(typeName)), hierarchy, 0);
+            var marked = TypeServices.MarkComponent(TypeServices.DescribeDatatype(type), hierarchy, 0);
             Console.WriteLine($"address formula of {typeName}.{path}: {TypeServices.GenerateAdressFormula(marked)}");
         }
 
+        /// <summary>The implementation data type of the name; null, with a line that says so, if there is none.</summary>
         private static IImplementationDataType DataType(string name)
-            => ProjectManagerComponentAccess.ProjectManager.ActiveProject.QueryElements<IImplementationDataType>().FirstOrDefault(t => t.ShortName.Value == name)
-                ?? throw new ArgumentException($"no implementation data type {name}");
+        {
+            var type = ProjectManagerComponentAccess.ProjectManager.ActiveProject.QueryElements<IImplementationDataType>().FirstOrDefault(t => t.ShortName.Value == name);
+            if (type == null)
+            {
+                Console.WriteLine($"no implementation data type {name}");
+            }
+            return type;
+        }
 
         private static void PrintFile(string fileName)
         {

@@ -1,6 +1,7 @@
 // Stand-in for the host SystemDesk's GUI foundation controls (torneTec.SystemDesk.GuiFoundation.Controls.*):
-// the base control of editors, the base view of dialogs, the tree list that shows a tree view model and the filtered
-// tree control that shows a filtered tree view model as a tree of check boxes.
+// the base control of editors (empty), the base view of dialogs (a plain window), the tree list that holds a tree
+// view model (it shows no nodes) and the filtered tree control that shows a filtered tree view model as a tree of
+// check boxes.
 using System.Windows;
 using System.Windows.Controls;
 
@@ -13,7 +14,7 @@ namespace torneTec.SystemDesk.GuiFoundation.Controls.Editors
 
 namespace torneTec.SystemDesk.GuiFoundation.Controls.Dialogs
 {
-    /// <summary>The view of a dialog: the window the dialog manager shows (owner, dialog result, close).</summary>
+    /// <summary>The view of a dialog: a plain window.</summary>
     public class BaseView : Window
     {
     }
@@ -21,8 +22,7 @@ namespace torneTec.SystemDesk.GuiFoundation.Controls.Dialogs
 
 namespace torneTec.SystemDesk.GuiFoundation.Controls.TreeListControl
 {
-    /// <summary>Shows the nodes of a tree view model (<see cref="ViewModel"/>) with selection, in-place rename,
-    /// context menus, keys and drag and drop handed on to the nodes.</summary>
+    /// <summary>Holds the tree view model (<see cref="ViewModel"/>) that a dialog binds; shows no nodes.</summary>
     public class ExtendedTreeList : UserControl
     {
         public static readonly DependencyProperty ViewModelProperty =

@@ -1,6 +1,7 @@
 // Stand-in for the host SystemDesk's GUI foundation view-model bases (torneTec.SystemDesk.GuiFoundation.ViewModels.*):
-// the editor view model that owns its control (enabled state, disabled warning, refresh) and the dialog view model
-// that owns its view (title, closing).
+// the editor view model that creates its control (enabled state, disabled warning text, a refresh nothing calls) and the
+// dialog view model that creates its view (title, size, help ids, OK command that closes it). The stand-in's controls
+// show no warning or refresh button, and its dialog manager shows no dialog, so nothing calls the opening/closing hooks.
 using torneTec.SystemDesk.GuiFoundation.Controls.Dialogs;
 using torneTec.SystemDesk.GuiFoundation.Controls.Editors;
 using torneTec.SystemDesk.GuiFoundation.Helper.PropertyChanged;
@@ -19,7 +20,7 @@ namespace torneTec.SystemDesk.GuiFoundation.ViewModels.Editors
 
         public TEditorControl Control { get; }
 
-        /// <summary>False while the shown data is stale; the control then shows <see cref="DisabledWarningText"/> and a refresh button.</summary>
+        /// <summary>False while the shown data is stale (the host's control then shows <see cref="DisabledWarningText"/>).</summary>
         public bool EditorEnabled
         {
             get => editorEnabled;
@@ -34,7 +35,7 @@ namespace torneTec.SystemDesk.GuiFoundation.ViewModels.Editors
 
         public virtual string DisabledWarningText => string.Empty;
 
-        /// <summary>Called by the control's refresh button.</summary>
+        /// <summary>The host's control calls it from its refresh button; nothing calls it here.</summary>
         protected virtual void RefreshEditor()
         {
         }
@@ -53,7 +54,7 @@ namespace torneTec.SystemDesk.GuiFoundation.ViewModels.Dialogs
 
         public virtual string DialogTitle => string.Empty;
 
-        /// <summary>Called by the dialog manager before the dialog closes.</summary>
+        /// <summary>The host's dialog manager calls it before the dialog closes.</summary>
         public virtual void BeforeClosingDialog()
         {
         }
@@ -78,7 +79,7 @@ namespace torneTec.SystemDesk.GuiFoundation.ViewModels.Dialogs
         /// <summary>The dialog's OK button: enabled while <see cref="CanHitOkButton"/>.</summary>
         public System.Windows.Input.ICommand OkCommand => okCommand ??= new torneTec.SystemDesk.GuiFoundation.Helper.RelayCommand(o => OnOkButtonClicked(), o => CanHitOkButton());
 
-        /// <summary>Called by the dialog manager before the dialog opens.</summary>
+        /// <summary>The host's dialog manager calls it before the dialog opens.</summary>
         public virtual void BeforeOpeningDialog()
         {
         }

@@ -1,6 +1,6 @@
 // Stand-in for the host SystemDesk's bar keeper (torneTec.SystemDesk.Components.BarKeeper*): the MDI windows
-// and the ribbon, whose bar items run the commands registered for them. In memory: windows are kept and their
-// events can be raised; there is no ribbon (no bar items, registered commands are not kept). The application
+// and the ribbon. CreateMdiWindow hands out a new in-memory window (not kept) whose BringToFront raises Activate and
+// Close raises MdiWindowClosed; there is no ribbon (no bar items, registered commands are not kept). The application
 // window has no main window here (no WPF window system).
 using torneTec.SystemDesk.Components.BarKeeper;
 

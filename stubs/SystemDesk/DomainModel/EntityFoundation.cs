@@ -6,6 +6,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using Castle.DynamicProxy;
 using torneTec.SystemDesk.Core;
+using torneTec.SystemDesk.Core.Enumerations;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
 
 namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
@@ -34,7 +35,20 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.Core
     {
         public bool Succeeded { get; set; } = true;
 
-        public RawMessage Message { get; set; }
+        /// <summary>The reason of a failed check as a message, its text the one parameter.</summary>
+        public RawMessage Message
+        {
+            get
+            {
+                if (MessageText == null)
+                {
+                    return null;
+                }
+                var message = RawMessage.CreateMessage("ElementCheck", 0, 0, 0, Severity.SevInfo);
+                message.AddParameter(LinkType.None, MessageText);
+                return message;
+            }
+        }
 
         public static ElementCheckResult Ok => new ElementCheckResult();
 
@@ -320,8 +334,12 @@ namespace torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors
 
         public virtual ElementCheckResult TrySet(T value)
         {
-            Set(value);
-            return ElementCheckResult.Ok;
+            var result = CheckSet(value);
+            if (result)
+            {
+                Set(value);
+            }
+            return result;
         }
 
         public T SetNew() => SetNew(true);

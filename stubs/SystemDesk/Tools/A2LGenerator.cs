@@ -1,10 +1,10 @@
 // Stand-in for the host SystemDesk's A2L generator script (Tools/A2LGenerator/torneTec_A2L.py with its
-// StringTemplate A2lGenerator.a2l.st). It writes the A2L file from the input it is handed: the template's
-// $ProjectName$, $ModuleName$, $EcuConfiguration$, $RecordLayouts$, $Characteristics$ and $Measurements$ are replaced by the
-// input's names and by the McSupport instances of the selected implementations (parameter instances as
-// CHARACTERISTIC, variable instances as MEASUREMENT, named after their data prototype; a value or a (multi-
-// dimensional) array of values is one object with its ASAP2 data type from the base type, a structure is written
-// member by member).
+// StringTemplate A2lGenerator.a2l.st). It writes the A2L file from the input it is handed: the template's $! !$
+// comments are left out, its $ProjectName$, $ModuleName$, $EcuConfiguration$, $RecordLayouts$, $Characteristics$
+// and $Measurements$ are replaced by the input's names and by the McSupport instances of the selected
+// implementations (parameter instances as CHARACTERISTIC, variable instances as MEASUREMENT, named after their
+// data prototype; a value or a (multi-dimensional) array of values is one object with its ASAP2 data type from the
+// base type, a structure is written member by member, an array of structures element by element).
 using System.Text;
 using System.Text.RegularExpressions;
 using torneTec.SystemDesk.Components.AutomationFacade.AUTOSAR.CommonStructure.Implementation;
@@ -57,7 +57,8 @@ namespace torneTec.SystemDesk.Tools.A2LGenerator
                 ["Characteristics"] = characteristics.ToString().TrimEnd('\n'),
                 ["Measurements"] = measurements.ToString().TrimEnd('\n'),
             };
-            var text = Regex.Replace(File.ReadAllText(input.A2LTemplateFile), @"\$(\w+)\$", match =>
+            var template = Regex.Replace(File.ReadAllText(input.A2LTemplateFile), @"\$!.*?!\$\r?\n?", string.Empty, RegexOptions.Singleline);
+            var text = Regex.Replace(template, @"\$(\w+)\$", match =>
             {
                 if (values.TryGetValue(match.Groups[1].Value, out var value))
                 {
@@ -75,9 +76,11 @@ namespace torneTec.SystemDesk.Tools.A2LGenerator
         private static string NameOf(IMcDataInstance instance)
             => instance.FlatMapEntryRef.Value?.UpstreamReferenceIref.Value?.TargetRef.Value?.ShortName.Value ?? instance.Symbol.Value;
 
-        /// <summary>Writes an instance: a value or an array of values as one object, a structure member by member.</summary>
-        private static void Write(StringBuilder output, A2LExportResult result, string keyword, IMcDataInstance instance, string name, bool exportSymbolLink, ISet<string> recordLayouts)
+        /// <summary>Writes an instance: a value or an array of values as one object, a structure member by member, an array of
+        /// structures element by element.</summary>
+        private static void Write(StringBuilder output, A2LExportResult result, string keyword, IMcDataInstance instance, string name, bool exportSymbolLink, ISet<string> recordLayouts, Func<string, string> link = null)
         {
+            link ??= pattern => pattern;
             var dimensions = new List<uint>();
             var element = instance;
             while (element.ArraySize.Value > 0 && element.SubElements.Count == 1)
@@ -87,10 +90,24 @@ namespace torneTec.SystemDesk.Tools.A2LGenerator
             }
             if (element.SubElements.Count > 0)
             {
-                foreach (var subElement in instance.SubElements)
+                // an array of structures element by element: its instances describe element [0], the others take their
+                // address formulas with the array's mark (the last "(width)[0]") set to their index
+                var width = dimensions.Aggregate(1u, (size, dimension) => size * dimension);
+                for (var index = 0u; index < width; index++)
                 {
-                    var symbol = subElement.Symbol.Value ?? string.Empty;
-                    Write(output, result, keyword, subElement, name + (symbol.StartsWith("[") ? symbol : "." + symbol), exportSymbolLink, recordLayouts);
+                    var indexText = string.Empty;
+                    var rest = index;
+                    for (var dimension = dimensions.Count - 1; dimension >= 0; dimension--)
+                    {
+                        indexText = $"[{rest % dimensions[dimension]}]" + indexText;
+                        rest /= dimensions[dimension];
+                    }
+                    var mark = index;
+                    Func<string, string> elementLink = pattern => ReplaceLast(link(pattern), $"({width})[0]", $"({width})[{mark}]");
+                    foreach (var subElement in element.SubElements)
+                    {
+                        Write(output, result, keyword, subElement, name + indexText + "." + subElement.Symbol.Value, exportSymbolLink, recordLayouts, elementLink);
+                    }
                 }
                 return;
             }
@@ -116,9 +133,15 @@ namespace torneTec.SystemDesk.Tools.A2LGenerator
             }
             if (exportSymbolLink)
             {
-                output.Append($"      SYMBOL_LINK \"{instance.SymbolNamePattern.Value ?? instance.Symbol.Value}\" 0\n");
+                output.Append($"      SYMBOL_LINK \"{link(instance.SymbolNamePattern.Value ?? instance.Symbol.Value)}\" 0\n");
             }
             output.Append($"    /end {keyword}\n");
+        }
+
+        private static string ReplaceLast(string text, string oldValue, string newValue)
+        {
+            var at = text.LastIndexOf(oldValue, StringComparison.Ordinal);
+            return at < 0 ? text : text.Substring(0, at) + newValue + text.Substring(at + oldValue.Length);
         }
 
         /// <summary>The ASAP2 data type of a base type (size in bits and encoding).</summary>

@@ -261,7 +261,10 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
             elementInstance.Category.Set(GetResultingIdtCategory(elementHelper.ImplementationDataType));
             elementInstance.Symbol.Set(symbolName ?? (isArrayElement ? "[0]" : elementName));
 
-            var hierarchy2 = hierarchy.Concat(Enumerable.Repeat(elementName, 1)).ToArray();
+            // an array element is marked by the index part of all dimensions of its array ("[0][0]"), which the type description
+            // holds in one typedef; the elements of its inner dimensions add nothing
+            string part = isArrayElement ? string.Concat(Enumerable.Repeat("[0]", 1 + elementHelper.ArraySizes.Count())) : elementName;
+            var hierarchy2 = isArrayElement && hierarchy.Last().StartsWith("[") ? hierarchy : hierarchy.Concat(Enumerable.Repeat(part, 1)).ToArray();
 
             if (symbolNamePattern == null && hierarchy.Length > 0)
             {
