@@ -102,8 +102,7 @@ namespace torneTec.SystemDesk.Tools.A2LGenerator
                         indexText = $"[{rest % dimensions[dimension]}]" + indexText;
                         rest /= dimensions[dimension];
                     }
-                    var mark = index;
-                    Func<string, string> elementLink = pattern => ReplaceLast(link(pattern), $"({width})[0]", $"({width})[{mark}]");
+                    Func<string, string> elementLink = pattern => ReplaceLast(link(pattern), $"({width})[0]", $"({width})[{index}]");
                     foreach (var subElement in element.SubElements)
                     {
                         Write(output, result, keyword, subElement, name + indexText + "." + subElement.Symbol.Value, exportSymbolLink, recordLayouts, elementLink);
