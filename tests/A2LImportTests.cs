@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.Threading;
 using torneTec.Common.MessageHandler;
 using torneTec.SystemDesk.Components;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling;
@@ -85,11 +87,11 @@ namespace VariableDescriptionServices.Tests
             Assert.Equal(95, a2l.Result.Message.MainModuleNumber);
             Assert.Equal("/Swcs/InternalA2LVariables/Swc/Ib", package.AUTOSARPathName);
             Assert.Equal(
-                new[] { "AliasNameSets:7", "ApplicationDataTypes:29", "CompuMethods:9", "DataConstraints:32", "DataTypeMappingSets:1", "FlatMaps:1", "ImplementationDataTypes:17", "McFunctions:2", "McGroups:2", "PhysicalDimensions:3", "RecordLayouts:13", "SwAxisTypes:3", "Units:3" },
+                new[] { "AliasNameSets:7", "ApplicationDataTypes:29", "CompuMethods:9", "DataConstraints:30", "DataTypeMappingSets:1", "FlatMaps:1", "ImplementationDataTypes:17", "McFunctions:2", "McGroups:2", "PhysicalDimensions:3", "RecordLayouts:13", "SwAxisTypes:3", "Units:3" },
                 package.ArPackages.Select(p => p.ShortName.Value + ":" + p.Elements.Count).OrderBy(s => s).ToArray());
             Assert.Equal(18, a2l.Behavior.ConstantMemorys.Count);
             Assert.Equal(5, a2l.Behavior.StaticMemorys.Count);
-            Assert.Equal(2, ((ISwcInternalBehavior)a2l.Behavior).InstantiationDataDefPropss.Count);
+            Assert.Equal(3, ((ISwcInternalBehavior)a2l.Behavior).InstantiationDataDefPropss.Count);
             Assert.Same(a2l.Get<IDataTypeMappingSet>("DTMS_Ib"), a2l.Behavior.DataTypeMappingRefs.Single());
         }
 
@@ -117,7 +119,7 @@ namespace VariableDescriptionServices.Tests
             Assert.Equal("%6.2f", Method("CM_ident").DisplayFormat.Value);
 
             var linear = Coeffs(Method("CM_lin").CompuInternalToPhys.Value, 0);
-            Assert.Equal(new[] { "1", "2" }, Texts(linear.CompuNumerator.Value.V));
+            Assert.Equal(new[] { "1", "2.5" }, Texts(linear.CompuNumerator.Value.V));
             Assert.Equal(new[] { "1" }, Texts(linear.CompuDenominator.Value.V));
             Assert.Same(a2l.Get<IUnit>("U_U_km"), Method("CM_lin").UnitRef.Value);
             Assert.Same(a2l.Get<IUnit>("U_NoUnit"), Method("CM_lin_nounit").UnitRef.Value);
@@ -130,10 +132,10 @@ namespace VariableDescriptionServices.Tests
 
             var interpolated = Method("CM_tabi").CompuInternalToPhys.Value;
             Assert.Equal("SCALE_LINEAR", Method("CM_tabi").Category.Value);
-            Assert.Equal(new[] { "0", "0.5", "-10", "1.5" }, interpolated.CompuScales.SelectMany(s => Texts(s.CompuRationalCoeffs.Value.CompuNumerator.Value.V)));
+            Assert.Equal(new[] { "0", "0.5", "-10.5", "1.55" }, interpolated.CompuScales.SelectMany(s => Texts(s.CompuRationalCoeffs.Value.CompuNumerator.Value.V)));
             Assert.Equal(new[] { "0", "10", "10", "20" }, interpolated.CompuScales.SelectMany(s => new[] { s.LowerLimit.Value.MixedContent.Value, s.UpperLimit.Value.MixedContent.Value }));
             Assert.Equal("-1", interpolated.CompuDefaultValue.Value.Vf.Value.MixedContent.Value);
-            Assert.Equal("0,5,20", Method("CM_tabi").GetCustomStringAttributeValue("A2LCompuTabIntpOutValues"));
+            Assert.Equal("0,5,20.5", Method("CM_tabi").GetCustomStringAttributeValue("A2LCompuTabIntpOutValues"));
 
             var table = Method("CM_tabn").CompuInternalToPhys.Value;
             Assert.Equal(new[] { "100", "200" }, table.CompuScales.Select(s => s.CompuConst.Value.Vf.Value.MixedContent.Value));
@@ -273,12 +275,14 @@ namespace VariableDescriptionServices.Tests
             Assert.Equal(CalprmAxisCategoryEnum.COM_AXIS, shared.Category.Value);
             Assert.Same(a2l.Get<IApplicationDataType>("ADT_A_speed"), ((ISwAxisGrouped)shared.SwAxisGrouped.Value).SharedAxisTypeRef.Value);
             var instances = ((ISwcInternalBehavior)a2l.Behavior).InstantiationDataDefPropss;
-            Assert.Equal(new[] { "CM_C_curve_com:1", "CM_C_map_com:2" }, instances.Select(i => i.ParameterInstance.Value.LocalParameterRef.Value.ShortName.Value + ":" + i.SwDataDefProps.Value.SwDataDefPropsVariants[0].SwCalprmAxisSet.Value.SwCalprmAxis.Single().SwAxisIndex.Value));
+            Assert.Equal(new[] { "CM_C_curve_com:1", "CM_C_map_com:2", "CM_C_cub:3" }, instances.Select(i => i.ParameterInstance.Value.LocalParameterRef.Value.ShortName.Value + ":" + i.SwDataDefProps.Value.SwDataDefPropsVariants[0].SwCalprmAxisSet.Value.SwCalprmAxis.Single().SwAxisIndex.Value));
             Assert.Same(a2l.Get<IParameterDataPrototype>("CM_A_speed"), ((ISwAxisGrouped)instances[0].SwDataDefProps.Value.SwDataDefPropsVariants[0].SwCalprmAxisSet.Value.SwCalprmAxis[0].SwAxisGrouped.Value).ArParameter.Value.LocalParameterRef.Value);
 
             Assert.Equal(new uint?[] { 1, 2 }, a2l.Get<IApplicationDataType>("ADT_C_map").SwDataDefProps.Value.SwDataDefPropsVariants[0].SwCalprmAxisSet.Value.SwCalprmAxis.Select(a => a.SwAxisIndex.Value));
             Assert.Null(a2l.Get<IApplicationDataType>("ADT_C_res").SwDataDefProps.Value.SwDataDefPropsVariants[0].SwCalprmAxisSet.Value);
             Assert.True(a2l.Warned(1069, "RES_AXIS"));
+            // a skipped first axis still counts: the axes after it are numbered from 2
+            Assert.Equal(new uint?[] { 2, 3 }, a2l.Get<IApplicationDataType>("ADT_C_cub").SwDataDefProps.Value.SwDataDefPropsVariants[0].SwCalprmAxisSet.Value.SwCalprmAxis.Select(a => a.SwAxisIndex.Value));
         }
 
         [Fact]
@@ -339,6 +343,27 @@ namespace VariableDescriptionServices.Tests
             Assert.Equal(file == "syntax_error.a2l", error.Children.Any(c => c.MainModuleNumber == 610));
             Assert.Equal(packages, ModelFactory.Descendants(ProjectManagerComponentAccess.ProjectManager.ActiveProject.RootAUTOSAR.Value).Count());
             Assert.Equal("SM_M_other", behavior.StaticMemorys.Single().ShortName.Value);
+        }
+
+        [Fact]
+        public void NumbersAreWrittenWithADecimalPointUnderACommaCulture()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var a2l = new ImportedA2L();
+                var linear = a2l.Get<ICompuMethod>("CM_CM_lin").CompuInternalToPhys.Value.CompuScales[0].CompuRationalCoeffs.Value;
+                Assert.Equal("2.5", linear.CompuNumerator.Value.V[1].MixedContent.Value);
+                var interpolated = a2l.Get<ICompuMethod>("CM_CM_tabi");
+                Assert.Equal("1.55", interpolated.CompuInternalToPhys.Value.CompuScales[1].CompuRationalCoeffs.Value.CompuNumerator.Value.V[1].MixedContent.Value);
+                Assert.Equal("0,5,20.5", interpolated.GetCustomStringAttributeValue("A2LCompuTabIntpOutValues"));
+                Assert.Equal("100.5", a2l.Get<IDataConstr>("DC_C_val").StrongestPhysMax.MixedContent.Value);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -90,7 +90,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
 
             A2LFilePath = projectRoot;
             MapFilePath = projectRoot;
-            ProjectName = ((ecuConfig.OwnerSystemValue.Owner as torneTec.SystemDesk.Entities.Projects.Project)).Name;
+            ProjectName = ((ecuConfig.OwnerSystemValue?.Owner as torneTec.SystemDesk.Entities.Projects.Project))?.Name;
             ModuleName = (ecuConfig.Owner as torneTec.SystemDesk.Entities.Topology.EcuInstanceValue).Name;
         }
 
@@ -344,6 +344,9 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                     break;
                 case "ExportSymbolLink":
                     ExportSymbolLink = (bool)value;
+                    break;
+                case "ExportByteOrder":
+                    ExportByteOrder = (bool)value;
                     break;
                 case "ShowDialog":
                     Interactive = (bool)value;

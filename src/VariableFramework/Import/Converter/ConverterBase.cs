@@ -148,7 +148,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 			{
 				if (compuMethod != null && compuMethod.Category.Value == "TEXTTABLE")
 				{
-					var result = dataConstr.TrySetStrongestInternalMin(lowerLimit.ToString("R"));
+					var result = dataConstr.TrySetStrongestInternalMin(lowerLimit.ToString("R", CultureInfo.InvariantCulture));
 					if (!result)
 					{
 						var rawMessage = VariableDescriptionServicesMessages.
@@ -156,7 +156,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 						rawMessage.AddChild(result.Message);
 						rawMessage.Submit();
 					}
-					result = dataConstr.TrySetStrongestInternalMax(upperLimit.ToString("R"));
+					result = dataConstr.TrySetStrongestInternalMax(upperLimit.ToString("R", CultureInfo.InvariantCulture));
 					if (!result)
 					{
 						var rawMessage = VariableDescriptionServicesMessages.
@@ -167,7 +167,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 				}
 				else
 				{
-					var result = dataConstr.TrySetStrongestPhysMin(lowerLimit.ToString("R"));
+					var result = dataConstr.TrySetStrongestPhysMin(lowerLimit.ToString("R", CultureInfo.InvariantCulture));
 					if (!result)
 					{
 						var rawMessage = VariableDescriptionServicesMessages.
@@ -175,7 +175,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 						rawMessage.AddChild(result.Message);
 						rawMessage.Submit();
 					}
-					result = dataConstr.TrySetStrongestPhysMax(upperLimit.ToString("R"));
+					result = dataConstr.TrySetStrongestPhysMax(upperLimit.ToString("R", CultureInfo.InvariantCulture));
 					if (!result)
 					{
 						var rawMessage = VariableDescriptionServicesMessages.

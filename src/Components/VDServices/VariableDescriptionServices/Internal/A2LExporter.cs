@@ -78,7 +78,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                 {
                     // check if scaling has an affected encoding and switch to float (only if scaling has format highRes)
                 System.Nullable<KeyValuePair<IBaseElement, VariableDescription>> result = ((options as A2LExportOptions).GetVariableDescriptionKeyValuePair(SelectedVariableDescription));
-                    if (result.HasValue)
+                    if (result.HasValue && initialVariableDescription != null)
                     {
                         IBaseElement varDescNode;
                         VariableDescription varDesc;
@@ -97,6 +97,8 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                         Application.DoEvents();
 
                         // replace float style from scalings
+                        Dictionary<string, string> descriptionFormats = new Dictionary<string, string>();
+                        Dictionary<string, string> descriptionVariableFormats = new Dictionary<string, string>();
                         foreach (IVDScaling scaling in varDesc.Scalings)
                         {
                                 if (regEx.IsMatch(scaling.Format))
@@ -105,6 +107,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                                     {
                                         formats.Add(scaling.Name, scaling.Format);
                                     }
+                                    descriptionFormats[scaling.Name] = scaling.Format;
                                     scaling.Format = scaling.Format + "f";
                                 }
                         }
@@ -119,6 +122,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                                 {
                                     variableFormats.Add(variable.UniqueName, variable.DisplayInfo.Format);
                                 }
+                                descriptionVariableFormats[variable.UniqueName] = variable.DisplayInfo.Format;
                                 variable.DisplayInfo.Format = variable.DisplayInfo.Format + "f";
                             }
                         }
@@ -133,25 +137,25 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                         insertVxf(vxfOutFileName, initialVariableDescription);
 
                         // restore float syle from scalings
-                        if (formats.Count > 0)
+                        if (descriptionFormats.Count > 0)
                         {
                             foreach (IVDScaling scaling in varDesc.Scalings)
                             {
-                                if (formats.ContainsKey(scaling.Name))
+                                if (descriptionFormats.ContainsKey(scaling.Name))
                                 {
-                                    scaling.Format = formats[scaling.Name];
+                                    scaling.Format = descriptionFormats[scaling.Name];
                                 }
                             }
                         }
 
                         // restore float style from variables
-                        if (variableFormats.Count > 0)
+                        if (descriptionVariableFormats.Count > 0)
                         {
                             foreach (IVDVariable variable in varDesc.Variables)
                             {
-                                if (variableFormats.ContainsKey(variable.UniqueName))
+                                if (descriptionVariableFormats.ContainsKey(variable.UniqueName))
                                 {
-                                    variable.DisplayInfo.Format = variableFormats[variable.UniqueName];
+                                    variable.DisplayInfo.Format = descriptionVariableFormats[variable.UniqueName];
                                 }
                             }
                         }

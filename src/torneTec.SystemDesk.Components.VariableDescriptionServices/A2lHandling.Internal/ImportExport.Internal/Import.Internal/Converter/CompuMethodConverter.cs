@@ -1,3 +1,4 @@
+using System.Globalization;
 #nullable enable
 
 namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling.Internal.ImportExport.Import.Converter
@@ -199,8 +200,8 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                     v != null &&
                     vf != null)
                 {
-                    v.MixedContent.AddStringContent(a2LCompuMethod.CoeffsLinear.Value.B.ToString("R"));
-                    vf.MixedContent.AddStringContent(a2LCompuMethod.CoeffsLinear.Value.A.ToString("R"));
+                    v.MixedContent.AddStringContent(a2LCompuMethod.CoeffsLinear.Value.B.ToString("R", CultureInfo.InvariantCulture));
+                    vf.MixedContent.AddStringContent(a2LCompuMethod.CoeffsLinear.Value.A.ToString("R", CultureInfo.InvariantCulture));
                 }
             }
         }
@@ -246,17 +247,17 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                 {
                     if (a != null)
                     {
-                        a.MixedContent.AddStringContent(a2LCompuMethod.Coeffs.Value.F.ToString("R"));
+                        a.MixedContent.AddStringContent(a2LCompuMethod.Coeffs.Value.F.ToString("R", CultureInfo.InvariantCulture));
                     }
 
                     if (b != null)
                     {
-                        b.MixedContent.AddStringContent(a2LCompuMethod.Coeffs.Value.E.ToString("R"));
+                        b.MixedContent.AddStringContent(a2LCompuMethod.Coeffs.Value.E.ToString("R", CultureInfo.InvariantCulture));
                     }
 
                     if (c != null)
                     {
-                        c.MixedContent.AddStringContent(a2LCompuMethod.Coeffs.Value.D.ToString("R"));
+                        c.MixedContent.AddStringContent(a2LCompuMethod.Coeffs.Value.D.ToString("R", CultureInfo.InvariantCulture));
                     }
                 }
             }
@@ -276,17 +277,17 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                 {
                     if (a != null)
                     {
-                        a.MixedContent.AddStringContent(a2LCompuMethod.Coeffs.Value.C.ToString("R"));
+                        a.MixedContent.AddStringContent(a2LCompuMethod.Coeffs.Value.C.ToString("R", CultureInfo.InvariantCulture));
                     }
 
                     if (b != null)
                     {
-                        b.MixedContent.AddStringContent(a2LCompuMethod.Coeffs.Value.B.ToString("R"));
+                        b.MixedContent.AddStringContent(a2LCompuMethod.Coeffs.Value.B.ToString("R", CultureInfo.InvariantCulture));
                     }
 
                     if (c != null)
                     {
-                        c.MixedContent.AddStringContent(a2LCompuMethod.Coeffs.Value.A.ToString("R"));
+                        c.MixedContent.AddStringContent(a2LCompuMethod.Coeffs.Value.A.ToString("R", CultureInfo.InvariantCulture));
                     }
                 }
             }

@@ -1,3 +1,4 @@
+using System.Globalization;
 #nullable enable
 
 namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling.Internal.ImportExport.Import.Converter
@@ -92,7 +93,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 
         protected void SetLimits(ICompuScale compuScale, double lowerLimit, double upperlimit)
         {
-            var s = lowerLimit.ToString("R");
+            var s = lowerLimit.ToString("R", CultureInfo.InvariantCulture);
             var elementCheckResult = compuScale.TrySetLowerLimit(s);
             if (!elementCheckResult)
             {
@@ -105,7 +106,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                 message.Submit();
             }
 
-            s = upperlimit.ToString("R");
+            s = upperlimit.ToString("R", CultureInfo.InvariantCulture);
             elementCheckResult = compuScale.TrySetUpperLimit(s);
             if (!elementCheckResult)
             {

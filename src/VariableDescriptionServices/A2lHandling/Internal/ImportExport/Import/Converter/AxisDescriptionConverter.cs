@@ -2,6 +2,7 @@ using torneTec.SystemDesk.Components.VariableDescriptionServices.Messages;
 using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
+using System.Globalization;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -55,12 +56,12 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                 instantiationDataDefProps = internalBehavior.InstantiationDataDefPropss.AddNew();
                 num2 = internalBehavior.InstantiationDataDefPropss.IndexOf(instantiationDataDefProps);
               }
-              else if (num == 2U && num2 == -1)
+              else if (num2 == -1)
               {
                 instantiationDataDefProps = internalBehavior.InstantiationDataDefPropss.AddNew();
                 num2 = internalBehavior.InstantiationDataDefPropss.IndexOf(instantiationDataDefProps);
               }
-              else if (num == 2U && num2 >= 0)
+              else if (num2 >= 0)
                 instantiationDataDefProps = internalBehavior.InstantiationDataDefPropss.ElementAt(num2);
             }
             SwcInternalBehavior.IAutosarParameterRef arParameter = instantiationDataDefProps?.ParameterInstance.SetNew();
@@ -106,6 +107,8 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
         if (axisDescr.Format != null)
           this.SetDisplayFormat(swCalprmAxis, swCalprmAxis.DisplayFormat, axisDescr.Format, this.Characteristic.Name);
       }
+      if (instantiationDataDefProps == null)
+        return;
       DataDictionary.ISwDataDefPropsConditional dataDefPropsConditional = instantiationDataDefProps.CreateOrGetSwDataDefProps();
       DataDictionary.ISwCalprmAxisSet property = dataDefPropsConditional.SwCalprmAxisSet.Value != null ? dataDefPropsConditional.SwCalprmAxisSet.Value : dataDefPropsConditional.SwCalprmAxisSet.SetNew();
       DataDictionary.ISwCalprmAxis axis = property.SwCalprmAxis.AddNew();
@@ -309,7 +312,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
       uint axisNumber,
       A2LModel.IAxisDescr axisDescr)
     {
-      DataDictionary.ISwCalprmAxisSet property = axisNumber == 1U ? ((DataDictionary.IHasSwDataDefProps) adt).CreateOrGetSwDataDefProps().SwCalprmAxisSet.SetNew() : ((DataDictionary.IHasSwDataDefProps) adt).CreateOrGetSwDataDefProps().SwCalprmAxisSet.Value;
+      DataDictionary.ISwCalprmAxisSet property = axisNumber == 1U ? ((DataDictionary.IHasSwDataDefProps) adt).CreateOrGetSwDataDefProps().SwCalprmAxisSet.SetNew() : ((DataDictionary.IHasSwDataDefProps) adt).CreateOrGetSwDataDefProps().SwCalprmAxisSet.Value ?? ((DataDictionary.IHasSwDataDefProps) adt).CreateOrGetSwDataDefProps().SwCalprmAxisSet.SetNew();
       DataDictionary.ISwCalprmAxis axis = property.SwCalprmAxis.AddNew();
       ElementCheckResult elementCheckResult = axis.SwAxisIndex.TrySet(new uint?(axisNumber));
       if (!(bool) elementCheckResult)
@@ -331,14 +334,14 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
       CommonAsamHdo.Constraints.IDataConstr dataConstraint = this.AutosarAccess.CreateOrGetDataConstr($"{characteristicName}_SwCalprmAxis{axisNumber}");
       if (dataConstraint != null)
       {
-        ElementCheckResult elementCheckResult = dataConstraint.TrySetStrongestPhysMin(axisDescr.LowerLimit.ToString("R"));
+        ElementCheckResult elementCheckResult = dataConstraint.TrySetStrongestPhysMin(axisDescr.LowerLimit.ToString("R", CultureInfo.InvariantCulture));
         if (!(bool) elementCheckResult)
         {
           RawMessage message = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(this.Characteristic.Name, axisDescr.LowerLimit.ToString("R"), dataConstraint, ((IBaseDescriptor) dataConstraint.StrongestPhysMin.MixedContent).GetGuiPropertyName);
           message.AddChild(elementCheckResult.Message);
           message.Submit();
         }
-        elementCheckResult = dataConstraint.TrySetStrongestPhysMax(axisDescr.UpperLimit.ToString("R"));
+        elementCheckResult = dataConstraint.TrySetStrongestPhysMax(axisDescr.UpperLimit.ToString("R", CultureInfo.InvariantCulture));
         if (!(bool) elementCheckResult)
         {
           RawMessage message = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(this.Characteristic.Name, axisDescr.UpperLimit.ToString("R"), dataConstraint, ((IBaseDescriptor) dataConstraint.StrongestPhysMax.MixedContent).GetGuiPropertyName);

@@ -138,7 +138,6 @@ internal class ImplementationDataTypeCharacteristicCreator : ImplementationDataT
 								subElement.Category.Set(DataReference);
 
 								RawMessage message = VariableDescriptionServicesMessages.WarningCategoryNotSupportedMessage(DataReference, idt);
-								message.AddChild(result.Message);
 								message.Submit();
 							}
 							break;

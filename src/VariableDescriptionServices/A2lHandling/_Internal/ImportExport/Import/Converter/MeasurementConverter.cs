@@ -167,12 +167,20 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                     if (dimensionCount == a2LMeasurement.MatrixDim.Count)
                     {
                         var elementType = CreateApplicationDataType(a2LMeasurement);
-                        currentApplicationArrayDataType.TrySetElementTypeTRef(elementType);
+                        result = currentApplicationArrayDataType.TrySetElementTypeTRef(elementType);
                     }
                     else
                     {
                         var parentApplicationArrayDataType = AutosarAccess.CreateOrGetApplicationArrayDataType(a2LMeasurement.Name + $"_Dim{dimensionCount + 1}");
-                        currentApplicationArrayDataType.TrySetElementTypeTRef(parentApplicationArrayDataType);
+                        result = currentApplicationArrayDataType.TrySetElementTypeTRef(parentApplicationArrayDataType);
+                    }
+
+                    if (!result)
+                    {
+                        var messageText = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(
+                            a2LMeasurement.Name, a2LMeasurement.Name, currentApplicationArrayDataType, "Element type");
+                        messageText.AddChild(result.Message);
+                        messageText.Submit();
                     }
 
                     if (dimensionCount == 1)

@@ -105,7 +105,6 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                         {
                             subElement.Category.Set(DataReference);
                             var warnMessage = VariableDescriptionServicesMessages.WarningCategoryNotSupportedMessage(DataReference, idt);
-                            warnMessage.AddChild(checkReault.Message);
                             warnMessage.Submit();
                         }
                     }

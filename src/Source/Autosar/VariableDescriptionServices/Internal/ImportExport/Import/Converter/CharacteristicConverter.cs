@@ -49,13 +49,13 @@ internal class CharacteristicConverter : ConverterBase
 
                 var applicationDataType = CreateApplicationDataType(characteristic);
                 constMemory.TypeTref.Set(applicationDataType);
-                if (applicationDataType.Category.Value != "VALUE" && applicationDataType.Category.Value != "STRING" && applicationDataType.Category.Value != "VAL_BLK")
+                if (applicationDataType != null && applicationDataType.Category.Value != "VALUE" && applicationDataType.Category.Value != "STRING" && applicationDataType.Category.Value != "VAL_BLK")
                 {
                     new AxisDescriptionConverter(characteristic, A2LDocument, AutosarAccess).Convert();
                 }
 
                 var implementationDataType = GetImplementationDataType(characteristic, module);
-                if (implementationDataType != null)
+                if (implementationDataType != null && applicationDataType != null)
                 {
                     CreateDataTypeMapping(applicationDataType, implementationDataType);
                 }

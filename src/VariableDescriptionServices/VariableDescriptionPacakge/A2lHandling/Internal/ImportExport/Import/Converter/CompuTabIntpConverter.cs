@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 
 using torneTec.Common.VariableFramework.A2LParser.Model;
@@ -21,9 +22,9 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 
         internal void Convert()
         {
-            var compu = CompuMethod.CompuInternalToPhys.SetNew();
             if (IsA2LCompuTabValid())
             {
+                var compu = CompuMethod.CompuInternalToPhys.SetNew();
                 if (compu != null)
                 {
                     SetDefaultValue(compu);
@@ -38,7 +39,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                             CreateCompuTabCompuScale(compu, A2LCompuTab.Values[i], A2LCompuTab.Values[i + 1]);
                         }
 
-                        var outValues = A2LCompuTab.Values.Select(x => x.OutVal);
+                        var outValues = A2LCompuTab.Values.Select(x => x.OutVal.ToString(CultureInfo.InvariantCulture));
                         CompuMethod.AddCustomStringAttribute("A2LCompuTabIntpOutValues", string.Join(",", outValues));
                     }
                 }
@@ -91,7 +92,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                     var vInt0 = numerator.V.AddNew();
                     if (vInt0 != null)
                     {
-                        vInt0.MixedContent.AddStringContent(inOutValueTab.OutVal.ToString("R"));
+                        vInt0.MixedContent.AddStringContent(inOutValueTab.OutVal.ToString("R", CultureInfo.InvariantCulture));
                     }
 
                     var vInt1 = numerator.V.AddNew();
@@ -158,14 +159,14 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                     var vInt0 = numerator.V.AddNew();
                     if (vInt0 != null)
                     {
-                        vInt0.MixedContent.AddStringContent(numeratorCoeffX0.ToString("R"));
+                        vInt0.MixedContent.AddStringContent(numeratorCoeffX0.ToString("R", CultureInfo.InvariantCulture));
                     }
 
                     //V_1
                     var vInt1 = numerator.V.AddNew();
                     if (vInt1 != null)
                     {
-                        vInt1.MixedContent.AddStringContent(numeratorCoeffX1.ToString("R"));
+                        vInt1.MixedContent.AddStringContent(numeratorCoeffX1.ToString("R", CultureInfo.InvariantCulture));
                     }
                 }
             }

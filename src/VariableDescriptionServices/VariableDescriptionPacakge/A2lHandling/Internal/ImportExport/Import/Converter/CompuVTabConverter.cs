@@ -1,3 +1,4 @@
+using System.Globalization;
 using torneTec.Common.VariableFramework.A2LParser.Model;
 
 using torneTec.SystemDesk.Core;
@@ -64,7 +65,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                     }
                 }
 
-                var result = compuScale.TrySetLowerLimit(inOutValueCompuVTab.InVal.ToString("R"));
+                var result = compuScale.TrySetLowerLimit(inOutValueCompuVTab.InVal.ToString("R", CultureInfo.InvariantCulture));
                 if (!result)
                 {
                     var message = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(
@@ -74,7 +75,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                     message.Submit();
                 }
 
-                result = compuScale.TrySetUpperLimit(inOutValueCompuVTab.InVal.ToString("R"));
+                result = compuScale.TrySetUpperLimit(inOutValueCompuVTab.InVal.ToString("R", CultureInfo.InvariantCulture));
                 if (!result)
                 {
                     var message = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(

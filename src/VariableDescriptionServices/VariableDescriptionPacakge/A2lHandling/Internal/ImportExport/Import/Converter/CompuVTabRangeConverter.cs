@@ -1,3 +1,4 @@
+using System.Globalization;
 using torneTec.Common.VariableFramework.A2LParser.Model;
 
 using torneTec.SystemDesk.Core;
@@ -66,7 +67,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                     }
                 }
 
-                var result = compuScale.TrySetLowerLimit(inOutValueCompuVTabRange.InValMin.ToString("R"));
+                var result = compuScale.TrySetLowerLimit(inOutValueCompuVTabRange.InValMin.ToString("R", CultureInfo.InvariantCulture));
                 if (!result)
                 {
                     var message = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(
@@ -76,7 +77,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                     message.Submit();
                 }
 
-                result = compuScale.TrySetUpperLimit(inOutValueCompuVTabRange.InValMax.ToString("R"));
+                result = compuScale.TrySetUpperLimit(inOutValueCompuVTabRange.InValMax.ToString("R", CultureInfo.InvariantCulture));
                 if (!result)
                 {
                     var message = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(

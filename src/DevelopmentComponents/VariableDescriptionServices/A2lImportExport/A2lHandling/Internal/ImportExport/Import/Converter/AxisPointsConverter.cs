@@ -1,3 +1,4 @@
+using System.Globalization;
 using System;
 using torneTec.Common.VariableFramework.A2LParser.Model;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.Messages;
@@ -230,7 +231,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                 }
 
                 var setResult1 =
-                    dataConstr.TrySetStrongestPhysMin(a2LAxisPts.LowerLimit.ToString("R"));
+                    dataConstr.TrySetStrongestPhysMin(a2LAxisPts.LowerLimit.ToString("R", CultureInfo.InvariantCulture));
                 if (!setResult1)
                 {
                     var warningMessage =
@@ -244,7 +245,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                 }
 
                 var setResult2 =
-                    dataConstr.TrySetStrongestPhysMax(a2LAxisPts.UpperLimit.ToString("R"));
+                    dataConstr.TrySetStrongestPhysMax(a2LAxisPts.UpperLimit.ToString("R", CultureInfo.InvariantCulture));
                 if (!setResult2)
                 {
                     var warningMessage =
