@@ -89,6 +89,16 @@ namespace VariableDescriptionServices.Tests
         }
 
         [Fact]
+        public void UnresolvedReferencesGiveTheMacroName()
+        {
+            var instance = Instance(null);
+            ((ISwComponentPrototype)instance.UpstreamReferenceIref.Value.ContextElementRef[0]).TypeTref.Set(null);
+
+            Assert.Equal("Swc1_PortA_De", naming.GenerateVariableName(instance, VariableTargetType.DataElement));
+            Assert.Equal("SwcT_CalPrm_Par", naming.GenerateVariableName(instance, VariableTargetType.SharedParameters));
+        }
+
+        [Fact]
         public void LongNamesAreShortenedTo128CharactersOrRefused()
         {
             var instance = Instance(Element<IVariableDataPrototype>(new string('d', 40)), new string('s', 60), new string('p', 40));

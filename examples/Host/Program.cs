@@ -56,6 +56,11 @@ namespace Host
                     Console.WriteLine($"unknown command: {args[index]}; known: {string.Join(", ", Commands.Keys)}");
                     return 2;
                 }
+                if (args.Length - index - 1 < command.Arguments)
+                {
+                    Console.WriteLine($"{args[index]} needs {command.Arguments} argument(s)");
+                    return 2;
+                }
                 command.Run(args.Skip(index + 1).Take(command.Arguments).ToArray());
                 index += command.Arguments;
             }

@@ -147,8 +147,9 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                (new ErrConverterUnknownMessage(ex.Message)).Submit();
             }
         }
 

@@ -416,9 +416,9 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                new ErrConverterUnknownMessage(ex.Message).Submit();
             }
         }
         #region static memory clear
@@ -438,8 +438,9 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                new ErrConverterUnknownMessage(ex.Message).Submit();
             }
         }
         #endregion
@@ -883,6 +884,8 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
         private SubmittedMessageAdapter ImportA2LFileInternal(IBaseElement internalBehavior, string a2lFileName)
         {
             string tempFileName = string.Empty;
+            StreamReader sr = null;
+            StreamWriter sw = null;
 
             SubmittedMessageAdapter submittedMsgInfo = null;
             try
@@ -916,8 +919,8 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                         // Open the text file using a stream reader.
                         Encoding aEncoding = Encoding.ASCII;
 
-                        StreamReader sr = new StreamReader(a2lFileName, aEncoding);
-                        StreamWriter sw = new StreamWriter(tempFileName, false, aEncoding);
+                        sr = new StreamReader(a2lFileName, aEncoding);
+                        sw = new StreamWriter(tempFileName, false, aEncoding);
 
                         bool bFoundMemoryAddress = false;
                         List<string> memoryAddressKeys = new List<string>();
@@ -1060,9 +1063,21 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                 Cursor.Current = Cursors.Default;
                 StatusProgressBar.Visible = false;
                 statusText.Visible = false;
+                if (sr != null)
+                {
+                    sr.Close();
+                }
+                if (sw != null)
+                {
+                    sw.Close();
+                }
                 if (File.Exists(tempFileName))
                 {
                     File.Delete(tempFileName);
+                }
+                if (File.Exists(Path.ChangeExtension(tempFileName, null)))
+                {
+                    File.Delete(Path.ChangeExtension(tempFileName, null));
                 }
             }
 
@@ -1094,7 +1109,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                 VariableDescription vd = GetVariableDescription(id);
                 if (null != vd)
                 {
-                    descriptionDic.Add((string)(id as INamedEntity).QualifiedName, vd);
+                    descriptionDic[(string)(id as INamedEntity).QualifiedName] = vd;
                 }
             }
             return descriptionDic;

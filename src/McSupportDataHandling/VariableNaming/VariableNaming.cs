@@ -213,7 +213,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
                 foreach (var macro in macros)
                 {
                     var type = MacroToArType[macro.Name];
-                    var entity = elements.LastOrDefault(e => e.GetType().GetInterfaces().Contains(type));
+                    var entity = elements.LastOrDefault(e => e != null && e.GetType().GetInterfaces().Contains(type));
                     yield return new Macro(macro.Name, "",
                         () =>
                         {

@@ -90,7 +90,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 
         private static void RowDoubleClick(object sender, RowDoubleClickEventArgs e)
         {
-            if (!(sender is TableView senderTable) || lastFocusedEdit == null)
+            if (!(sender is TableView senderTable) || lastFocusedEdit == null || Window.GetWindow(lastFocusedEdit) != Window.GetWindow(senderTable))
             {
                 return;
             }

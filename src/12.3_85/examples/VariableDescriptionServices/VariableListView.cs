@@ -244,7 +244,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
             {
                 Settings.Default.ColumnWidths = new ArrayList();
                 for (int columnIndex = 0; columnIndex < Columns.Count; ++columnIndex)
-                    Settings.Default.ColumnWidths[columnIndex] = Columns[columnIndex].Width;
+                    Settings.Default.ColumnWidths.Add(Columns[columnIndex].Width);
             } else
                 Settings.Default.ColumnWidths[e.ColumnIndex] = Columns[e.ColumnIndex].Width;
             Settings.Default.Save();

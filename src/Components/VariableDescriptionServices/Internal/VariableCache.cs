@@ -49,11 +49,11 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                 addVariableToCaches(group.Variables);
             }
 
-            if (group.ParentBlockGroup != null)
+            if (group.SubGroups != null)
             {
                foreach (IVDBlockGroup child in group.SubGroups)
                {
-                   addVariableToCaches(child.Variables);
+                   addVariablesOfGroup(child);
                }
             }
         }

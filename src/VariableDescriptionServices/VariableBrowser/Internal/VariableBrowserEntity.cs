@@ -22,6 +22,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
         private DataBaseWrapper dataBaseWrapper;
         private VariableBrowserManager vbManager;
         private IBaseElement baseElement;
+        private IBaseElement registeredOwner;
         private IWindow browser;
         private List<string> poolIds;
         private EventHandler tableItemDeletedEvent;
@@ -111,7 +112,9 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
             }
             if (resetBrowser)
             { //the var pool has changed, delete or refresh the browser
-                if (poolIds.Count == 0)
+                this.varPools = varPools;
+                result = poolIds.Count == 0;
+                if (result)
                     Delete();
                 else if (browser != null)
                 {
@@ -238,9 +241,10 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                 tableItemDeletedEvent = new EventHandler(this.deletedEventHandler);
                 baseElement.NotifyDeleted += tableItemDeletedEvent;
                 baseElement.PropertyChanged += nameChangedEvent;
-                if (baseElement.Owner != null)
+                registeredOwner = baseElement.Owner;
+                if (registeredOwner != null)
                 {
-                    baseElement.Owner.PropertyChanged += nameChangedEvent;
+                    registeredOwner.PropertyChanged += nameChangedEvent;
                 }
             }
         }
@@ -256,9 +260,9 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                 if (nameChangedEvent != null)
                 {
                     baseElement.PropertyChanged -= nameChangedEvent;
-                    if (baseElement.Owner != null)
+                    if (registeredOwner != null)
                     {
-                        baseElement.Owner.PropertyChanged -= nameChangedEvent;
+                        registeredOwner.PropertyChanged -= nameChangedEvent;
                     }
                 }
             }

@@ -129,6 +129,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
             foreach (var oldFunc in oldVms)
             {
                 McFunctionsAndGroups.Remove(oldFunc);
+                oldFunc.Dispose();
             }
         }
 
@@ -154,6 +155,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
             foreach (var oldGroup in oldVms)
             {
                 McFunctionsAndGroups.Remove(oldGroup);
+                oldGroup.Dispose();
             }
         }
     }
