@@ -15,6 +15,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
         /// <summary>
         /// Method InterfaceSupportsErrorInfo
         /// </summary>
+        [PreserveSig]
         int InterfaceSupportsErrorInfo(
             [In] ref Guid riid);
 

@@ -191,7 +191,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
             string newPath = torneTec.SystemDesk.Core.EnvironmentManager.ApplicationRoot
                 + VariableDescriptionServices.Properties.Resources.DSVarDescPath 
                 + @"\;"
-                + @"\Bin\Common\Bin\;"
+                + torneTec.SystemDesk.Core.EnvironmentManager.ApplicationRoot + @"\Bin\Common\Bin\;"
                 + pathEnvVariable;
             Environment.SetEnvironmentVariable("Path", newPath);
         }
@@ -662,7 +662,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                 {
                     if (wrapper.ImportedVariableDescriptions != null)
                     {
-                        for (int i = 0; i < wrapper.ImportedVariableDescriptions.Count; i++)
+                        for (int i = wrapper.ImportedVariableDescriptions.Count - 1; i >= 0; i--)
                         {
                             wrapper.ImportedVariableDescriptions[i].Delete();
                             wrapper.ImportedVariableDescriptions.Remove(i);
@@ -687,7 +687,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
 
                     if (wrapper.ImportedVariableDescriptions != null)
                     {
-                        for (int i = 0; i < wrapper.ImportedVariableDescriptions.Count; i++)
+                        for (int i = wrapper.ImportedVariableDescriptions.Count - 1; i >= 0; i--)
                         {
                             wrapper.ImportedVariableDescriptions[i].Delete();
                             wrapper.ImportedVariableDescriptions.Remove(i);
@@ -902,7 +902,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                             {
                                 if (doAddressUpdate)
                                 {
-                                    symbol = mapFileSymbolTable.GetSymbol(var.Name);
+                                    symbol = mapFileSymbolTable != null ? mapFileSymbolTable.GetSymbol(var.Name) : null;
                                     if (symbol != null)
                                     {
                                         symbolName = var.Name;

@@ -91,6 +91,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
             ImportExportEventSink importExportEvents = null;
             int errorCookie = -1;
             int progressBarEventSinkCookie = -1;
+            bool rootSwitched = false;
             try
             {
                 if (this.progressbar != null && this.statusText != null)
@@ -103,9 +104,9 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                 }
                 else
                 {
-                    importExportEvents = new ImportExportEventSink(this, this);
+                    importExportEvents = new ImportExportEventSink(this.progressbar ?? this, this);
                 }
-                UserErrorMessagesEventSink userErrorMessagesEventSink = new UserErrorMessagesEventSink(submitMessages);
+                this.messages = new UserErrorMessagesEventSink(submitMessages);
                 ComTypes.IConnectionPointContainer cpc =
                             exporter as ComTypes.IConnectionPointContainer;
 
@@ -122,14 +123,15 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                     System.Attribute.GetCustomAttribute(typeof(CmnDSErrorServicesInterfacesLib._IDsUserErrorMessageEvents), typeof(GuidAttribute));
                 eventGuid = new Guid(((GuidAttribute)guidAttributeValue).Value);
                 cpc.FindConnectionPoint(ref eventGuid, out errorConnectionPoint);
-                errorConnectionPoint.Advise(userErrorMessagesEventSink, out errorCookie);
+                errorConnectionPoint.Advise(this.messages, out errorCookie);
 
                 SwitchTornetecRoot(true);
+                rootSwitched = true;
                 try
                 {
                     exporter.Export(varDescription, Helpers.GetAbsoluteFileName(this.file), this.options);
                 }
-                catch (Exception)
+                catch (Exception exportException)
                 {
                     retVal = false;
                     if (submitMessages && this.exporter is ISupportErrorInfo)
@@ -146,6 +148,10 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                                 message.Submit();
                             }
                         }
+                        else
+                        {
+                            new ErrConverterUnknownMessage(exportException.Message).Submit();
+                        }
                     }
                 }
             }
@@ -156,17 +162,20 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
             }
             finally
             {
-                SwitchTornetecRoot(false);
+                if (rootSwitched)
+                {
+                    SwitchTornetecRoot(false);
+                }
 
                 if (importExportEvents != null)
                 {
                     importExportEvents.Close();
                 }
-                if (errorConnectionPoint != null)
+                if (errorConnectionPoint != null && errorCookie != -1)
                 {
                     errorConnectionPoint.Unadvise(errorCookie);
                 }
-                if (progressBarConnectionPoint != null)
+                if (progressBarConnectionPoint != null && progressBarEventSinkCookie != -1)
                 {
                     progressBarConnectionPoint.Unadvise(progressBarEventSinkCookie);
                 }
@@ -286,7 +295,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
             }
             set
             {
-                this.visible = true;
+                this.visible = value;
             }
         }
 

@@ -100,6 +100,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
 			int errorCookie = -1;
             int progressBarEventSinkCookie = -1;
 		    string exceptionMessage = null;
+		    bool rootSwitched = false;
 			try
 			{
 				if ( this.progressbar != null && this.statusText != null )
@@ -112,7 +113,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                 }
                 else
                 {
-                    importExportEvents = new ImportExportEventSink(this, this);
+                    importExportEvents = new ImportExportEventSink(this.progressbar ?? this, this);
                 }
                 this.errorMessagesEventSink = new UserErrorMessagesEventSink(submitMessages);
 				IConnectionPointContainer cpc = 
@@ -134,6 +135,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
 				errorConnectionPoint.Advise(this.errorMessagesEventSink, out errorCookie);
 
                 SwitchTornetecRoot(true);
+                rootSwitched = true;
 
 				this.importedVariableDescriptions = 
 						this.importer.Import(this.varDescriptions, Helpers.GetAbsoluteFileName(this.file),
@@ -167,17 +169,20 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                     }
                 }
 
-				SwitchTornetecRoot(false);
+				if (rootSwitched)
+				{
+					SwitchTornetecRoot(false);
+				}
 				
                 if (importExportEvents != null)
                 {
                     importExportEvents.Close();
                 }
-                if (errorConnectionPoint != null)
+                if (errorConnectionPoint != null && errorCookie != -1)
                 {
                     errorConnectionPoint.Unadvise(errorCookie);
                 }
-                if (progressBarConnectionPoint != null)
+                if (progressBarConnectionPoint != null && progressBarEventSinkCookie != -1)
                 {
                     progressBarConnectionPoint.Unadvise(progressBarEventSinkCookie);
                 }
@@ -295,7 +300,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
             }
             set
             {
-                this.visible = true;
+                this.visible = value;
             }
         }
 

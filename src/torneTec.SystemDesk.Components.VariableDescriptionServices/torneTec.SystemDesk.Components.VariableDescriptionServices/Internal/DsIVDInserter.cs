@@ -76,6 +76,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
             ImportExportEventSink importExportEvents = null;
             int errorCookie = -1;
             int progressBarEventSinkCookie = -1;
+            bool rootSwitched = false;
 
             bool retVal = true;
 
@@ -105,6 +106,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                 errorConnectionPoint.Advise(userErrorMessagesEventSink, out errorCookie);
 
                 SwitchTornetecRoot(true);
+                rootSwitched = true;
                 try
                 {
                     inserter.Insert(varDescription, Helpers.GetAbsoluteFileName(this.file), this.options);
@@ -128,6 +130,10 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                                     message.Submit();
                                 }
                             }
+                            else
+                            {
+                                new ErrConverterUnknownMessage(insertException.Message).Submit();
+                            }
                         }
                         else
                         {
@@ -144,17 +150,20 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
             }
             finally
             {
-                SwitchTornetecRoot(false);
+                if (rootSwitched)
+                {
+                    SwitchTornetecRoot(false);
+                }
 
                 if (importExportEvents != null)
                 {
                     importExportEvents.Close();
                 }
-                if (errorConnectionPoint != null)
+                if (errorConnectionPoint != null && errorCookie != -1)
                 {
                     errorConnectionPoint.Unadvise(errorCookie);
                 }
-                if (progressBarConnectionPoint != null)
+                if (progressBarConnectionPoint != null && progressBarEventSinkCookie != -1)
                 {
                     progressBarConnectionPoint.Unadvise(progressBarEventSinkCookie);
                 }
