@@ -223,7 +223,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
             //if behavior was changed then we have to update ecu configs too
             if (entityId is InternalBehaviourEntityValue)
             {
-                foreach (BaseElement entity in variableBrowser.Keys)
+                foreach (BaseElement entity in new List<IBaseElement>(variableBrowser.Keys))
                 {
                     EcuConfiguration ecuConfig = entity as EcuConfiguration;
                     if (ecuConfig != null)

@@ -10,6 +10,7 @@ using torneTec.SystemDesk.Entities.EntityFoundation.TypedElements;
 using torneTec.SystemDesk.Usability.Docking;
 using System.ComponentModel;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.Internal.VariableBrowser;
+using torneTec.SystemDesk.Components.VariableDescriptionServices.Messages;
 using System.Windows.Forms;
 
 namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
@@ -228,8 +229,9 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                new ErrConverterUnknownMessage(ex.Message).Submit();
             }
         }
 
