@@ -44,6 +44,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 
                     //generate standard application primitive datatype
                     var applicationPrimitiveDataType = AutosarAccess.CreateOrGetApplicationDataType(a2LAxisPoints.Name);
+                    if (applicationPrimitiveDataType == null) continue;
 
                     var categoryString = "COM_AXIS";
 
