@@ -2,8 +2,8 @@ using torneTec.SystemDesk.Components.VariableDescriptionServices.Messages;
 using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
 using torneTec.SystemDesk.DomainModel.EntityFoundation.EntityDescriptors;
-using System.Globalization;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using A2LModel = torneTec.Common.VariableFramework.A2LParser.Model;
@@ -51,17 +51,12 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
             SwcInternalBehavior.IInstantiationDataDefProps instantiationDataDefProps = (SwcInternalBehavior.IInstantiationDataDefProps) null;
             if (InternalBehavior is SwcInternalBehavior.ISwcInternalBehavior internalBehavior)
             {
-              if (num == 1U)
+              if (num2 == -1)
               {
                 instantiationDataDefProps = internalBehavior.InstantiationDataDefPropss.AddNew();
                 num2 = internalBehavior.InstantiationDataDefPropss.IndexOf(instantiationDataDefProps);
               }
-              else if (num2 == -1)
-              {
-                instantiationDataDefProps = internalBehavior.InstantiationDataDefPropss.AddNew();
-                num2 = internalBehavior.InstantiationDataDefPropss.IndexOf(instantiationDataDefProps);
-              }
-              else if (num2 >= 0)
+              else
                 instantiationDataDefProps = internalBehavior.InstantiationDataDefPropss.ElementAt(num2);
             }
             SwcInternalBehavior.IAutosarParameterRef arParameter = instantiationDataDefProps?.ParameterInstance.SetNew();
@@ -312,7 +307,8 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
       uint axisNumber,
       A2LModel.IAxisDescr axisDescr)
     {
-      DataDictionary.ISwCalprmAxisSet property = axisNumber == 1U ? ((DataDictionary.IHasSwDataDefProps) adt).CreateOrGetSwDataDefProps().SwCalprmAxisSet.SetNew() : ((DataDictionary.IHasSwDataDefProps) adt).CreateOrGetSwDataDefProps().SwCalprmAxisSet.Value ?? ((DataDictionary.IHasSwDataDefProps) adt).CreateOrGetSwDataDefProps().SwCalprmAxisSet.SetNew();
+      var axisSet = ((DataDictionary.IHasSwDataDefProps) adt).CreateOrGetSwDataDefProps().SwCalprmAxisSet;
+      DataDictionary.ISwCalprmAxisSet property = axisNumber == 1U ? axisSet.SetNew() : axisSet.Value ?? axisSet.SetNew();
       DataDictionary.ISwCalprmAxis axis = property.SwCalprmAxis.AddNew();
       ElementCheckResult elementCheckResult = axis.SwAxisIndex.TrySet(new uint?(axisNumber));
       if (!(bool) elementCheckResult)

@@ -1,5 +1,5 @@
-using System.Globalization;
 using System;
+using System.Globalization;
 using torneTec.Common.VariableFramework.A2LParser.Model;
 using torneTec.SystemDesk.Components.VariableDescriptionServices.Messages;
 using torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.Constraints;
