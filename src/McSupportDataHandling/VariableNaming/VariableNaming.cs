@@ -181,11 +181,11 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 
             // check if length exceeds limit
             var shortenLen = 0;
-            while (name != null && name.Length > 128)
+            while (name != null && name.Length > Helper.Helper.IdentifierMaximumLength)
             {
                 // shorten referenced entityNames until matching the limit
                 var longName = name;
-                shortenLen += (int)Math.Ceiling((double)(name.Length - 128) / realMacros.Count());
+                shortenLen += (int)Math.Ceiling((double)(name.Length - Helper.Helper.IdentifierMaximumLength) / realMacros.Count());
                 realMacros = CreateRealMacros(targetType, elements, shortenLen);
 
                 // replace macros again
