@@ -70,7 +70,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
             ISet<IIdentifiable> flatMapUpstreamReferenceTargets = new HashSet<IIdentifiable>();
             IFlatInstanceDescriptor? flatInstanceDescriptor = null;
             IAnyInstanceRef? anyInstanceRef = null;
-            ITargetRef? iIdentifiable = null;
+            ITargetRef? upstreamReferenceTarget = null;
             // remove previously generated mc data instances and collect the upstream reference targets of the remaining ones
             foreach (IMcDataInstance dataInstance in mcSupportData.McVariableInstances.Concat(mcSupportData.McParameterInstances).ToList())
             {
@@ -80,12 +80,12 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
                 }
                 else
                 {
-                    if (dataInstance.FlatMapEntryRef.TryGet(ref flatInstanceDescriptor) && flatInstanceDescriptor != null && flatInstanceDescriptor.UpstreamReferenceIref.TryGet(ref anyInstanceRef) && anyInstanceRef != null && anyInstanceRef.TargetRef.TryGet(ref iIdentifiable))
+                    if (dataInstance.FlatMapEntryRef.TryGet(ref flatInstanceDescriptor) && flatInstanceDescriptor != null && flatInstanceDescriptor.UpstreamReferenceIref.TryGet(ref anyInstanceRef) && anyInstanceRef != null && anyInstanceRef.TargetRef.TryGet(ref upstreamReferenceTarget))
                     {
-                        flatMapUpstreamReferenceTargets.Add(iIdentifiable);
+                        flatMapUpstreamReferenceTargets.Add(upstreamReferenceTarget);
                         if (dataInstance.Category.Value == "COM_AXIS")
                         {
-                            dataMappingTargetToCalprmAxisLocalParameterRefs[iIdentifiable] = dataInstance;
+                            dataMappingTargetToCalprmAxisLocalParameterRefs[upstreamReferenceTarget] = dataInstance;
                         }
                     }
                 }
@@ -264,11 +264,11 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
             // an array element is marked by the index part of all dimensions of its array ("[0][0]"), which the type description
             // holds in one typedef; the elements of its inner dimensions add nothing
             string part = isArrayElement ? string.Concat(Enumerable.Repeat("[0]", 1 + elementHelper.ArraySizes.Count())) : elementName;
-            var hierarchy2 = isArrayElement && hierarchy.Last().StartsWith("[") ? hierarchy : hierarchy.Concat(Enumerable.Repeat(part, 1)).ToArray();
+            var elementHierarchy = isArrayElement && hierarchy.Last().StartsWith("[") ? hierarchy : hierarchy.Concat(Enumerable.Repeat(part, 1)).ToArray();
 
             if (symbolNamePattern == null && hierarchy.Length > 0)
             {
-                var typeInfoClone = ComponentMarkingUtilities.MarkComponent(rootTypeInfo, hierarchy2, 0);
+                var typeInfoClone = ComponentMarkingUtilities.MarkComponent(rootTypeInfo, elementHierarchy, 0);
                 symbolNamePattern = VariableCalculation.GenerateAdressFormula(typeInfoClone);
             }
 
@@ -305,7 +305,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
                 }
 
                 IMcDataInstance subElementInstance = elementInstance.SubElements.AddNew(foldOutShortNameSchema: false);
-                ConfigureDataInstance(elementInstance: subElementInstance, elementHelper: subElementHelper, rootElementHelper: rootElementHelper, rootTypeInfo: rootTypeInfo, hierarchy: hierarchy2, shortName: null, symbolName: null, symbolNamePattern: null, isArrayElement: isArray);
+                ConfigureDataInstance(elementInstance: subElementInstance, elementHelper: subElementHelper, rootElementHelper: rootElementHelper, rootTypeInfo: rootTypeInfo, hierarchy: elementHierarchy, shortName: null, symbolName: null, symbolNamePattern: null, isArrayElement: isArray);
             }
         }
 
