@@ -158,15 +158,15 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 
         internal void ProcessDrop(DragEventArgs e, IHierarchyTreeNode targetNode)
         {
-            IList<IHierarchyTreeNode> data = e.Data?.GetTreeNodes().OfType<IHierarchyTreeNode>().ToList();
+            IList<IHierarchyTreeNode> draggedNodes = e.Data?.GetTreeNodes().OfType<IHierarchyTreeNode>().ToList();
 
-            IList<McGroupTreeNode> groupNodes = (from g in data.OfType<McGroupTreeNode>() select g).ToList();
-            IList<McFunctionTreeNode> functionNodes = (from func in data.OfType<McFunctionTreeNode>() select func).ToList();
-            IEnumerable<McFunctionTreeNode> nodes = from f in data from function in f.Children.OfType<McFunctionTreeNode>() select function;
-            IEnumerable<McGroupTreeNode> groups = from g in groupNodes from mc in g.Children.OfType<McGroupTreeNode>() select mc;
+            IList<McGroupTreeNode> groupNodes = (from g in draggedNodes.OfType<McGroupTreeNode>() select g).ToList();
+            IList<McFunctionTreeNode> functionNodes = (from func in draggedNodes.OfType<McFunctionTreeNode>() select func).ToList();
+            IEnumerable<McFunctionTreeNode> nestedFunctionNodes = from f in draggedNodes from function in f.Children.OfType<McFunctionTreeNode>() select function;
+            IEnumerable<McGroupTreeNode> nestedGroupNodes = from g in groupNodes from mc in g.Children.OfType<McGroupTreeNode>() select mc;
 
-            functionNodes = functionNodes.Except(nodes).ToList();
-            groupNodes = groupNodes.Except(groups).ToList();
+            functionNodes = functionNodes.Except(nestedFunctionNodes).ToList();
+            groupNodes = groupNodes.Except(nestedGroupNodes).ToList();
 
             // we need to handle the assignment of the MC objects ourselves, because otherwise the X-references of the MC object would not be updated accordingly
             if (functionNodes.Any() || groupNodes.Any())
@@ -227,30 +227,30 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
             // handle McFunction parents
             if (parentNode is McFunctionTreeNode functionTreeNode)
             {
-                var node = functionTreeNode.Entity;
-                if (node == null)
+                var parentFunction = functionTreeNode.Entity;
+                if (parentFunction == null)
                 {
                     return;
                 }
 
-                if (!node.SubFunctionRefs.Contains(function))
+                if (!parentFunction.SubFunctionRefs.Contains(function))
                 {
-                    node.SubFunctionRefs.Add(function);
+                    parentFunction.SubFunctionRefs.Add(function);
                 }
             }
 
             // handle McGroup parents
             if (parentNode is McGroupTreeNode groupTreeNode)
             {
-                var node = groupTreeNode.Entity;
-                if (node == null)
+                var parentGroup = groupTreeNode.Entity;
+                if (parentGroup == null)
                 {
                     return;
                 }
 
-                if (!node.McFunctionRefs.Contains(function))
+                if (!parentGroup.McFunctionRefs.Contains(function))
                 {
-                    node.McFunctionRefs.Add(function);
+                    parentGroup.McFunctionRefs.Add(function);
                 }
             }
         }
@@ -265,30 +265,30 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
             // handle McFunction parents
             if (parentNode is McFunctionTreeNode functionTreeNode)
             {
-                var node = functionTreeNode.Entity;
-                if (node == null)
+                var parentFunction = functionTreeNode.Entity;
+                if (parentFunction == null)
                 {
                     return;
                 }
 
-                if (node.SubFunctionRefs.Contains(function))
+                if (parentFunction.SubFunctionRefs.Contains(function))
                 {
-                    node.SubFunctionRefs.Remove(function);
+                    parentFunction.SubFunctionRefs.Remove(function);
                 }
             }
 
             // handle McGroup parents
             if (parentNode is McGroupTreeNode groupTreeNode)
             {
-                var node = groupTreeNode.Entity;
-                if (node == null)
+                var parentGroup = groupTreeNode.Entity;
+                if (parentGroup == null)
                 {
                     return;
                 }
 
-                if (node.McFunctionRefs.Contains(function))
+                if (parentGroup.McFunctionRefs.Contains(function))
                 {
-                    node.McFunctionRefs.Remove(function);
+                    parentGroup.McFunctionRefs.Remove(function);
                 }
             }
         }
@@ -303,15 +303,15 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
             // handle McGroup parents
             if (parentNode is McGroupTreeNode groupTreeNode)
             {
-                var node = groupTreeNode.Entity;
-                if (node == null)
+                var parentGroup = groupTreeNode.Entity;
+                if (parentGroup == null)
                 {
                     return;
                 }
 
-                if (!node.SubGroupRefs.Contains(group))
+                if (!parentGroup.SubGroupRefs.Contains(group))
                 {
-                    node.SubGroupRefs.Add(group);
+                    parentGroup.SubGroupRefs.Add(group);
                 }
             }
         }
@@ -326,15 +326,15 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
             // handle McGroup parents
             if (parentNode is McGroupTreeNode groupTreeNode)
             {
-                var node = groupTreeNode.Entity;
-                if (node == null)
+                var parentGroup = groupTreeNode.Entity;
+                if (parentGroup == null)
                 {
                     return;
                 }
 
-                if (node.SubGroupRefs.Contains(group))
+                if (parentGroup.SubGroupRefs.Contains(group))
                 {
-                    node.SubGroupRefs.Remove(group);
+                    parentGroup.SubGroupRefs.Remove(group);
                 }
             }
         }
@@ -347,11 +347,11 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
         public void CreateNewFunction(IHierarchyTreeNode parentNode)
         {
             IARPackage arPackage = this.ecuConfiguration.GetEcuFlatViewPrototype().OwningPackage;
-            var packageName = arPackage.ArPackages.FirstOrDefault(p => p.ShortName.Value.Equals("McFunctions")) ??
+            var mcFunctionsPackage = arPackage.ArPackages.FirstOrDefault(p => p.ShortName.Value.Equals("McFunctions")) ??
                               arPackage.ArPackages.AddNew(true);
 
-            packageName.ShortName.Set("McFunctions");
-            var newMcFunction = packageName.Elements.AddNewMcFunction(true);
+            mcFunctionsPackage.ShortName.Set("McFunctions");
+            var newMcFunction = mcFunctionsPackage.Elements.AddNewMcFunction(true);
             try
             {
                 // Expand parent node and suspend update
@@ -405,12 +405,12 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
             }
 
             IARPackage arPackage = this.ecuConfiguration.GetEcuFlatViewPrototype().OwningPackage;
-            var packageName = arPackage.ArPackages.FirstOrDefault(p => p.ShortName.Value.Equals("McGroups")) ??
+            var mcGroupsPackage = arPackage.ArPackages.FirstOrDefault(p => p.ShortName.Value.Equals("McGroups")) ??
                               arPackage.ArPackages.AddNew(true);
 
-            packageName.ShortName.Set("McGroups");
+            mcGroupsPackage.ShortName.Set("McGroups");
 
-            var newMcGroup = packageName.Elements.AddNewMcGroup(true);
+            var newMcGroup = mcGroupsPackage.Elements.AddNewMcGroup(true);
             try
             {
                 // Expand parent node and suspend update
