@@ -67,14 +67,14 @@ internal partial class ViewModelUpdater
         obsoleteElements = createdElements.Values.ToList();
 
         IEcuConfiguration config = editorViewModel.EcuCfg;
-        IRootSwCompositionPrototype cp = config.GetEcuFlatViewPrototype();
+        IRootSwCompositionPrototype ecuFlatViewPrototype = config.GetEcuFlatViewPrototype();
 
         IVariableTreeListItem swItem;
         if (!createdElements.TryGetValue(
-                Helper.ArInstanceSeparator + cp.ShortName.Value, out swItem))
+                Helper.ArInstanceSeparator + ecuFlatViewPrototype.ShortName.Value, out swItem))
         {
-            swItem = new IdentifiableViewModel(editorViewModel, cp) { IsExpanded = true };
-            createdElements.Add(Helper.ArInstanceSeparator + cp.ShortName.Value, swItem);
+            swItem = new IdentifiableViewModel(editorViewModel, ecuFlatViewPrototype) { IsExpanded = true };
+            createdElements.Add(Helper.ArInstanceSeparator + ecuFlatViewPrototype.ShortName.Value, swItem);
         }
 
         obsoleteElements.Remove(swItem);
@@ -142,9 +142,9 @@ internal partial class ViewModelUpdater
                 while (item != null && item.ParentItem != null &&
                        !item.ChildItems.Any())
                 {
-                    IVariableTreeListItem p = item.ParentItem;
-                    p.ChildItems.Remove(item);
-                    item = p;
+                    IVariableTreeListItem parentItem = item.ParentItem;
+                    parentItem.ChildItems.Remove(item);
+                    item = parentItem;
                 }
             }
         }
