@@ -47,7 +47,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 		/// </summary>
 		internal enum TargetListEnum
 		{
-			/// <summary>do not care value, used for preselection when unassigning</summary>
+			/// <summary>do not care value, used for containingVariant when unassigning</summary>
 			DoNotCare,
 			/// <summary>Link to the list AssignedInMeasurement</summary>
 			InMeasurement,
@@ -279,16 +279,16 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 			//remove references from all variants
 			foreach (ICreateableListDescriptor<IMcFunctionDataRefSetConditional> variants in dataRefSetConditionals)
 			{
-				IMcFunctionDataRefSetConditional preselection = variants.FirstOrDefault(v => v.FlatMapEntryRefs.Contains(flatInstance));
-				if (preselection != null)
+				IMcFunctionDataRefSetConditional containingVariant = variants.FirstOrDefault(v => v.FlatMapEntryRefs.Contains(flatInstance));
+				if (containingVariant != null)
 				{
-					preselection.FlatMapEntryRefs.Remove(flatInstance);
+					containingVariant.FlatMapEntryRefs.Remove(flatInstance);
 				}
 
-				preselection = variants.FirstOrDefault(v => v.McDataInstanceRefs.Contains(mcDataInstance));
-				if (preselection != null)
+				containingVariant = variants.FirstOrDefault(v => v.McDataInstanceRefs.Contains(mcDataInstance));
+				if (containingVariant != null)
 				{
-					preselection.McDataInstanceRefs.Remove(mcDataInstance);
+					containingVariant.McDataInstanceRefs.Remove(mcDataInstance);
 				}
 			}
 		}
@@ -323,17 +323,17 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 			//remove the first found reference
 			foreach (ICreateableListDescriptor<IMcGroupDataRefSetConditional> variants in dataRefSetConditionals)
 			{
-				IMcGroupDataRefSetConditional preselection = variants.FirstOrDefault(v => v.FlatMapEntryRefs.Contains(flatInstance));
-				if (preselection != null)
+				IMcGroupDataRefSetConditional containingVariant = variants.FirstOrDefault(v => v.FlatMapEntryRefs.Contains(flatInstance));
+				if (containingVariant != null)
 				{
-					preselection.FlatMapEntryRefs.Remove(flatInstance);
+					containingVariant.FlatMapEntryRefs.Remove(flatInstance);
 					return;
 				}
 
-				preselection = variants.FirstOrDefault(v => v.McDataInstanceRefs.Contains(mcDataInstance));
-				if (preselection != null)
+				containingVariant = variants.FirstOrDefault(v => v.McDataInstanceRefs.Contains(mcDataInstance));
+				if (containingVariant != null)
 				{
-					preselection.McDataInstanceRefs.Remove(mcDataInstance);
+					containingVariant.McDataInstanceRefs.Remove(mcDataInstance);
 					return;
 				}
 			}
