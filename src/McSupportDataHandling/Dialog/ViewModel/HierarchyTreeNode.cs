@@ -171,10 +171,9 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
         private void OpenProperties(RoutedEventArgs? e = null)
         {
             var dialogManager = DialogManagerComponentAccess.DialogManager;
-            object? obj = Entity;
             var parent = Entity.RootAutosar;
             var config = new DialogConfiguration {IsReadOnly = !(this is McFunctionTreeNode || this is McGroupTreeNode)};
-            dialogManager.ShowDialog(obj, parent, config);
+            dialogManager.ShowDialog(Entity, parent, config);
             mcHierarchyTree.Refresh();
             if (e != null)
             {

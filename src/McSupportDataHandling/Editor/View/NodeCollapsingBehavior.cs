@@ -44,8 +44,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
                 return;
             }
             var command = (ICommand)view.GetValue(NodeCollapsingProperty);
-            var eventNode = e.Node;
-            command.Execute(eventNode.Content);
+            command.Execute(e.Node.Content);
         }
     }
 }
