@@ -9,7 +9,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 
 internal class EditMcFunctionsDialogViewModel : BaseViewModel<EditMcFunctionsDialogView>
 {
-    private static readonly string McGroup = Properties.Resources.McGroupComboboxEntry;
+    private static readonly string McGroupName = Properties.Resources.McGroupComboboxEntry;
     private static readonly string McFunctionName = Properties.Resources.McFunctionComboboxEntry;
 
     private ICommand newMcElementCommand;
@@ -29,7 +29,7 @@ internal class EditMcFunctionsDialogViewModel : BaseViewModel<EditMcFunctionsDia
 
     public override string DialogTitle => Properties.Resources.EditMcFunctionsDialogTitle;
 
-    public List<string> CreatableElementTypes => new() { McFunctionName, McGroup };
+    public List<string> CreatableElementTypes => new() { McFunctionName, McGroupName };
 
     public string SelectedCreatableElementTypes
     {
@@ -47,7 +47,7 @@ internal class EditMcFunctionsDialogViewModel : BaseViewModel<EditMcFunctionsDia
         {
             McFunctionsTree.CreateNewFunction(McFunctionsTree.SelectedTreeNode);
         }
-        else if (selectedCreatableElementTypes.Equals(McGroup, StringComparison.InvariantCultureIgnoreCase))
+        else if (selectedCreatableElementTypes.Equals(McGroupName, StringComparison.InvariantCultureIgnoreCase))
         {
             McFunctionsTree.CreateNewGroup(McFunctionsTree.SelectedTreeNode);
         }
@@ -65,7 +65,7 @@ internal class EditMcFunctionsDialogViewModel : BaseViewModel<EditMcFunctionsDia
             return true;
         }
 
-        return selectedCreatableElementTypes.Equals(McGroup, StringComparison.InvariantCultureIgnoreCase) && McFunctionsTree.SelectedTreeNode.CanContainMcGroupChildren;
+        return selectedCreatableElementTypes.Equals(McGroupName, StringComparison.InvariantCultureIgnoreCase) && McFunctionsTree.SelectedTreeNode.CanContainMcGroupChildren;
     }
 
     private void ExecuteDeleteMcElement()

@@ -32,9 +32,9 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 
             McFunctionsAndGroups = new ObservableCollection<McHierarchyElementViewModel>();
 
-            foreach (var s in mcGroups.Select(mcg => new McGroupViewModel(editorViewModel, mcg)).OrderBy(vm => vm.DisplayName))
+            foreach (var vm in mcGroups.Select(mcg => new McGroupViewModel(editorViewModel, mcg)).OrderBy(vm => vm.DisplayName))
             {
-                McFunctionsAndGroups.Add(s);
+                McFunctionsAndGroups.Add(vm);
             }
 
             foreach (var vm in mcFunctions.Select(mcf => new McFunctionViewModel(editorViewModel, mcf)).OrderBy(vm => vm.DisplayName))
