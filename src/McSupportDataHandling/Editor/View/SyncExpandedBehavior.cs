@@ -6,7 +6,7 @@ using torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDataHa
 namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDataHandling.Editor.View
 {
     /// <summary>
-    /// This Behavior synchronizes the <see cref="IVariableTreeListItem.IsExpanded"/> to the IsExpaned state of the <see cref="TreeListView"/>.
+    /// This Behavior synchronizes the <see cref="IVariableTreeListItem.IsExpanded"/> to the IsExpanded state of the <see cref="TreeListView"/>.
     /// 
     /// <para>
     ///     Usage: This attached behavior has to be set in a <see cref="TreeListView"/> element.
@@ -91,7 +91,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
         /// <summary>
         /// Updates the value of the node model behind the node.
         /// </summary>
-        /// <param name="node">Node with the changed IsExpaned flag.</param>
+        /// <param name="node">Node with the changed IsExpanded flag.</param>
         private static void UpdateIsExpanded(TreeListNode node)
         {
             if (node.Content is IVariableTreeListItem nodeContentData)
