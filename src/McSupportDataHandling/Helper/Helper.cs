@@ -47,7 +47,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.McSupportDa
 		/// </summary>
 		internal enum TargetListEnum
 		{
-			/// <summary>do not care value, used for containingVariant when unassigning</summary>
+			/// <summary>do not care value, used for preselection when unassigning</summary>
 			DoNotCare,
 			/// <summary>Link to the list AssignedInMeasurement</summary>
 			InMeasurement,
