@@ -1,4 +1,4 @@
-// The example's demo project (DESIGN.md, "The example host"): an ECU configuration whose system holds one
+// The example's demo project: an ECU configuration whose system holds one
 // application SWC type with an internal behaviour and an implementation, plus a VEcu implementation with one
 // classic VEcu of that ECU configuration. The internal behaviour holds StaticMemorys and ConstantMemorys typed
 // by implementation data types (a scalar, an array, a structure), so that McSupport generation yields
