@@ -290,19 +290,19 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
         {
             if ((sourceGroup.Variables != null) && (sourceGroup.Variables.Count > 0) && (destGroup.Variables != null) && (destGroup.Variables.Count > 0))
             {
-                foreach (IVDVariable v1 in sourceGroup.Variables)
+                foreach (IVDVariable sourceVariable in sourceGroup.Variables)
                 {
-                    IVDVariableReference v1ref = v1 as IVDVariableReference;
-                    if (v1ref != null)
+                    IVDVariableReference sourceReference = sourceVariable as IVDVariableReference;
+                    if (sourceReference != null)
                     {
-                        foreach (IVDVariable v2 in destGroup.Variables)
+                        foreach (IVDVariable destVariable in destGroup.Variables)
                         {
-                            IVDVariableReference v2ref = v2 as IVDVariableReference;
-                            if ((v2ref != null) && v1ref.Origin.UniqueName.Equals(v2ref.Origin.UniqueName))
+                            IVDVariableReference destReference = destVariable as IVDVariableReference;
+                            if ((destReference != null) && sourceReference.Origin.UniqueName.Equals(destReference.Origin.UniqueName))
                             {
-                                v2ref.Classification = v1ref.Classification;
-                                object value = ((IVDUserData)v1).GetCustomProperty("TypeInfo");
-                                ((IVDUserData)v2).SetCustomProperty("TypeInfo", value);
+                                destReference.Classification = sourceReference.Classification;
+                                object value = ((IVDUserData)sourceVariable).GetCustomProperty("TypeInfo");
+                                ((IVDUserData)destVariable).SetCustomProperty("TypeInfo", value);
                             }
                         }
                     }
