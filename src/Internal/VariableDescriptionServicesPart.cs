@@ -255,7 +255,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                     {
                         EcuConfiguration ecuConfig = contextObject as EcuConfiguration;
 
-                        contextMenuItems.CreateOrGetStandardMenuItem("ShowA2LVariablesMenuItem", 600000 /* first menu item*/, showVariablesGuiCommand);
+                        contextMenuItems.CreateOrGetStandardMenuItem("ShowA2LVariablesMenuItem", Constants.ShowA2LVariablesMenuItemPosition /* first menu item*/, showVariablesGuiCommand);
 
                         // enable showVariablesGuiCommand, if there is a variable description for an internal behavior
                         IEntityId[] ibIds = getInternalBehaviours(ecuConfig);
@@ -278,10 +278,10 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
 
                         if (ib != null || ibEntity != null)
                         {
-                            contextMenuItems.CreateOrGetContextDropDownMenuItem("InternalA2LVariablesDropdownMenu", Resources.InternalA2LVariablesCaption, 780000);
+                            contextMenuItems.CreateOrGetContextDropDownMenuItem("InternalA2LVariablesDropdownMenu", Resources.InternalA2LVariablesCaption, Constants.InternalA2LVariablesMenuItemPosition);
 
-                            contextMenuItems.CreateOrGetStandardMenuItem("ShowA2LVariablesMenuItem", 780100, browseStaticMemoryGuiCommand);
-                            contextMenuItems.CreateOrGetStandardMenuItem("ClearInternalA2LVariablesMenuItem", 780200, clearA2LVariablesGuiCommand);
+                            contextMenuItems.CreateOrGetStandardMenuItem("ShowA2LVariablesMenuItem", Constants.ShowInternalA2lVariablesMenuItemPosition, browseStaticMemoryGuiCommand);
+                            contextMenuItems.CreateOrGetStandardMenuItem("ClearInternalA2LVariablesMenuItem", Constants.ClearStaticMemoryMenuItemPosition, clearA2LVariablesGuiCommand);
 
                             clearA2LVariablesGuiCommand.Enabled = false;
                             browseStaticMemoryGuiCommand.Enabled = false;
@@ -349,8 +349,8 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
             {
                 if (null != exportA2LFileGuiCommand && this.DataBaseWrapper != null)
                 {
-                    contextMenuItems.CreateOrGetContextDropDownMenuItem("FileExportDropdownMenu", Resources.ExportFileCaption, 760000);
-                    contextMenuItems.CreateOrGetStandardMenuItem("ExportA2LFileMenuItem", 765000, exportA2LFileGuiCommand);
+                    contextMenuItems.CreateOrGetContextDropDownMenuItem("FileExportDropdownMenu", Resources.ExportFileCaption, Constants.ExportMenuItemPosition);
+                    contextMenuItems.CreateOrGetStandardMenuItem("ExportA2LFileMenuItem", Constants.ExportA2LFileMenuItemPosition, exportA2LFileGuiCommand);
                     exportA2LFileGuiCommand.Enabled = true;
 
                     exportA2LFileGuiCommand.Tag = contextObject;
@@ -374,9 +374,9 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                 // Context menu for file import for internal behavior in compositions
                 if (null != importA2LFileGuiCommand && this.DataBaseWrapper != null)
                 {
-                    contextMenuItems.CreateOrGetContextDropDownMenuItem("InternalA2LVariablesDropdownMenu", Resources.InternalA2LVariablesCaption, 780000);
-                    contextMenuItems.CreateOrGetContextDropDownMenuItem("FileImportDropdownMenu", Resources.ImportFileCaption, 780300);
-                    contextMenuItems.CreateOrGetStandardMenuItem("ImportA2LFileMenuItem", 780301, importA2LFileGuiCommand);
+                    contextMenuItems.CreateOrGetContextDropDownMenuItem("InternalA2LVariablesDropdownMenu", Resources.InternalA2LVariablesCaption, Constants.InternalA2LVariablesMenuItemPosition);
+                    contextMenuItems.CreateOrGetContextDropDownMenuItem("FileImportDropdownMenu", Resources.ImportFileCaption, Constants.ImportMenuItemPosition);
+                    contextMenuItems.CreateOrGetStandardMenuItem("ImportA2LFileMenuItem", Constants.ImportA2LFileMenuItemPosition, importA2LFileGuiCommand);
 
                     // read only for internal behavior from library
                     if (null != ib2 && ib2.LibraryLinkStatus == LibraryLinkStatusEnum.LinkIsValid)
