@@ -366,10 +366,10 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
         ///</summary>
         private void ModifyContextMenuForImportA2LFile(object sender, IContextMenuItems contextMenuItems, object contextObject, Point point)
         {
-            InternalBehaviourEntity ib1 = contextObject as InternalBehaviourEntity;
-            InternalBehaviourEntityValue ib2 = contextObject as InternalBehaviourEntityValue;
+            InternalBehaviourEntity ibEntity = contextObject as InternalBehaviourEntity;
+            InternalBehaviourEntityValue ibLink = contextObject as InternalBehaviourEntityValue;
             
-            if (ib1!=null || ib2 != null)
+            if (ibEntity!=null || ibLink != null)
             {
                 // Context menu for file import for internal behavior in compositions
                 if (null != importA2LFileGuiCommand && this.DataBaseWrapper != null)
@@ -379,7 +379,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                     contextMenuItems.CreateOrGetStandardMenuItem("ImportA2LFileMenuItem", Constants.ImportA2LFileMenuItemPosition, importA2LFileGuiCommand);
 
                     // read only for internal behavior from library
-                    if (null != ib2 && ib2.LibraryLinkStatus == LibraryLinkStatusEnum.LinkIsValid)
+                    if (null != ibLink && ibLink.LibraryLinkStatus == LibraryLinkStatusEnum.LinkIsValid)
                     {
                         importA2LFileGuiCommand.Enabled = false;
                     }
