@@ -231,7 +231,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
             {
                 return false;
             }
-            if ((fInfo.Attributes & (System.IO.FileAttributes)System.IO.FileAttributes.ReadOnly) ==
+            if ((fInfo.Attributes & System.IO.FileAttributes.ReadOnly) ==
                 System.IO.FileAttributes.ReadOnly)
             {
                 return true;

@@ -463,7 +463,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                             IVDScaling varScaling = variable.Scaling;
                             if (varScaling != null)
                             {
-                                string varScale = (string)(object)varScaling.UnitSafe;
+                                string varScale = (string)varScaling.UnitSafe;
                                 if (!string.IsNullOrEmpty(varScale))
                                     subitems[index].Text = varScale;                               
                             }
@@ -478,7 +478,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                             IVDVariableAddressInfo addressInfo = variable.AddressInfo;
                             if (addressInfo != null)
                             {
-                                string symbolName = (string)(object)addressInfo.SymbolNameSafe;
+                                string symbolName = (string)addressInfo.SymbolNameSafe;
                                 if (!string.IsNullOrEmpty(symbolName))
                                 {
                                     string[] splitSymbol = symbolName.Split('/');
@@ -492,7 +492,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                             IVDVariableAddressInfo addressInfo = variable.AddressInfo;
                             if (addressInfo != null)
                             {
-                                int? variableAddress = (int?)(object)addressInfo.AddressSafe;
+                                int? variableAddress = (int?)addressInfo.AddressSafe;
                                 if (variableAddress.HasValue)
                                      subitems[index].Text = "0x" + variableAddress.Value.ToString("x");
                             }                            
@@ -502,7 +502,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                             IVDVariableAddressInfo addressInfo = variable.AddressInfo;
                             if (addressInfo != null)
                             {
-                                int? variableOffset = (int?)(object)addressInfo.AddressOffsetSafe;
+                                int? variableOffset = (int?)addressInfo.AddressOffsetSafe;
                                 if (variableOffset.HasValue)
                                      subitems[index].Text = "0x" + variableOffset.Value.ToString("x");
                             }
@@ -512,7 +512,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                             IVDVariableDisplay variableDisplayInfo = variable.DisplayInfo;
                             if (variableDisplayInfo != null)
                             {
-                                string variableDisplayIdentifier = (string)(object)variableDisplayInfo.DisplayIdentifierSafe;
+                                string variableDisplayIdentifier = (string)variableDisplayInfo.DisplayIdentifierSafe;
                                 if (!string.IsNullOrEmpty(variableDisplayIdentifier))
                                     subitems[index].Text = variableDisplayIdentifier;                               
                             }                            
