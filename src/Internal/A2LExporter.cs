@@ -417,13 +417,13 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
                 fileWriter.Close();
 
 
-                string tmpID = outFile + ".a2l";
-                File.Copy(outFile, tmpID);
+                string a2lFileName = outFile + ".a2l";
+                File.Copy(outFile, a2lFileName);
 
-                filesToBeDeleted.Add(tmpID);
+                filesToBeDeleted.Add(a2lFileName);
                 filesToBeDeleted.Add(outFile);
 
-                return tmpID;
+                return a2lFileName;
 
             }
 
