@@ -96,10 +96,9 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Internal
 
         private bool needsResort(IVDSort oldSorter, IVDSort newSorter)
         {
-            bool needsSort = oldSorter.GetType() != newSorter.GetType() ||
+            return oldSorter.GetType() != newSorter.GetType() ||
                         oldSorter.GetType() == newSorter.GetType() &&
                         (oldSorter as IVDSortConfig).SortDirection != (newSorter as IVDSortConfig).SortDirection;
-            return needsSort;
         }
 
         public bool Sort(IVDSort newSorter)
