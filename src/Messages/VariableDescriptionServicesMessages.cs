@@ -991,14 +991,14 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.Messages
             return msg;
         }
 
-        private static RawMessage CreateWarningCuboidisNotSupportedMessage()
+        private static RawMessage CreateWarningCuboidIsNotSupportedMessage()
         {
             return RawMessage.CreateMessage("VariableDescriptionServices", 95, 600, 1092, Severity.SevWarning);
         }
 
-        internal static RawMessage WarningCuboidisNotSupportedMessage(String a2LCharacteristic, int axisDescriptionsCount)
+        internal static RawMessage WarningCuboidIsNotSupportedMessage(String a2LCharacteristic, int axisDescriptionsCount)
         {
-            var msg = CreateWarningCuboidisNotSupportedMessage();
+            var msg = CreateWarningCuboidIsNotSupportedMessage();
             msg.AddParameter(ParameterLinkItem.Create(LinkType.None, a2LCharacteristic));
             msg.AddParameter(ParameterLinkItem.Create(LinkType.None, axisDescriptionsCount));
             return msg;
