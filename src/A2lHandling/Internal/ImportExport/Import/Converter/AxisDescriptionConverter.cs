@@ -33,12 +33,12 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 
     internal override void Convert()
     {
-      SWComponentTemplateDatatype.IParameterDataPrototype ConstMemory = this.AutosarAccess.CreateOrGetConstMemory(this.Characteristic.Name);
-      SWComponentTemplateDatatype.IApplicationDataType value = (SWComponentTemplateDatatype.IApplicationDataType) ConstMemory.TypeTref.Value;
-      if (value == null)
+      SWComponentTemplateDatatype.IParameterDataPrototype constMemory = this.AutosarAccess.CreateOrGetConstMemory(this.Characteristic.Name);
+      SWComponentTemplateDatatype.IApplicationDataType applicationDataType = (SWComponentTemplateDatatype.IApplicationDataType) constMemory.TypeTref.Value;
+      if (applicationDataType == null)
         return;
-      uint num = 1;
-      int num2 = -1;
+      uint axisNumber = 1;
+      int instantiationDataDefPropsIndex = -1;
       foreach (A2LModel.IAxisDescr axisDescr in this.Characteristic.AxisDescr)
       {
         switch (axisDescr.Attribute)
@@ -47,36 +47,36 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
             VariableDescriptionServicesMessages.WarningA2LKeywordIsNotSupportedMessage("CURVE_AXIS", "AXIS_DESCR of " + this.Characteristic.Name).Submit();
             break;
           case A2LModel.AxisDescrEnum.ComAxis:
-            CommonInternalBehavior.IInternalBehavior InternalBehavior = this.AutosarAccess.GetInternalBehavior(this.Characteristic.Name);
-            SwcInternalBehavior.IInstantiationDataDefProps instantiationDataDefProps = (SwcInternalBehavior.IInstantiationDataDefProps) null;
-            if (InternalBehavior is SwcInternalBehavior.ISwcInternalBehavior internalBehavior)
+            CommonInternalBehavior.IInternalBehavior internalBehavior = this.AutosarAccess.GetInternalBehavior(this.Characteristic.Name);
+            SwcInternalBehavior.IInstantiationDataDefProps instantiationDataDefProps = null;
+            if (internalBehavior is SwcInternalBehavior.ISwcInternalBehavior swcInternalBehavior)
             {
-              if (num2 == -1)
+              if (instantiationDataDefPropsIndex == -1)
               {
-                instantiationDataDefProps = internalBehavior.InstantiationDataDefPropss.AddNew();
-                num2 = internalBehavior.InstantiationDataDefPropss.IndexOf(instantiationDataDefProps);
+                instantiationDataDefProps = swcInternalBehavior.InstantiationDataDefPropss.AddNew();
+                instantiationDataDefPropsIndex = swcInternalBehavior.InstantiationDataDefPropss.IndexOf(instantiationDataDefProps);
               }
               else
-                instantiationDataDefProps = internalBehavior.InstantiationDataDefPropss.ElementAt(num2);
+                instantiationDataDefProps = swcInternalBehavior.InstantiationDataDefPropss.ElementAt(instantiationDataDefPropsIndex);
             }
             SwcInternalBehavior.IAutosarParameterRef arParameter = instantiationDataDefProps?.ParameterInstance.SetNew();
             if (arParameter != null)
-              arParameter.LocalParameterRef.Set((SwcInternalBehavior.AutosarParameterRefSubtypes.ILocalParameterRef) ConstMemory);
-            this.ConvertComAxis(value, num, axisDescr, instantiationDataDefProps, InternalBehavior);
+              arParameter.LocalParameterRef.Set(constMemory);
+            this.ConvertComAxis(applicationDataType, axisNumber, axisDescr, instantiationDataDefProps, internalBehavior);
             break;
           case A2LModel.AxisDescrEnum.FixAxis:
-            this.ConvertFixAxis(value, num, axisDescr);
+            this.ConvertFixAxis(applicationDataType, axisNumber, axisDescr);
             break;
           case A2LModel.AxisDescrEnum.ResAxis:
             VariableDescriptionServicesMessages.WarningA2LKeywordIsNotSupportedMessage("RES_AXIS", "AXIS_DESCR of " + this.Characteristic.Name).Submit();
             break;
           case A2LModel.AxisDescrEnum.StdAxis:
-            this.ConvertStdAxis(value, num, axisDescr);
+            this.ConvertStdAxis(applicationDataType, axisNumber, axisDescr);
             break;
           default:
             throw new ArgumentOutOfRangeException();
         }
-        ++num;
+        ++axisNumber;
       }
     }
 
@@ -93,7 +93,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
       CommonInternalBehavior.IInternalBehavior internalBehavior)
     {
       DataDictionary.ISwCalprmAxis swCalprmAxis = this.CreateAxis(adt, axisNumber, axisDescr);
-      SWComponentTemplateDatatype.IParameterDataPrototype ConstMemory = this.AutosarAccess.CreateOrGetConstMemory(axisDescr.AxisPtsRef);
+      SWComponentTemplateDatatype.IParameterDataPrototype constMemory = this.AutosarAccess.CreateOrGetConstMemory(axisDescr.AxisPtsRef);
       if (swCalprmAxis != null)
       {
         DataDictionary.ISwAxisGrouped swAxisGrouped = swCalprmAxis.SwAxisGrouped.SetNewSwAxisGrouped();
@@ -105,18 +105,18 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
       if (instantiationDataDefProps == null)
         return;
       DataDictionary.ISwDataDefPropsConditional dataDefPropsConditional = instantiationDataDefProps.CreateOrGetSwDataDefProps();
-      DataDictionary.ISwCalprmAxisSet property = dataDefPropsConditional.SwCalprmAxisSet.Value != null ? dataDefPropsConditional.SwCalprmAxisSet.Value : dataDefPropsConditional.SwCalprmAxisSet.SetNew();
-      DataDictionary.ISwCalprmAxis axis = property.SwCalprmAxis.AddNew();
-      ElementCheckResult elementCheckResult = axis.SwAxisIndex.TrySet(new uint?(axisNumber));
-      if (!(bool) elementCheckResult)
+      DataDictionary.ISwCalprmAxisSet swCalprmAxisSet = dataDefPropsConditional.SwCalprmAxisSet.Value != null ? dataDefPropsConditional.SwCalprmAxisSet.Value : dataDefPropsConditional.SwCalprmAxisSet.SetNew();
+      DataDictionary.ISwCalprmAxis axis = swCalprmAxisSet.SwCalprmAxis.AddNew();
+      ElementCheckResult elementCheckResult = axis.SwAxisIndex.TrySet(axisNumber);
+      if (!elementCheckResult)
       {
-        RawMessage message = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(this.Characteristic.Name, axisNumber.ToString(), axis, ((IBaseDescriptor) axis.SwAxisIndex).GetGuiPropertyName);
+        RawMessage message = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(this.Characteristic.Name, axisNumber.ToString(), axis, axis.SwAxisIndex.GetGuiPropertyName);
         message.AddChild(elementCheckResult.Message);
         message.Submit();
       }
-      DataDictionary.ISwAxisGrouped swAxisGrouped1 = axis.SwAxisGrouped.SetNewSwAxisGrouped();
-      SwcInternalBehavior.IAutosarParameterRef autosarParameterRef = swAxisGrouped1.ArParameter.SetNew();
-      autosarParameterRef?.LocalParameterRef.Set((SwcInternalBehavior.AutosarParameterRefSubtypes.ILocalParameterRef) ConstMemory);
+      DataDictionary.ISwAxisGrouped instanceSwAxisGrouped = axis.SwAxisGrouped.SetNewSwAxisGrouped();
+      SwcInternalBehavior.IAutosarParameterRef autosarParameterRef = instanceSwAxisGrouped.ArParameter.SetNew();
+      autosarParameterRef?.LocalParameterRef.Set(constMemory);
     }
 
     private void ConvertFixAxis(SWComponentTemplateDatatype.IApplicationDataType adt, uint axisNumber, A2LModel.IAxisDescr axisDescr)
@@ -145,21 +145,21 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
       DataDictionary.ISwGenericAxisParam swGenericAxisParam = swAxisGeneric.SwGenericAxisParams.AddNew();
       if (swGenericAxisParam == null)
         return;
-      DataDictionary.ISwGenericAxisParamType swGenericAxisParamType = axisType.SwGenericAxisParamTypes.FirstOrDefault<DataDictionary.ISwGenericAxisParamType>((Func<DataDictionary.ISwGenericAxisParamType, bool>) (param => param.ShortName.Value == "List"));
+      DataDictionary.ISwGenericAxisParamType swGenericAxisParamType = axisType.SwGenericAxisParamTypes.FirstOrDefault(param => param.ShortName.Value == List);
       ElementCheckResult elementCheckResult = swGenericAxisParam.SwGenericAxisParamTypeRef.TrySet(swGenericAxisParamType);
-      if (!(bool) elementCheckResult)
+      if (!elementCheckResult)
       {
         RawMessage message = VariableDescriptionServicesMessages.WarningSettingSwGenericAxisParameterMessage(swGenericAxisParamType, swGenericAxisParam);
         message.AddChild(elementCheckResult.Message);
         message.Submit();
       }
-      foreach (double num in (IEnumerable<double>) axisDescr.FixAxisParList.AxisPtsValue)
+      foreach (double axisPointValue in axisDescr.FixAxisParList.AxisPtsValue)
       {
         GenericStructureVariantHandling.INumericalValueVariationPoint numericalValueVariationPoint = swGenericAxisParam.Vf.AddNew();
-        elementCheckResult = numericalValueVariationPoint.TrySetValue(num);
-        if (!(bool) elementCheckResult)
+        elementCheckResult = numericalValueVariationPoint.TrySetValue(axisPointValue);
+        if (!elementCheckResult)
         {
-          RawMessage message = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(this.Characteristic.Name, num.ToString("R"), numericalValueVariationPoint, ((IBaseDescriptor) numericalValueVariationPoint.MixedContent).GetGuiPropertyName);
+          RawMessage message = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(this.Characteristic.Name, axisPointValue.ToString("R"), numericalValueVariationPoint, numericalValueVariationPoint.MixedContent.GetGuiPropertyName);
           message.AddChild(elementCheckResult.Message);
           message.Submit();
         }
@@ -173,8 +173,8 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
     {
       if (axisDescr?.FixAxisParDist == null)
         return;
-      this.CreateSwGenericAxisParam(swAxisGeneric, axisType, "Offset", axisDescr.FixAxisParDist.Offset);
-      this.CreateSwGenericAxisParam(swAxisGeneric, axisType, "Distance", axisDescr.FixAxisParDist.Distance);
+      this.CreateSwGenericAxisParam(swAxisGeneric, axisType, Offset, axisDescr.FixAxisParDist.Offset);
+      this.CreateSwGenericAxisParam(swAxisGeneric, axisType, Distance, axisDescr.FixAxisParDist.Distance);
     }
 
     private void ConvertFixAxisPar(
@@ -184,8 +184,8 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
     {
       if (axisDescr?.FixAxisPar == null)
         return;
-      this.CreateSwGenericAxisParam(swAxisGeneric, axisType, "Offset", axisDescr.FixAxisPar.Offset);
-      this.CreateSwGenericAxisParam(swAxisGeneric, axisType, "Shift", axisDescr.FixAxisPar.Shift);
+      this.CreateSwGenericAxisParam(swAxisGeneric, axisType, Offset, axisDescr.FixAxisPar.Offset);
+      this.CreateSwGenericAxisParam(swAxisGeneric, axisType, Shift, axisDescr.FixAxisPar.Shift);
     }
 
     private void CreateSwGenericAxisParam(
@@ -199,9 +199,9 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
       DataDictionary.ISwGenericAxisParam swGenericAxisParam = swAxisGeneric.SwGenericAxisParams.AddNew();
       if (swGenericAxisParam == null)
         return;
-      DataDictionary.ISwGenericAxisParamType swGenericAxisParamType = axisType.SwGenericAxisParamTypes.FirstOrDefault<DataDictionary.ISwGenericAxisParamType>((Func<DataDictionary.ISwGenericAxisParamType, bool>) (p => p.ShortName.Value == swGenericAxisParamTypeName));
+      DataDictionary.ISwGenericAxisParamType swGenericAxisParamType = axisType.SwGenericAxisParamTypes.FirstOrDefault(p => p.ShortName.Value == swGenericAxisParamTypeName);
       ElementCheckResult elementCheckResult = swGenericAxisParam.SwGenericAxisParamTypeRef.TrySet(swGenericAxisParamType);
-      if (!(bool) elementCheckResult)
+      if (!elementCheckResult)
       {
         RawMessage message = VariableDescriptionServicesMessages.WarningSettingSwGenericAxisParameterMessage(swGenericAxisParamType, swGenericAxisParam);
         message.AddChild(elementCheckResult.Message);
@@ -209,9 +209,9 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
       }
       GenericStructureVariantHandling.INumericalValueVariationPoint numericalValueVariationPoint = swGenericAxisParam.Vf.AddNew();
       elementCheckResult = numericalValueVariationPoint.TrySetValue(value);
-      if (!(bool) elementCheckResult)
+      if (!elementCheckResult)
       {
-        RawMessage message = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(this.Characteristic.Name, value.ToString("R"), numericalValueVariationPoint, ((IBaseDescriptor) numericalValueVariationPoint.MixedContent).GetGuiPropertyName);
+        RawMessage message = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(this.Characteristic.Name, value.ToString("R"), numericalValueVariationPoint, numericalValueVariationPoint.MixedContent.GetGuiPropertyName);
         message.AddChild(elementCheckResult.Message);
         message.Submit();
       }
@@ -236,22 +236,22 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 
     private void ConfigureFixAxisParList(DataDictionary.ISwAxisType axisType)
     {
-      axisType.Category.Set("FIX_AXIS_PAR_LIST");
-      this.CreateSwGenericAxisParamType(axisType, "List", "LIST");
+      axisType.Category.Set(FixAxisParList);
+      this.CreateSwGenericAxisParamType(axisType, List, "LIST");
     }
 
     private void ConfigureFixAxisParDist(DataDictionary.ISwAxisType axisType)
     {
-      axisType.Category.Set("FIX_AXIS_PAR_DIST");
-      this.CreateSwGenericAxisParamType(axisType, "Offset", "OFFSET");
-      this.CreateSwGenericAxisParamType(axisType, "Distance", "DISTANCE");
+      axisType.Category.Set(FixAxisParDist);
+      this.CreateSwGenericAxisParamType(axisType, Offset, "OFFSET");
+      this.CreateSwGenericAxisParamType(axisType, Distance, "DISTANCE");
     }
 
     private void ConfigureFixAxisPar(DataDictionary.ISwAxisType axisType)
     {
-      axisType.Category.Set("FIX_AXIS_PAR");
-      this.CreateSwGenericAxisParamType(axisType, "Offset", "OFFSET");
-      this.CreateSwGenericAxisParamType(axisType, "Shift", "SHIFT");
+      axisType.Category.Set(FixAxisPar);
+      this.CreateSwGenericAxisParamType(axisType, Offset, "OFFSET");
+      this.CreateSwGenericAxisParamType(axisType, Shift, "SHIFT");
     }
 
     private void CreateSwGenericAxisParamType(
@@ -291,10 +291,10 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
           this.SetInputQuantity(axisDescr.InputQuantity, individual);
           CommonAsamHdo.ComputationMethod.ICompuMethod compuMethod = this.AutosarAccess.GetCompuMethod(axisDescr.Conversion);
           individual.CompuMethodRef.Set(compuMethod);
-          GenericStructureVariantHandling.IIntegerValueVariationPoint integerValueVariationPoint1 = individual.SwMaxAxisPoints.SetNew();
-          integerValueVariationPoint1.MixedContent.AddStringContent(axisDescr.MaxAxisPoints.ToString());
-          GenericStructureVariantHandling.IIntegerValueVariationPoint integerValueVariationPoint2 = individual.SwMinAxisPoints.SetNew();
-          integerValueVariationPoint2.MixedContent.AddStringContent("0");
+          GenericStructureVariantHandling.IIntegerValueVariationPoint swMaxAxisPoints = individual.SwMaxAxisPoints.SetNew();
+          swMaxAxisPoints.MixedContent.AddStringContent(axisDescr.MaxAxisPoints.ToString());
+          GenericStructureVariantHandling.IIntegerValueVariationPoint swMinAxisPoints = individual.SwMinAxisPoints.SetNew();
+          swMinAxisPoints.MixedContent.AddStringContent("0");
           CommonAsamHdo.Constraints.IDataConstr dataConstraint = this.CreateDataConstr(axisDescr, this.Characteristic.Name, axisNumber);
           individual.DataConstrRef.Set(dataConstraint);
         }
@@ -307,18 +307,18 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
       uint axisNumber,
       A2LModel.IAxisDescr axisDescr)
     {
-      var axisSet = ((DataDictionary.IHasSwDataDefProps) adt).CreateOrGetSwDataDefProps().SwCalprmAxisSet;
-      DataDictionary.ISwCalprmAxisSet property = axisNumber == 1U ? axisSet.SetNew() : axisSet.Value ?? axisSet.SetNew();
-      DataDictionary.ISwCalprmAxis axis = property.SwCalprmAxis.AddNew();
-      ElementCheckResult elementCheckResult = axis.SwAxisIndex.TrySet(new uint?(axisNumber));
-      if (!(bool) elementCheckResult)
+      var axisSet = adt.CreateOrGetSwDataDefProps().SwCalprmAxisSet;
+      DataDictionary.ISwCalprmAxisSet swCalprmAxisSet = axisNumber == 1U ? axisSet.SetNew() : axisSet.Value ?? axisSet.SetNew();
+      DataDictionary.ISwCalprmAxis axis = swCalprmAxisSet.SwCalprmAxis.AddNew();
+      ElementCheckResult elementCheckResult = axis.SwAxisIndex.TrySet(axisNumber);
+      if (!elementCheckResult)
       {
-        RawMessage message = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(this.Characteristic.Name, axisNumber.ToString(), axis, ((IBaseDescriptor) axis.SwAxisIndex).GetGuiPropertyName);
+        RawMessage message = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(this.Characteristic.Name, axisNumber.ToString(), axis, axis.SwAxisIndex.GetGuiPropertyName);
         message.AddChild(elementCheckResult.Message);
         message.Submit();
       }
-      DataDictionary.CalprmAxisCategoryEnum axisCalisCategory = this.GetSwCalprmAxisCategory(axisDescr.Attribute);
-      axis.Category.Set(axisCalisCategory);
+      DataDictionary.CalprmAxisCategoryEnum axisCategory = this.GetSwCalprmAxisCategory(axisDescr.Attribute);
+      axis.Category.Set(axisCategory);
       return axis;
     }
 
@@ -331,16 +331,16 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
       if (dataConstraint != null)
       {
         ElementCheckResult elementCheckResult = dataConstraint.TrySetStrongestPhysMin(axisDescr.LowerLimit.ToString("R", CultureInfo.InvariantCulture));
-        if (!(bool) elementCheckResult)
+        if (!elementCheckResult)
         {
-          RawMessage message = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(this.Characteristic.Name, axisDescr.LowerLimit.ToString("R"), dataConstraint, ((IBaseDescriptor) dataConstraint.StrongestPhysMin.MixedContent).GetGuiPropertyName);
+          RawMessage message = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(this.Characteristic.Name, axisDescr.LowerLimit.ToString("R"), dataConstraint, dataConstraint.StrongestPhysMin.MixedContent.GetGuiPropertyName);
           message.AddChild(elementCheckResult.Message);
           message.Submit();
         }
         elementCheckResult = dataConstraint.TrySetStrongestPhysMax(axisDescr.UpperLimit.ToString("R", CultureInfo.InvariantCulture));
-        if (!(bool) elementCheckResult)
+        if (!elementCheckResult)
         {
-          RawMessage message = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(this.Characteristic.Name, axisDescr.UpperLimit.ToString("R"), dataConstraint, ((IBaseDescriptor) dataConstraint.StrongestPhysMax.MixedContent).GetGuiPropertyName);
+          RawMessage message = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(this.Characteristic.Name, axisDescr.UpperLimit.ToString("R"), dataConstraint, dataConstraint.StrongestPhysMax.MixedContent.GetGuiPropertyName);
           message.AddChild(elementCheckResult.Message);
           message.Submit();
         }
@@ -364,7 +364,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
         case A2LModel.AxisDescrEnum.CurveAxis:
           return DataDictionary.CalprmAxisCategoryEnum.CURVE_AXIS;
         default:
-          throw new ArgumentOutOfRangeException(nameof (attribute), (object) attribute, (string) null);
+          throw new ArgumentOutOfRangeException(nameof (attribute), attribute, null);
       }
     }
   }
