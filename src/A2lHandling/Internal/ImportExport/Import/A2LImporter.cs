@@ -62,10 +62,10 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                     return message;
                 }
 
-                List<RawMessage> list = MessageConverter.ConvertBaseMessagesToRawMessages(parseResult.Messages);
-                foreach (RawMessage m in list)
+                List<RawMessage> parserMessages = MessageConverter.ConvertBaseMessagesToRawMessages(parseResult.Messages);
+                foreach (RawMessage parserMessage in parserMessages)
                 {
-                    m.Submit();
+                    parserMessage.Submit();
                 }
 
                 if (parseResult.Document.Project == null)
@@ -111,9 +111,9 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
         private string GetA2LSwcPackageName(IInternalBehavior internalBehavior)
         {
             string softwareComponentPackageName = "Swc";
-            if (((IBaseElement)internalBehavior).Owner is IARElement swc)
+            if (internalBehavior.Owner is IARElement swc)
             {
-                softwareComponentPackageName = ((IReferrable)swc).ShortName.Value;
+                softwareComponentPackageName = swc.ShortName.Value;
             }
 
             return softwareComponentPackageName ?? "";
@@ -132,12 +132,12 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                 VariableDescriptionServicesMessages.InfoDeletingInstantiationDataDefPropsMessage().Submit();
                 foreach (IInstantiationDataDefProps dataDefProp in swcBehavior.InstantiationDataDefPropss.ToList())
                 {
-                    foreach (IParameterDataPrototype constMemory in (IEnumerable<IParameterDataPrototype>)internalBehavior.ConstantMemorys)
+                    foreach (IParameterDataPrototype constMemory in internalBehavior.ConstantMemorys)
                     {
                         ILocalParameterRef data = dataDefProp.ParameterInstance.Value?.LocalParameterRef?.Value;
-                        if ((object)data == constMemory)
+                        if (data == constMemory)
                         {
-                            ((IBaseElement)dataDefProp).Delete();
+                            dataDefProp.Delete();
                         }
                     }
                 }
@@ -146,58 +146,58 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
             if (internalBehavior.StaticMemorys.Any())
             {
                 VariableDescriptionServicesMessages.InfoDeletingStaticMemoriesMessage().Submit();
-                ((IListDescriptor<IVariableDataPrototype>)internalBehavior.StaticMemorys).Clear();
+                internalBehavior.StaticMemorys.Clear();
             }
 
             if (internalBehavior.ConstantMemorys.Any())
             {
                 VariableDescriptionServicesMessages.InfoDeletingConstMemoriesMessage().Submit();
-                ((IListDescriptor<IParameterDataPrototype>)internalBehavior.ConstantMemorys).Clear();
+                internalBehavior.ConstantMemorys.Clear();
             }
         }
 
         private void DeleteA2LArPackage(IInternalBehavior internalBehavior)
         {
             string softwareComponentPackageName = GetA2LSwcPackageName(internalBehavior);
-            IARPackage package = ((IARObject)internalBehavior).OwningPackage.ArPackages.FirstOrDefault((IARPackage arPackage) => ((IReferrable)arPackage).ShortName.Value == A2LPackageName)?.ArPackages.FirstOrDefault((IARPackage arPackage) => ((IReferrable)arPackage).ShortName.Value == softwareComponentPackageName)?.ArPackages.FirstOrDefault((IARPackage arPackage) => ((IReferrable)arPackage).ShortName.Value == ((IReferrable)internalBehavior).ShortName.Value);
+            IARPackage package = internalBehavior.OwningPackage.ArPackages.FirstOrDefault(arPackage => arPackage.ShortName.Value == A2LPackageName)?.ArPackages.FirstOrDefault(arPackage => arPackage.ShortName.Value == softwareComponentPackageName)?.ArPackages.FirstOrDefault(arPackage => arPackage.ShortName.Value == internalBehavior.ShortName.Value);
             if (package != null)
             {
-                VariableDescriptionServicesMessages.InfoDeletingA2LPackageMessage(((IReferrable)package).AUTOSARPathName).Submit();
-                ((IBaseElement)package).Delete();
+                VariableDescriptionServicesMessages.InfoDeletingA2LPackageMessage(package.AUTOSARPathName).Submit();
+                package.Delete();
             }
         }
 
         private IARPackage CreateA2LArPackage(IInternalBehavior internalBehavior)
         {
-            IARPackage OwningArPackage = ((IARObject)internalBehavior).OwningPackage;
-            IARPackage a2lArRoot = OwningArPackage.ArPackages.FirstOrDefault((IARPackage arPackage) => ((IReferrable)arPackage).ShortName.Value == A2LPackageName);
+            IARPackage owningArPackage = internalBehavior.OwningPackage;
+            IARPackage a2lArRoot = owningArPackage.ArPackages.FirstOrDefault(arPackage => arPackage.ShortName.Value == A2LPackageName);
             if (a2lArRoot == null)
             {
-                a2lArRoot = OwningArPackage.ArPackages.AddNew();
+                a2lArRoot = owningArPackage.ArPackages.AddNew();
                 string a2lName = ElementNameHelper.CreateNewDefaultName(a2lArRoot, A2LPackageName, A2LPackageName);
-                ((IReferrable)a2lArRoot).ShortName.Set(a2lName);
+                a2lArRoot.ShortName.Set(a2lName);
             }
 
             string softwareComponentPackageName = GetA2LSwcPackageName(internalBehavior);
-            IARPackage softwareComponentPackage = a2lArRoot.ArPackages.FirstOrDefault((IARPackage arPackage) => ((IReferrable)arPackage).ShortName.Value == softwareComponentPackageName);
+            IARPackage softwareComponentPackage = a2lArRoot.ArPackages.FirstOrDefault(arPackage => arPackage.ShortName.Value == softwareComponentPackageName);
             if (softwareComponentPackage == null)
             {
                 softwareComponentPackage = a2lArRoot.ArPackages.AddNew();
-                string name2 = ElementNameHelper.CreateNewDefaultName(softwareComponentPackage, softwareComponentPackageName, softwareComponentPackageName);
-                ((IReferrable)softwareComponentPackage).ShortName.Set(name2);
+                string swcPackageName = ElementNameHelper.CreateNewDefaultName(softwareComponentPackage, softwareComponentPackageName, softwareComponentPackageName);
+                softwareComponentPackage.ShortName.Set(swcPackageName);
             }
 
-            string internalBehaviorName = ((IReferrable)internalBehavior).ShortName.Value;
+            string internalBehaviorName = internalBehavior.ShortName.Value;
             IARPackage internalBehaviorPackage = softwareComponentPackage.ArPackages.AddNew();
-            string name = ElementNameHelper.CreateNewDefaultName(internalBehaviorPackage, internalBehaviorName, internalBehaviorName);
-            ((IReferrable)internalBehaviorPackage).ShortName.Set(name);
+            string internalBehaviorPackageName = ElementNameHelper.CreateNewDefaultName(internalBehaviorPackage, internalBehaviorName, internalBehaviorName);
+            internalBehaviorPackage.ShortName.Set(internalBehaviorPackageName);
             return internalBehaviorPackage;
         }
 
         private void ImportAutosarPlatforms()
         {
             IImportSettings importSettings = AutosarSerializerComponentAccess.AutosarSerializer.GetNewImportSettings();
-            importSettings.FilePaths = new string[2] { AutosarPlatformTemplatePath, AutosarGenDefTemplatePath };
+            importSettings.FilePaths = new[] { AutosarPlatformTemplatePath, AutosarGenDefTemplatePath };
             AutosarSerializerComponentAccess.AutosarSerializer.ImportElements(importSettings);
         }
     }
