@@ -91,28 +91,28 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
             }
         }
 
-        protected void SetLimits(ICompuScale compuScale, double lowerLimit, double upperlimit)
+        protected void SetLimits(ICompuScale compuScale, double lowerLimit, double upperLimit)
         {
-            var s = lowerLimit.ToString("R", CultureInfo.InvariantCulture);
-            var elementCheckResult = compuScale.TrySetLowerLimit(s);
+            var limit = lowerLimit.ToString("R", CultureInfo.InvariantCulture);
+            var elementCheckResult = compuScale.TrySetLowerLimit(limit);
             if (!elementCheckResult)
             {
                 var message = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(
                     this.A2LCompuTab.Name,
-                    s,
+                    limit,
                     compuScale,
                     compuScale.LowerLimit.GetGuiPropertyName);
                 message.AddChild(elementCheckResult.Message);
                 message.Submit();
             }
 
-            s = upperlimit.ToString("R", CultureInfo.InvariantCulture);
-            elementCheckResult = compuScale.TrySetUpperLimit(s);
+            limit = upperLimit.ToString("R", CultureInfo.InvariantCulture);
+            elementCheckResult = compuScale.TrySetUpperLimit(limit);
             if (!elementCheckResult)
             {
                 var message = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(
                     this.A2LCompuTab.Name,
-                    s,
+                    limit,
                     compuScale,
                     compuScale.UpperLimit.GetGuiPropertyName);
                 message.AddChild(elementCheckResult.Message);

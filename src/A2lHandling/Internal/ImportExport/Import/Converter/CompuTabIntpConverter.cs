@@ -89,16 +89,16 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                 var numerator = compuRationalCoeffs.CompuNumerator.SetNew();
                 if(numerator != null)
                 {
-                    var vInt0 = numerator.V.AddNew();
-                    if (vInt0 != null)
+                    var v0 = numerator.V.AddNew();
+                    if (v0 != null)
                     {
-                        vInt0.MixedContent.AddStringContent(inOutValueTab.OutVal.ToString("R", CultureInfo.InvariantCulture));
+                        v0.MixedContent.AddStringContent(inOutValueTab.OutVal.ToString("R", CultureInfo.InvariantCulture));
                     }
 
-                    var vInt1 = numerator.V.AddNew();
-                    if (vInt1 != null)
+                    var v1 = numerator.V.AddNew();
+                    if (v1 != null)
                     {
-                        vInt1.MixedContent.AddStringContent("0");
+                        v1.MixedContent.AddStringContent("0");
                     }
                 }
             }
@@ -118,14 +118,12 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 
         private double CalculateNumeratorCoefficientX1(IInOutValueCompuTab compuTabInOutValue1, IInOutValueCompuTab compuTabInOutValue2)
         {
-            var returnValue = (compuTabInOutValue2.OutVal - compuTabInOutValue1.OutVal) / (compuTabInOutValue2.InVal - compuTabInOutValue1.InVal);
-            return returnValue;
+            return (compuTabInOutValue2.OutVal - compuTabInOutValue1.OutVal) / (compuTabInOutValue2.InVal - compuTabInOutValue1.InVal);
         }
 
         private double CalculateNumeratorCoefficientX0(IInOutValueCompuTab compuTabInOutValue2, double numeratorCoeffX1)
         {
-            var returnValue = (compuTabInOutValue2.OutVal) - numeratorCoeffX1 * compuTabInOutValue2.InVal;
-            return returnValue;
+            return (compuTabInOutValue2.OutVal) - numeratorCoeffX1 * compuTabInOutValue2.InVal;
         }
 
         private void SetDenominator(ICompuRationalCoeffs compuRationalCoeffs)
@@ -135,10 +133,10 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                 var denominator = compuRationalCoeffs.CompuDenominator.SetNew();
                 if(denominator != null)
                 {
-                    var vInt1 = denominator.V.AddNew();
-                    if (vInt1 != null)
+                    var v0 = denominator.V.AddNew();
+                    if (v0 != null)
                     {
-                        vInt1.MixedContent.AddStringContent("1");
+                        v0.MixedContent.AddStringContent("1");
                     }
                 }
             }
@@ -156,17 +154,17 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                     var numeratorCoeffX0 = CalculateNumeratorCoefficientX0(inOutCompuTabValue2, numeratorCoeffX1);
 
                     //V_0
-                    var vInt0 = numerator.V.AddNew();
-                    if (vInt0 != null)
+                    var v0 = numerator.V.AddNew();
+                    if (v0 != null)
                     {
-                        vInt0.MixedContent.AddStringContent(numeratorCoeffX0.ToString("R", CultureInfo.InvariantCulture));
+                        v0.MixedContent.AddStringContent(numeratorCoeffX0.ToString("R", CultureInfo.InvariantCulture));
                     }
 
                     //V_1
-                    var vInt1 = numerator.V.AddNew();
-                    if (vInt1 != null)
+                    var v1 = numerator.V.AddNew();
+                    if (v1 != null)
                     {
-                        vInt1.MixedContent.AddStringContent(numeratorCoeffX1.ToString("R", CultureInfo.InvariantCulture));
+                        v1.MixedContent.AddStringContent(numeratorCoeffX1.ToString("R", CultureInfo.InvariantCulture));
                     }
                 }
             }

@@ -51,16 +51,16 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
             var compuScale = compu.CompuScales.AddNew();
             if (compuScale != null)
             {
-                var dataConstrRule = compuScale.CompuConst.SetNew();
-                if (dataConstrRule != null)
+                var compuConst = compuScale.CompuConst.SetNew();
+                if (compuConst != null)
                 {
-                    var physConstrResult = dataConstrRule.Vt.TrySet(inOutValueCompuVTab.OutVal);
-                    if (!physConstrResult)
+                    var compuConstResult = compuConst.Vt.TrySet(inOutValueCompuVTab.OutVal);
+                    if (!compuConstResult)
                     {
                         var message = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(
-                            A2LCompuVTab.Name, inOutValueCompuVTab.OutVal, dataConstrRule,
-                            dataConstrRule.Vt.GetGuiPropertyName);
-                        message.AddChild(physConstrResult.Message);
+                            A2LCompuVTab.Name, inOutValueCompuVTab.OutVal, compuConst,
+                            compuConst.Vt.GetGuiPropertyName);
+                        message.AddChild(compuConstResult.Message);
                         message.Submit();
                     }
                 }

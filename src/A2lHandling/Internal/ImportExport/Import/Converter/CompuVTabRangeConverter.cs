@@ -53,16 +53,16 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
             var compuScale = compu.CompuScales.AddNew();
             if (compuScale != null)
             {
-                var dataConstrRule = compuScale.CompuConst.SetNew();
-                if (dataConstrRule != null)
+                var compuConst = compuScale.CompuConst.SetNew();
+                if (compuConst != null)
                 {
-                    var physConstrResult = dataConstrRule.Vt.TrySet(inOutValueCompuVTabRange.OutVal);
-                    if (!physConstrResult)
+                    var compuConstResult = compuConst.Vt.TrySet(inOutValueCompuVTabRange.OutVal);
+                    if (!compuConstResult)
                     {
                         var message = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(
-                            A2LCompuVTabRange.Name, inOutValueCompuVTabRange.OutVal, dataConstrRule,
-                            dataConstrRule.Vt.GetGuiPropertyName);
-                        message.AddChild(physConstrResult.Message);
+                            A2LCompuVTabRange.Name, inOutValueCompuVTabRange.OutVal, compuConst,
+                            compuConst.Vt.GetGuiPropertyName);
+                        message.AddChild(compuConstResult.Message);
                         message.Submit();
                     }
                 }
