@@ -86,16 +86,16 @@ internal class RecordLayoutConverter : ConverterBase
 
         foreach (IModule module in A2LDocument.Project.Modules)
         {
-            foreach (IRecordLayout a2LRecordlayout in module.RecordLayouts)
+            foreach (IRecordLayout a2LRecordLayout in module.RecordLayouts)
             {
-                recordLayout = AutosarAccess.CreateOrGetRecordLayout(a2LRecordlayout.Name);
+                recordLayout = AutosarAccess.CreateOrGetRecordLayout(a2LRecordLayout.Name);
                 if (recordLayout == null)
                 {
                     continue;
                 }
 
                 IAliasNameSet aliasNameSet = AutosarAccess.CreateOrGetAliasNameSet("RecordLayouts");
-                CreateAliasName(aliasNameSet, null, recordLayout, a2LRecordlayout.Name);
+                CreateAliasName(aliasNameSet, null, recordLayout, a2LRecordLayout.Name);
                 ISwRecordLayoutGroup firstRecordLayoutGroup = recordLayout.SwRecordLayoutGroup.SetNew();
                 if (firstRecordLayoutGroup == null)
                 {
@@ -108,8 +108,8 @@ internal class RecordLayoutConverter : ConverterBase
                     continue;
                 }
 
-                SavingFixNoAxisAsCustomString(a2LRecordlayout, recordLayout);
-                foreach (IRecordLayoutElementBase recordLayoutElementBase in a2LRecordlayout.RecordLayoutElements)
+                SavingFixNoAxisAsCustomString(a2LRecordLayout, recordLayout);
+                foreach (IRecordLayoutElementBase recordLayoutElementBase in a2LRecordLayout.RecordLayoutElements)
                 {
                     if (recordLayoutElementBase is IRecordLayoutElementTyped elementTyped)
                     {
@@ -199,7 +199,7 @@ internal class RecordLayoutConverter : ConverterBase
                                  RecordLayoutElementTypeEnum.FncValues)
                         {
                             CreateSwRecordLayoutGroupForFunctionValues(recordLayoutElementBase, module,
-                                a2LRecordlayout, content);
+                                a2LRecordLayout, content);
                         }
                         else if (recordLayoutElementBase.Type ==
                                  RecordLayoutElementTypeEnum.Identification)
@@ -257,35 +257,35 @@ internal class RecordLayoutConverter : ConverterBase
     /// <summary>
     /// add Custom String attribute to savingFixNoAxis with FixNumberAxis as value
     /// </summary>
-    /// <param name="a2LRecordlayout">IRecordlayout from which we will take FixNumberAxis</param>
+    /// <param name="a2LRecordLayout">IRecordLayout from which we will take FixNumberAxis</param>
     /// <param name="recordLayout">The record layout to which the swRecordLayoutG corresponds.</param>
-    private void SavingFixNoAxisAsCustomString(IRecordLayout a2LRecordlayout,
+    private void SavingFixNoAxisAsCustomString(IRecordLayout a2LRecordLayout,
         ISwRecordLayout recordLayout)
     {
-        if (a2LRecordlayout.FixNumberOfAxisPointsX.HasValue)
+        if (a2LRecordLayout.FixNumberOfAxisPointsX.HasValue)
         {
             recordLayout.AddCustomStringAttribute(FixNoAxisPtsX,
-                $"{a2LRecordlayout.FixNumberOfAxisPointsX}");
+                $"{a2LRecordLayout.FixNumberOfAxisPointsX}");
         }
-        if (a2LRecordlayout.FixNumberOfAxisPointsY.HasValue)
+        if (a2LRecordLayout.FixNumberOfAxisPointsY.HasValue)
         {
             recordLayout.AddCustomStringAttribute(FixNoAxisPtsY,
-                $"{a2LRecordlayout.FixNumberOfAxisPointsY}");
+                $"{a2LRecordLayout.FixNumberOfAxisPointsY}");
         }
-        if (a2LRecordlayout.FixNumberOfAxisPointsZ.HasValue)
+        if (a2LRecordLayout.FixNumberOfAxisPointsZ.HasValue)
         {
             recordLayout.AddCustomStringAttribute(FixNoAxisPtsZ,
-                $"{a2LRecordlayout.FixNumberOfAxisPointsZ}");
+                $"{a2LRecordLayout.FixNumberOfAxisPointsZ}");
         }
-        if (a2LRecordlayout.FixNumberOfAxisPoints4.HasValue)
+        if (a2LRecordLayout.FixNumberOfAxisPoints4.HasValue)
         {
             recordLayout.AddCustomStringAttribute(FixNoAxisPtsZ4,
-                $"{a2LRecordlayout.FixNumberOfAxisPoints4}");
+                $"{a2LRecordLayout.FixNumberOfAxisPoints4}");
         }
-        if (a2LRecordlayout.FixNumberOfAxisPoints5.HasValue)
+        if (a2LRecordLayout.FixNumberOfAxisPoints5.HasValue)
         {
             recordLayout.AddCustomStringAttribute(FixNoAxisPtsZ5,
-                $"{a2LRecordlayout.FixNumberOfAxisPoints5}");
+                $"{a2LRecordLayout.FixNumberOfAxisPoints5}");
         }
     }
 
@@ -298,11 +298,11 @@ internal class RecordLayoutConverter : ConverterBase
     /// <param name="module">Model A2LParser, module from which we will take a Characteristic.</param>
     /// <param name="content">The content element of parent swRecordLayout element in which the new
     /// swRecordLayout element should be added.</param>
-    /// <param name="a2LRecordlayout">IsRecordlayout needed for the deposit attribute of the
+    /// <param name="a2LRecordLayout">IRecordLayout needed for the deposit attribute of the
     /// Characteristic.</param>
     private void CreateSwRecordLayoutGroupForFunctionValues(IRecordLayoutElementBase
             recordLayoutElementBase,
-        IModule module, IRecordLayout a2LRecordlayout, ISwRecordLayoutGroupContent content)
+        IModule module, IRecordLayout a2LRecordLayout, ISwRecordLayoutGroupContent content)
     {
         IRecordLayoutElementFunctionValues recordLayoutElementFunctionValues =
             (IRecordLayoutElementFunctionValues)recordLayoutElementBase;
@@ -310,7 +310,7 @@ internal class RecordLayoutConverter : ConverterBase
         {
             ICharacteristic moduleCharacteristic =
                 module.Characteristics.FirstOrDefault(x =>
-                    x.Deposit.Equals(a2LRecordlayout.Name));
+                    x.Deposit.Equals(a2LRecordLayout.Name));
             if (moduleCharacteristic == null || moduleCharacteristic.AxisDescr.Count == 0 ||
                 moduleCharacteristic.AxisDescr.Count == 1)
             {
@@ -525,11 +525,11 @@ internal class RecordLayoutConverter : ConverterBase
                     SetRecordLayoutGroupFunctionValuesShortLabelAndIndex(swRecordLayoutGroup,
                         (indexY), "", "Y");
                     SetSwRecordLayoutGroupFromAndTo(swRecordLayoutGroup, firstValue, lastValue);
-                    ISwRecordLayoutGroupContent groupContent2 =
+                    ISwRecordLayoutGroupContent swRecordLayoutGroupContent =
                         swRecordLayoutGroup.SwRecordLayoutGroupContent.SetNew();
-                    if (groupContent2 != null)
+                    if (swRecordLayoutGroupContent != null)
                     {
-                        ISwRecordLayoutV layoutV = CreateSwRecordLayoutV(groupContent2, Value,
+                        ISwRecordLayoutV layoutV = CreateSwRecordLayoutV(swRecordLayoutGroupContent, Value,
                             recordLayoutElementFunctionValues);
                         if (layoutV != null)
                         {
@@ -557,25 +557,25 @@ internal class RecordLayoutConverter : ConverterBase
         switch (indexModeEnum)
         {
             case IndexModeEnum.AlternateWithX:
-                RawMessage message = VariableDescriptionServicesMessages
+                RawMessage alternateWithXMessage = VariableDescriptionServicesMessages
                     .WarningUnsupportedRecordLayoutIndexModeMessage(
                         recordLayoutElementFunctionValues.Name,
                         IndexModeEnum.AlternateWithX.ToString(), recordLayout);
-                message.Submit();
+                alternateWithXMessage.Submit();
                 break;
             case IndexModeEnum.AlternateWithY:
-                RawMessage message1 = VariableDescriptionServicesMessages
+                RawMessage alternateWithYMessage = VariableDescriptionServicesMessages
                     .WarningUnsupportedRecordLayoutIndexModeMessage(
                         recordLayoutElementFunctionValues.Name,
                         IndexModeEnum.AlternateWithY.ToString(), recordLayout);
-                message1.Submit();
+                alternateWithYMessage.Submit();
                 break;
             case IndexModeEnum.AlternateWithZ:
-                RawMessage message2 = VariableDescriptionServicesMessages
+                RawMessage alternateWithZMessage = VariableDescriptionServicesMessages
                     .WarningUnsupportedRecordLayoutIndexModeMessage(
                         recordLayoutElementFunctionValues.Name,
                         IndexModeEnum.AlternateWithZ.ToString(), recordLayout);
-                message2.Submit();
+                alternateWithZMessage.Submit();
                 break;
             case IndexModeEnum.AlternateColumnsRows:
                 SetSwRecordLayoutGroupCategory(functionValuesLayoutGroup, RowDir);
