@@ -25,13 +25,13 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 
             foreach (var module in A2LDocument.Project.Modules)
             {
-                foreach (var idt in module.AxisPts)
+                foreach (var a2LAxisPts in module.AxisPts)
                 {
                     IRecordLayout a2lRecordLayout;
-                    bool result = module.RecordLayouts.TryGetValue(idt.Deposit, out a2lRecordLayout);
-                    if (result)
+                    bool recordLayoutFound = module.RecordLayouts.TryGetValue(a2LAxisPts.Deposit, out a2lRecordLayout);
+                    if (recordLayoutFound)
                     {
-                        CreateImplementationDataTypeForRecordLayout(a2lRecordLayout, idt);
+                        CreateImplementationDataTypeForRecordLayout(a2lRecordLayout, a2LAxisPts);
                     }
                 }
             }
@@ -80,12 +80,12 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                 IImplementationDataTypeElement subElement = idt.SubElements.AddNew();
                 if (subElement != null)
                 {
-                    var checkReault = subElement.ShortName.TrySet(recordLayoutElement.Name);
-                    if(!checkReault)
+                    var checkResult = subElement.ShortName.TrySet(recordLayoutElement.Name);
+                    if(!checkResult)
                     {
                         var msg = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(recordLayoutElement.Name, recordLayoutElement.Name,
                             subElement, subElement.ShortName.GetGuiPropertyName);
-                        msg.AddChild(checkReault.Message);
+                        msg.AddChild(checkResult.Message);
                         msg.Submit();
                     }
                     var converter = new BaseTypeConverter();

@@ -55,26 +55,26 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 
                         if (measurement.MatrixDim != null && measurement.MatrixDim.Count > 0)
                         {
-                            var mapping = AutosarAccess.CreateOrGetImplementationDataType(measurement.Name);
-                            if (mapping != null)
+                            var arrayImplementationDataType = AutosarAccess.CreateOrGetImplementationDataType(measurement.Name);
+                            if (arrayImplementationDataType != null)
                             {
-                                mapping.Category.Set(Array);
-                                var subElement = mapping.SubElements.AddNew();
+                                arrayImplementationDataType.Category.Set(Array);
+                                var subElement = arrayImplementationDataType.SubElements.AddNew();
                                 subElement.ArraySizeSemantics.Set(ArraySizeSemanticsEnum.FIXED_SIZE);
 
                                 if (measurement.MatrixDim != null && measurement.MatrixDim.Count == 1)
                                 {
-                                    CreateOneDimensionalArrayImplementationDataType(measurement.Name, measurement.MatrixDim.ToList(), implementationDataType, mapping, subElement);
+                                    CreateOneDimensionalArrayImplementationDataType(measurement.Name, measurement.MatrixDim.ToList(), implementationDataType, arrayImplementationDataType, subElement);
                                 }
                                 else
                                 {
-                                    var numberOfDimensions = measurement.MatrixDim;
+                                    var arrayDimensions = measurement.MatrixDim;
 
                                     if (measurement.Layout != IndexModeEnum.COLUMN_DIR)
                                     {
-                                        numberOfDimensions = measurement.MatrixDim.Reverse().ToList();
+                                        arrayDimensions = measurement.MatrixDim.Reverse().ToList();
                                     }
-                                    CreateDimensionalArrayImplementationDataType(measurement.Name, numberOfDimensions.ToList(), implementationDataType, subElement);
+                                    CreateDimensionalArrayImplementationDataType(measurement.Name, arrayDimensions.ToList(), implementationDataType, subElement);
                                 }
                             }
 
@@ -89,7 +89,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                                 messageText.Submit();
                             }
 
-                            CreateDataTypeMapping(arrayDataType, mapping);
+                            CreateDataTypeMapping(arrayDataType, arrayImplementationDataType);
                         }
                         else
                         {
