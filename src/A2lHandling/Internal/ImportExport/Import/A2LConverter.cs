@@ -130,8 +130,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
             }
 
             CreatedElements.TryGetValue(a2LShortName, out var elements);
-            var element = elements?.OfType<ICompuMethod>().FirstOrDefault();
-            return element;
+            return elements?.OfType<ICompuMethod>().FirstOrDefault();
         }
 
         public IParameterDataPrototype CreateOrGetConstMemory(string a2LShortName)
@@ -190,8 +189,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
         public IUnit GetUnit(string a2LShortName)
         {
             CreatedElements.TryGetValue(a2LShortName, out var elements);
-            var element = elements?.OfType<IUnit>().FirstOrDefault();
-            return element;
+            return elements?.OfType<IUnit>().FirstOrDefault();
         }
 
         public ISwAxisType CreateSwAxisType(string a2LShortName)
@@ -325,8 +323,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 
         public IInternalBehavior GetInternalBehavior(string a2LShortName)
         {
-            var ib = ConverterConfig.GetDestinationInternalBehaviorForDataInstance(a2LShortName);
-            return ib;
+            return ConverterConfig.GetDestinationInternalBehaviorForDataInstance(a2LShortName);
         }
 
         protected string GetValidAutosarName(string elementName)

@@ -7,7 +7,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
     using torneTec.SystemDesk.DomainModel.EntityFoundation.Core;
     using torneTec.SystemDesk.Components.VariableDescriptionServices.Messages;
 
-    using ExportedParser = torneTec.Common.VariableFramework.A2LParser.Model;
+    using A2LModel = torneTec.Common.VariableFramework.A2LParser.Model;
     using IUnit = torneTec.SystemDesk.DomainModel.AUTOSAR.AsamHdo.Units.IUnit;
     using torneTec.SystemDesk.DomainModel.AUTOSAR.GenericStructure.GeneralTemplateClasses;
     using torneTec.SystemDesk.Core;
@@ -84,9 +84,9 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
         /// </summary>
         /// <param name="unit">The unit to check.</param>
         /// <returns><c>true</c> if it is a autosarUnit otherwise <c>false</c></returns>
-        private bool IsAutosarUnit(ExportedParser.IUnit unit)
+        private bool IsAutosarUnit(A2LModel.IUnit unit)
         {
-            return unit.UnitType == ExportedParser.UnitType.DERIVED;
+            return unit.UnitType == A2LModel.UnitType.DERIVED;
         }
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
         /// </summary>
         /// <param name="a2LUnit">The A2L unit to convert.</param>
         /// <returns>The AUTOSAR unit.</returns>
-        private IUnit ConvertToAutosarUnit(ExportedParser.IUnit a2LUnit)
+        private IUnit ConvertToAutosarUnit(A2LModel.IUnit a2LUnit)
         {
             IUnit sdUnit = AutosarAccess.CreateUnit(a2LUnit.Name);
 
@@ -138,8 +138,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 
         private IPhysicalDimension CreateOrGetPhysicalDimension(string a2LUnitName)
         {
-            IPhysicalDimension dimensionUnit = AutosarAccess.GetPhysicalDimension(a2LUnitName) ?? AutosarAccess.CreatePhysicalDimension(a2LUnitName);
-            return dimensionUnit;
+            return AutosarAccess.GetPhysicalDimension(a2LUnitName) ?? AutosarAccess.CreatePhysicalDimension(a2LUnitName);
         }
 
         /// <summary>
@@ -147,7 +146,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
         /// </summary>
         /// <param name="a2LUnit">The A2L unit to convert.</param>
         /// <returns>The AUTOSAR physical dimension.</returns>
-        private IPhysicalDimension ConvertToAutosarPhysicalDimension(ExportedParser.IUnit a2LUnit)
+        private IPhysicalDimension ConvertToAutosarPhysicalDimension(A2LModel.IUnit a2LUnit)
         {
             IPhysicalDimension sdDimensionUnit = CreateOrGetPhysicalDimension(a2LUnit.Name);
 
