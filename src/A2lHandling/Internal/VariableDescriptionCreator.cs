@@ -37,8 +37,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 
 		public static XmlDocument GenerateTypeInfo(IImplementationDataType datatype)
 		{
-			// ReSharper disable once RedundantCast
-			return GenerateTypeInfo(new DataTypeHelper(null, (IImplementationDataTypeContent)datatype, null));
+			return GenerateTypeInfo(new DataTypeHelper(null, datatype, null));
 		}
 
 		public static XmlDocument GenerateTypeInfo(DataTypeHelper dataTypeHelper)

@@ -12,7 +12,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 		{
 			get
 			{
-				return ((IReferrable)(IIdentifiable)((IBaseElement)this.Element.GetInternalBehavior())?.Owner ?? (IReferrable)this.Element).ShortName.Value;
+				return ((IIdentifiable)this.Element.GetInternalBehavior()?.Owner ?? this.Element).ShortName.Value;
 			}
 		}
 

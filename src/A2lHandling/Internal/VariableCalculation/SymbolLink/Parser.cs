@@ -40,7 +40,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
             if (token.Type != TokenType.SYMBOL)
             {
                 tree.Errors.Add(new ParseError(
-                    "Unexpected token '" + token.Text.Replace("\n", "") + "' found. Expected " + ((TokenType) TokenType.SYMBOL),
+                    "Unexpected token '" + token.Text.Replace("\n", "") + "' found. Expected " + TokenType.SYMBOL,
                     4097, 0, token.StartPos, token.StartPos, token.Length));
                 // error
                 return;
@@ -58,7 +58,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
             if (token.Type != TokenType.EOF)
             {
                 tree.Errors.Add(new ParseError(
-                    "Unexpected token '" + token.Text.Replace("\n", "") + "' found. Expected " + ((TokenType) TokenType.EOF),
+                    "Unexpected token '" + token.Text.Replace("\n", "") + "' found. Expected " + TokenType.EOF,
                     4097, 0, token.StartPos, token.StartPos, token.Length));
                     // error
                 return;
@@ -81,7 +81,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
             if (token.Type != TokenType.PLUS)
             {
                 tree.Errors.Add(new ParseError(
-                    "Unexpected token '" + token.Text.Replace("\n", "") + "' found. Expected " + ((TokenType) TokenType.PLUS),
+                    "Unexpected token '" + token.Text.Replace("\n", "") + "' found. Expected " + TokenType.PLUS,
                     4097, 0, token.StartPos, token.StartPos, token.Length));
                     // error
                 return;
@@ -101,7 +101,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                     if (token.Type != TokenType.BASETYPE)
                     {
                         tree.Errors.Add(new ParseError(
-                            "Unexpected token '" + token.Text.Replace("\n", "") + "' found. Expected " + ((TokenType) TokenType.BASETYPE),
+                            "Unexpected token '" + token.Text.Replace("\n", "") + "' found. Expected " + TokenType.BASETYPE,
                             4097, 0, token.StartPos, token.StartPos, token.Length));
                             // error
                         return;
@@ -123,7 +123,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
             if (token.Type != TokenType.ARRAYSIZE)
             {
                 tree.Errors.Add(new ParseError(
-                    "Unexpected token '" + token.Text.Replace("\n", "") + "' found. Expected " + ((TokenType) TokenType.ARRAYSIZE),
+                    "Unexpected token '" + token.Text.Replace("\n", "") + "' found. Expected " + TokenType.ARRAYSIZE,
                     4097, 0, token.StartPos, token.StartPos, token.Length));
                     // error
                 return;
@@ -138,7 +138,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
             if (token.Type != TokenType.SELECTION)
             {
                 tree.Errors.Add(new ParseError(
-                    "Unexpected token '" + token.Text.Replace("\n", "") + "' found. Expected " + ((TokenType) TokenType.SELECTION),
+                    "Unexpected token '" + token.Text.Replace("\n", "") + "' found. Expected " + TokenType.SELECTION,
                     4097, 0, token.StartPos, token.StartPos, token.Length));
                     // error
                 return;
@@ -160,7 +160,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
             if (token.Type != TokenType.STRUCT)
             {
                 tree.Errors.Add(new ParseError(
-                    "Unexpected token '" + token.Text.Replace("\n", "") + "' found. Expected " + ((TokenType) TokenType.STRUCT),
+                    "Unexpected token '" + token.Text.Replace("\n", "") + "' found. Expected " + TokenType.STRUCT,
                     4097, 0, token.StartPos, token.StartPos, token.Length));
                     // error
                 return;
@@ -172,7 +172,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
             if (token.Type != TokenType.OPENING)
             {
                 tree.Errors.Add(new ParseError(
-                    "Unexpected token '" + token.Text.Replace("\n", "") + "' found. Expected " + ((TokenType) TokenType.OPENING),
+                    "Unexpected token '" + token.Text.Replace("\n", "") + "' found. Expected " + TokenType.OPENING,
                     4097, 0, token.StartPos, token.StartPos, token.Length));
                     // error
                 return;
@@ -189,7 +189,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
             if (token.Type != TokenType.CLOSING)
             {
                 tree.Errors.Add(new ParseError(
-                    "Unexpected token '" + token.Text.Replace("\n", "") + "' found. Expected " + ((TokenType) TokenType.CLOSING),
+                    "Unexpected token '" + token.Text.Replace("\n", "") + "' found. Expected " + TokenType.CLOSING,
                     4097, 0, token.StartPos, token.StartPos, token.Length));
                     // error
                 return;
