@@ -53,7 +53,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 
 		#endregion
 
-		#region Component Market Methods
+		#region Component Marking Methods
 
 		/// <summary>
 		///   Handles Array Marking inside the typedef.
@@ -62,14 +62,14 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 		/// <param name="variableName">the name of the current variable that will be used for comparing</param>
 		/// <param name="variableIndex">the index of the current variable that will be used for comparing</param>
 		/// <returns>The index in the Dims Array (multi-dim as onedim), if existing</returns>
-		private static int? GetArraySize(XmlNode typedef, string[] variableName, int variableIndex)
+		private static int? GetArrayIndex(XmlNode typedef, string[] variableName, int variableIndex)
 		{
 			// there will be a "[]" behind the variableName is it is an array
-			int tmpIndex = variableIndex + 1;
-			if (variableName.Length > tmpIndex && variableName[tmpIndex].Contains("["))
+			int nextLevel = variableIndex + 1;
+			if (variableName.Length > nextLevel && variableName[nextLevel].Contains("["))
 			{
 				string dims = (typedef.Attributes["Dimensions"] ?? typedef.Attributes["Width"]).InnerText;
-				List<uint> indices = GetArraySize(variableName[tmpIndex]);
+				List<uint> indices = GetArraySize(variableName[nextLevel]);
 				List<uint> arrSize = dims.Split(',').Select(uint.Parse).ToList();
 				// Calculate the 1-Dim Index and change looping routine, so that there will be no loop while dims will be found
 				return GetOneDimIndex(arrSize.ToArray(), indices.ToArray());
@@ -86,7 +86,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 		private static void MarkComponent(XmlNode typedef, string[] hierarchy, int level)
 		{
 			// get current Currently Marked Component and its Typedef Node. With TypeDef: Look for SymbolName.Equals(hierarchy[level])
-			int? arrayIndex = GetArraySize(typedef, hierarchy, level);
+			int? arrayIndex = GetArrayIndex(typedef, hierarchy, level);
 
 			if (arrayIndex.HasValue)
 			{

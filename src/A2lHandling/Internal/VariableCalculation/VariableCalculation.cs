@@ -71,8 +71,8 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                 doc.AppendChild(node);
             }
 
-            var symNode = rootNode?.Nodes.Where(node => node.Token.Type == TokenType.SYMBOL).Select(node => node.Token.Text).FirstOrDefault();
-            node.SetAttribute("SymbolName", symNode);
+            var symbolName = rootNode?.Nodes.Where(node => node.Token.Type == TokenType.SYMBOL).Select(node => node.Token.Text).FirstOrDefault();
+            node.SetAttribute("SymbolName", symbolName);
 
             return doc;
         }
@@ -88,8 +88,8 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                 var components = structNode.Nodes.Where(child => child.Token.Type == TokenType.Expr).ToList();
                 if (components.Any())
                 {
-                    var element2 = GenerateComponentInfo(doc, components);
-                    element.AppendChild(element2);
+                    var componentsElement = GenerateComponentInfo(doc, components);
+                    element.AppendChild(componentsElement);
                 }
             }
 
