@@ -485,17 +485,17 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                 Settings.Default.LastUsedFilePaths = new System.Collections.Specialized.StringCollection();
             }
 
-            System.Collections.Specialized.StringCollection list = Settings.Default.LastUsedFilePaths;
-            if (list.Contains(this.A2LExportOptions.A2LFileName))
+            System.Collections.Specialized.StringCollection lastUsedFilePaths = Settings.Default.LastUsedFilePaths;
+            if (lastUsedFilePaths.Contains(this.A2LExportOptions.A2LFileName))
             {
-                list.Remove(this.A2LExportOptions.A2LFileName);
+                lastUsedFilePaths.Remove(this.A2LExportOptions.A2LFileName);
             }
 
-            list.Insert(0, this.A2LExportOptions.A2LFileName);
+            lastUsedFilePaths.Insert(0, this.A2LExportOptions.A2LFileName);
 
-            while (list.Count > 10)
+            while (lastUsedFilePaths.Count > 10)
             {
-                list.RemoveAt(list.Count - 1);
+                lastUsedFilePaths.RemoveAt(lastUsedFilePaths.Count - 1);
             }
 
             SettingsManager.TrySave(Settings.Default);

@@ -332,7 +332,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 
 			if (validationErrors.Contains(ValidationError.A2lModuleNameConflict))
 			{
-				ModuleName = "" + '_' + ModuleName;
+				ModuleName = "_" + ModuleName;
 			}
 
 			if (validationErrors.Contains(ValidationError.A2lModuleNameInvalid))
@@ -342,7 +342,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 
 			if (validationErrors.Contains(ValidationError.A2lProjectNameConflict))
 			{
-				ProjectName = "" + '_' + ProjectName;
+				ProjectName = "_" + ProjectName;
 			}
 
 			if (validationErrors.Contains(ValidationError.A2lProjectNameInvalid))

@@ -71,9 +71,9 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 
         private static bool ExportA2LForVEcu(IA2LExportOptions options)
         {
-            var vEcuArxmlExporter = new VEcuA2LMerger(options);
+            var vEcuA2LMerger = new VEcuA2LMerger(options);
 
-            return vEcuArxmlExporter.Merge();
+            return vEcuA2LMerger.Merge();
         }
 
         private static bool ExportA2LForEcuConfiguration(IA2LExportOptions options)
