@@ -109,32 +109,32 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
 		/// <param name="name">The short label of the A2L element</param>
 		protected void CreateAliasName(IAliasNameSet aliasNameSet, IFlatInstanceDescriptor flatInstanceDescriptor, IIdentifiableRef identifiableRef, string name)
 		{
-			var aliasNameAssignement = aliasNameSet.AliasNames.AddNew();
+			var aliasNameAssignment = aliasNameSet.AliasNames.AddNew();
 			{
-				var result = aliasNameAssignement.FlatInstanceRef.TrySet(flatInstanceDescriptor);
+				var result = aliasNameAssignment.FlatInstanceRef.TrySet(flatInstanceDescriptor);
 				if (!result)
 				{
-					var rawMessage = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(name, flatInstanceDescriptor.ShortName.Value, aliasNameAssignement, aliasNameAssignement.FlatInstanceRef.GetGuiPropertyName);
+					var rawMessage = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(name, flatInstanceDescriptor.ShortName.Value, aliasNameAssignment, aliasNameAssignment.FlatInstanceRef.GetGuiPropertyName);
 					rawMessage.AddChild(result.Message);
 					rawMessage.Submit();
 				}
 			}
 
 			{
-				var result = aliasNameAssignement.IdentifiableRef.TrySet(identifiableRef);
+				var result = aliasNameAssignment.IdentifiableRef.TrySet(identifiableRef);
 				if (!result)
 				{
-					var rawMessage = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(name, identifiableRef.ShortName.Value, aliasNameAssignement, aliasNameAssignement.IdentifiableRef.GetGuiPropertyName);
+					var rawMessage = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(name, identifiableRef.ShortName.Value, aliasNameAssignment, aliasNameAssignment.IdentifiableRef.GetGuiPropertyName);
 					rawMessage.AddChild(result.Message);
 					rawMessage.Submit();
 				}
 			}
 
-			var elementCheckResult = aliasNameAssignement.ShortLabel.TrySet(name);
+			var elementCheckResult = aliasNameAssignment.ShortLabel.TrySet(name);
 			{
 				if (!elementCheckResult)
 				{
-					var rawMessage = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(name, name, aliasNameAssignement, aliasNameAssignement.ShortLabel.GetGuiPropertyName);
+					var rawMessage = VariableDescriptionServicesMessages.WarningSettingPropertyMessage(name, name, aliasNameAssignment, aliasNameAssignment.ShortLabel.GetGuiPropertyName);
 					rawMessage.AddChild(elementCheckResult.Message);
 					rawMessage.Submit();
 				}
