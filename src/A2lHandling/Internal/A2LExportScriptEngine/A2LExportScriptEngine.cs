@@ -43,8 +43,8 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
         {
             try
             {
-                var compiler = ServiceProvider.TryGetService<IPythonExecutionService>();
-                var option = compiler.CreateExecutionOptions();
+                var pythonExecutionService = ServiceProvider.TryGetService<IPythonExecutionService>();
+                var option = pythonExecutionService.CreateExecutionOptions();
 
                 foreach (string path in pythonSearchPaths)
                 {
@@ -58,7 +58,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                 option.RequiredAssemblies.Add(typeof(torneTec.SystemDesk.Components.AutomationFacade.IAutomationBase).Assembly);
                 option.RequiredAssemblies.Add(typeof(torneTec.SystemDesk.Components.IBswAutomationBase).Assembly);
 
-                var script = compiler.LoadPythonScript(pythonFile, option);
+                var script = pythonExecutionService.LoadPythonScript(pythonFile, option);
                 script.Execute();
 
                 return script;
@@ -73,7 +73,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
             return null;
         }
 
-        public torneTec.SystemDesk.Components.BswAutomationBase.BswModuleScript.IA2LExportResult ExecuteA2LExport(PythonScript source, torneTec.SystemDesk.Components.BswAutomationBase.BswModuleScript.IA2LExportInput exportOptions, IA2LExportOptions options)
+        public torneTec.SystemDesk.Components.BswAutomationBase.BswModuleScript.IA2LExportResult ExecuteA2LExport(PythonScript source, torneTec.SystemDesk.Components.BswAutomationBase.BswModuleScript.IA2LExportInput exportInput, IA2LExportOptions options)
         {
             try
             {
@@ -125,7 +125,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                 }
 
                 Func<torneTec.SystemDesk.Components.BswAutomationBase.BswModuleScript.IA2LExportInput, torneTec.SystemDesk.Components.BswAutomationBase.BswModuleScript.IA2LExportResult> action = source.GetMethod<Func<torneTec.SystemDesk.Components.BswAutomationBase.BswModuleScript.IA2LExportInput, torneTec.SystemDesk.Components.BswAutomationBase.BswModuleScript.IA2LExportResult>>(methodName);
-                var result = action(exportOptions);
+                var result = action(exportInput);
 
                 //Message logging
                 var msgConverter = new A2LExportMessageConverter();
