@@ -231,9 +231,9 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                     }
                 }
 
-                var setResult1 =
+                var physMinResult =
                     dataConstr.TrySetStrongestPhysMin(a2LAxisPts.LowerLimit.ToString("R", CultureInfo.InvariantCulture));
-                if (!setResult1)
+                if (!physMinResult)
                 {
                     var warningMessage =
                         VariableDescriptionServicesMessages.WarningSettingPropertyMessage(
@@ -241,13 +241,13 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                             a2LAxisPts.LowerLimit.ToString("R"),
                             dataConstr,
                             dataConstr.StrongestPhysMin.MixedContent.GetGuiPropertyName);
-                    warningMessage.AddChild(setResult1.Message);
+                    warningMessage.AddChild(physMinResult.Message);
                     warningMessage.Submit();
                 }
 
-                var setResult2 =
+                var physMaxResult =
                     dataConstr.TrySetStrongestPhysMax(a2LAxisPts.UpperLimit.ToString("R", CultureInfo.InvariantCulture));
-                if (!setResult2)
+                if (!physMaxResult)
                 {
                     var warningMessage =
                         VariableDescriptionServicesMessages.WarningSettingPropertyMessage(
@@ -255,7 +255,7 @@ namespace torneTec.SystemDesk.Components.VariableDescriptionServices.A2lHandling
                             a2LAxisPts.UpperLimit.ToString("R"),
                             dataConstr,
                             dataConstr.StrongestPhysMax.MixedContent.GetGuiPropertyName);
-                    warningMessage.AddChild(setResult2.Message);
+                    warningMessage.AddChild(physMaxResult.Message);
                     warningMessage.Submit();
                 }
             }
